@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class JumpTrigger : MonoBehaviour
+{
+	void OnClick()
+	{
+		Messenger<bool>.Broadcast("JumpTrigger", true);
+	}
+}

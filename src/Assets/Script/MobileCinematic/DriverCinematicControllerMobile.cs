@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class DriverCinematicControllerMobile : CinematicControllerMobile {
+	
+	protected override void Awake() {
+		base.Awake();
+	}
+	
+	protected override void OnDestroy() {
+		base.OnDestroy();
+	}
+	
+	void Start() {
+		Messenger.Broadcast("BeginIntro");
+	}
+	
+	protected override void OnBeginIntro() {
+		// ライバルを止める
+		GameObject[] obstacles = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach(GameObject obstacle in obstacles) {
+			SpeedController speed = obstacle.GetComponent<SpeedController>();
+			if (speed)
+				speed.speed = 0;
+		}
+
+		base.OnBeginIntro();
+		Messenger.Broadcast("CompleteIntro"); // direct to gameplay
+	}
+	
+	protected override void OnCompleteIntro() {
+		// ライバルを進める
+		GameObject[] obstacles = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach(GameObject obstacle in obstacles) {
+			SpeedController speed = obstacle.GetComponent<SpeedController>();
+			if (speed)
+				speed.speed = 1;
+		}
+
+		base.OnCompleteIntro();
+		Messenger.Broadcast("BeginDriveIntro", MessengerMode.DONT_REQUIRE_LISTENER);
+	}
+	
+	protected override void OnBeginOutro() {
+		// ライバルを止める
+		GameObject[] obstacles = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach(GameObject obstacle in obstacles) {
+			SpeedController speed = obstacle.GetComponent<SpeedController>();
+			if (speed)
+				speed.speed = 0;
+		}
+
+		base.OnBeginOutro();
+		Messenger.Broadcast("CompleteOutro");
+	}
+	
+	protected override void OnCompleteOutro() {
+		base.OnCompleteOutro();
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CityEventSpawn : MonoBehaviour {
+
+    public CityEventType availableEvent;
+    public GameObject[] shutdownRoads;
+	
+}

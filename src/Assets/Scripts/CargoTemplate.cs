@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CargoTemplate : MonoBehaviour
+{
+    public CargoType type;
+}

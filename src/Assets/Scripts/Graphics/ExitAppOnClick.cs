@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ExitAppOnClick : MonoBehaviour {	
+	public void OnClick()
+	{
+		Application.Quit();
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class UIConfirm : MonoBehaviour
+{
+	public GameObject valid;
+	public GameObject cancel;
+	public UICustomMinifig m_customMinifig;
+
+	ShowroomTutorial m_showroomTutorial;
+	
+	// Use this for initialization
+	void Start ()
+	{	
+		if(!m_customMinifig)
+		{
+			m_customMinifig = FindObjectOfType(typeof(UICustomMinifig)) as UICustomMinifig;
+		}
+	}
+	
+	public void Cancel()
+	{
+		m_customMinifig.SendMessage("ResetCustom", MessengerMode.DONT_REQUIRE_LISTENER);
+		Messenger.Broadcast("Unselected", MessengerMode.DONT_REQUIRE_LISTENER);
+	}
+	
+	public void Valid()
+	{
+		if(m_showroomTutorial)
+		{
+			m_showroomTutorial.SendMessage("Next", SendMessageOptions.RequireReceiver);
+		}
+		
+		m_customMinifig.SendMessage("Save", MessengerMode.DONT_REQUIRE_LISTENER);
+		Cancel();
+	}
+}

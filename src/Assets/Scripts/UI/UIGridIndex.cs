@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIGridIndex : MonoBehaviour
+{
+    public int index;
+
+}

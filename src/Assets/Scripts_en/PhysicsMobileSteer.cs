@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[RequireComponent( typeof(PhysicsVehicleRoadController) )]
+public class PhysicsMobileSteer : PhysicsVehicleComponent {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[RequireComponent( typeof(PhysicsVehicle) )]
+[RequireComponent( typeof(PhysicsVehicleRoadController) )]
+public class PhysicsVehicleAccelerometerInput : Accelerometer { }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyAtEndOfTrack : MonoBehaviour
+{
+	void EndOfTrack(Track track)
+	{
+		Destroy(gameObject);
+	}
+}

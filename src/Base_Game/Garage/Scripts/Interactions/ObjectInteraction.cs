@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class ObjectInteraction : MonoBehaviour
+{
+	public InteractableObject target;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class HomeSteer : MonoBehaviour {
+
+	void Start () 
+	{
+	
+	}
+	
+	void Update () 
+	{
+	
+	}
+}

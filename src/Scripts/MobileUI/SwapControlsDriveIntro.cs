@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[RequireComponent(typeof(PhysicsVehicleAccelerometerInput))]
+[RequireComponent(typeof(PhysicsMobileSteer))]
+public class SwapControlsDriveIntro : SwapControls
+{
+
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+public class VehicleData
+{
+	[XmlAttribute("name")]
+	public string name { get; set; }
+
+	[XmlAttribute("unlocked", typeof(bool))]
+	public bool unlocked { get; set; }
+
+	[XmlAttribute("cost", typeof(int))]
+	public int cost { get; set; }
+
+	[XmlAttribute("reward", typeof(bool))]
+	public bool reward { get; set; }
+
+	[XmlAttribute("type")]
+	public string type { get; set; }
+
+	[XmlArray("Customs"), XmlArrayItem("Custom", typeof(VehicleCustom))]
+	public List<VehicleCustom> customs { get; set; }
+
+	public void CopyFrom (VehicleData other)
+	{
+		unlocked = unlocked || other.unlocked;
+		reward = reward || other.reward;
+		for (int i = 0; i < customs.Count; i++) {
+			customs[i].CopyFrom(other.customs[i]);
+		}
+	}
+}

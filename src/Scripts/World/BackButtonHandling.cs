@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BackButtonHandling : MonoBehaviour 
+{
+	void Update ()
+	{
+	}
+}

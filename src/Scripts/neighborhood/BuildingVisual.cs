@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BuildingVisual : MonoBehaviour
+{	
+	public Material unlockedStuds = null;
+	public Material lockedStuds = null;
+}
