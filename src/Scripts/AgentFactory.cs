@@ -252,7 +252,7 @@ public class AgentFactory : SingletonBehaviour<AgentFactory>
 						GenericCarAudio audio = obj.GetComponent<GenericCarAudio>();
 						if (null != audio)
 						{
-							audio.type = (boundsTotal.size.z > 10) ? GenericCarAudio.VehicleType.coupe : GenericCarAudio.VehicleType.van;
+							audio.type = (boundsTotal.size.z > 10) ? GenericCarAudio.VehicleType.Car : GenericCarAudio.VehicleType.Truck;
 						}
 
 						if (trailer != null && collider == null)

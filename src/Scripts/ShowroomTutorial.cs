@@ -112,7 +112,7 @@ public class ShowroomTutorial : MonoBehaviour {
 		}
 		
 		foreach(UICustomButton button in m_uiCustomButton) {
-			if(button.minifigParts != (MinifigParts)_step) {
+			if(button.minifigParts != (UICustomButton.MinifigParts)_step) {
 				BoxCollider[] colliders = button.GetComponentsInChildren<BoxCollider>();
 				foreach(BoxCollider c in colliders) {
 					c.enabled = false;

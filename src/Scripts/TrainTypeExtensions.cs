@@ -3,7 +3,7 @@ using Lorrorio.Core;
 
 public static class TrainTypeExtensions
 {
-	public static List<int> GetTemplate (TrainType _type)
+	public static List<int> GetTemplate (this TrainType _type)
 	{
 		List<int> templates = new List<int>();
 		foreach(TrainType type in System.Enum.GetValues(typeof(TrainType)))

@@ -203,7 +203,7 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 					m_loadingTime.SetTime(result);
 				}
 				foreach (KeyValuePair<string, AssetBundleRef> pair in SingletonBehaviour<AssetBundleController>.Instance.bundles) {
-					if (pair.Value.state == AssetBundleRef.State.LOADING) {	// Loading if LOADING
+					if (pair.Value.state == BundleDownloadState.LOADING) {	// Loading if LOADING
 						loading.SetStatus("downloading " + pair.Value.name);
 						break;
 					}

@@ -8,6 +8,7 @@ public class TrainTutorial : MinigameTutorial {
 		Intro,
 		Initialize,
 		LoadCargo,
+		FIRST_TRUCK = LoadCargo,
 		UnloadCargo,
 		CrossCargo,
 		Reset,

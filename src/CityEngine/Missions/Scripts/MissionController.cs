@@ -18,7 +18,7 @@ public class MissionController : IndestructibleSingletonBehaviour<MissionControl
     {
         base.OnSingletonAwake();
 
-        if (SingletonBehaviour<MissionController>.Exists)
+        if (!SingletonBehaviour<MissionController>.Exists)
         {
             return;
         }

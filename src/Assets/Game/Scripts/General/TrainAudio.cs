@@ -1,5 +1,4 @@
 using UnityEngine;
-using Quadevex.AvatarKitchen;
 
 public class TrainAudio : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using Quadevex.AvatarKitchen;
 
 public class TreasureHunterAudio : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using LitJson;
-using Lorrorio.Core;
 using UnityEngine;
 using Lego;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CGRAudio;
+using AudioEnum = CGRAudio.AudioEnum;
 
 public class StormAction : MonoBehaviour {
     float time;

@@ -819,7 +819,7 @@ public class TutorialController : SingletonBehaviour<TutorialController>
 		
 		Neighborhood neighborhood = Neighborhood.GetById(TUT_NEIGHBORHOOD_ID);
 
-		neighborhood.Unlock(Neighborhood.UnlockType.VehicleParts);
+		neighborhood.Unlock(Neighborhood.UnlockType.Parts);
 		
 		BuildingLot lot = neighborhood.GetBuildingLot(TUT_BUILDINGLOT_ID);
 		lot.enabled = true;
@@ -827,7 +827,7 @@ public class TutorialController : SingletonBehaviour<TutorialController>
 		lot.LockItems();
 		
 		Neighborhood unlockNeighborhood = Neighborhood.GetById(TUT_UNLOCK_NEIGHBORHOOD_ID);
-		unlockNeighborhood.Unlock(Neighborhood.UnlockType.VehicleParts);
+		unlockNeighborhood.Unlock(Neighborhood.UnlockType.Parts);
 		
 		VehiclePartController.Instance.LockVehicle(TutorialController.Instance.unlockVehicle,1);
 		

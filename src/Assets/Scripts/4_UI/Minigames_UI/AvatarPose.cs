@@ -1,0 +1,10 @@
+/// <summary>
+/// The poses of the tutorial avatar.
+/// </summary>
+public enum AvatarPose
+{
+	None,
+	Hey,
+	GoodJob,
+	Sorry,
+}

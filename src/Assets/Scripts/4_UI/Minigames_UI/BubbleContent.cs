@@ -1,0 +1,9 @@
+/// <summary>
+/// What the tutorial bubble shows.
+/// </summary>
+public enum BubbleContent
+{
+	None,
+	Minifig,
+	Garage,
+}

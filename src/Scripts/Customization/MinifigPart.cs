@@ -1,0 +1,9 @@
+/// <summary>
+/// The parts of a minifig, indexing CustomMinifig's part arrays.
+/// </summary>
+public enum MinifigPart
+{
+	Head,
+	Body,
+	Legs,
+}

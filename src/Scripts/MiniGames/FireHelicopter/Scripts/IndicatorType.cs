@@ -1,0 +1,8 @@
+/// <summary>
+/// The targets the fire helicopter's indicators point at.
+/// </summary>
+public enum IndicatorType
+{
+	Fire,
+	Water,
+}
