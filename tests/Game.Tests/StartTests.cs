@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : IDisposable
+{
+	public StartTests() { Engine.Reset(); }
+	public void Dispose() { Engine.Reset(); }
+
+	[Fact]
+	public void TheStartGoesThroughTheLoadingScreenToTheHub()
+	{
+		List<string> levels = new List<string>();
+		List<float> progress = new List<float>();
+
+		Assert.True(Boot.Run(3000, levels.Add, progress.Add));
+
+		Assert.Equal(new[] { "Preloader", "Loading", "City_Mobile" }, levels);
+		Assert.Contains(0.9f, progress);
+		Assert.Equal(1f, progress[progress.Count - 1]);
+		Assert.Equal(0, QualitySettings.GetQualityLevel());
+		Assert.Equal(30, Application.targetFrameRate);
+	}
+}
