@@ -65,13 +65,7 @@ namespace UnityEngine
 			return s;
 		}
 
-		public void AddClip(AnimationClip c, string newName)
-		{
-			if (this[newName] == null) AddState(c, newName);
-		}
-
 		public bool isPlaying { get { return m_states.Exists(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
 
@@ -84,8 +78,6 @@ namespace UnityEngine
 			m_autoPlayed = true;
 			return true;
 		}
-
-		public void CrossFade(string animation) { Play(animation); }
 
 		public void Stop()
 		{

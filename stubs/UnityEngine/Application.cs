@@ -53,7 +53,6 @@ namespace UnityEngine
 		{
 			if (!s_levelNames.Contains(name)) s_levelNames.Add(name);
 			s_loadedLevelName = name;
-			Time.LevelLoaded();
 		}
 
 		internal static void Reset()

@@ -9,7 +9,7 @@ namespace UnityEngine
 		static readonly HashSet<string> s_buttons = new HashSet<string>(), s_buttonsBefore = new HashSet<string>();
 		static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 		static HashSet<KeyCode> s_frameKeys = new HashSet<KeyCode>(), s_frameKeysBefore = new HashSet<KeyCode>();
-		static HashSet<string> s_frameButtons = new HashSet<string>(), s_frameButtonsBefore = new HashSet<string>();
+		static HashSet<string> s_frameButtons = new HashSet<string>();
 		internal static Vector3 s_mousePosition;
 		internal static Touch[] s_touches = new Touch[0];
 		internal static Vector3 s_acceleration;
@@ -27,8 +27,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return !s_frameKeys.Contains(key) && s_frameKeysBefore.Contains(key); }
 
 		public static bool GetButton(string name) { return s_frameButtons.Contains(name); }
-		public static bool GetButtonDown(string name) { return s_frameButtons.Contains(name) && !s_frameButtonsBefore.Contains(name); }
-		public static bool GetButtonUp(string name) { return !s_frameButtons.Contains(name) && s_frameButtonsBefore.Contains(name); }
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
@@ -52,14 +50,13 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			s_frameKeysBefore = s_frameKeys;
-			s_frameButtonsBefore = s_frameButtons;
 		}
 
 		internal static void Reset()
 		{
 			s_keys.Clear(); s_buttons.Clear(); s_axes.Clear();
 			s_frameKeys = new HashSet<KeyCode>(); s_frameKeysBefore = new HashSet<KeyCode>();
-			s_frameButtons = new HashSet<string>(); s_frameButtonsBefore = new HashSet<string>();
+			s_frameButtons = new HashSet<string>();
 			s_mousePosition = Vector3.zero;
 			s_touches = new Touch[0];
 			s_acceleration = Vector3.zero;

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static float s_time, s_deltaTime, s_unscaledDeltaTime, s_realtime, s_levelLoadTime;
+		static float s_time, s_deltaTime, s_unscaledDeltaTime, s_realtime;
 		internal static float s_fixedTime;
 		internal static bool s_inFixedUpdate;
 		static int s_frameCount;
@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; }
 		public static float timeScale { get; set; }
 		public static float realtimeSinceStartup { get { return s_realtime; } }
-		public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
 		public static int frameCount { get { return s_frameCount; } }
 
 		static Time() { Reset(); }
@@ -28,11 +27,9 @@ namespace UnityEngine
 			s_realtime += dt;
 		}
 
-		internal static void LevelLoaded() { s_levelLoadTime = s_time; }
-
 		internal static void Reset()
 		{
-			s_time = s_deltaTime = s_unscaledDeltaTime = s_realtime = s_fixedTime = s_levelLoadTime = 0f;
+			s_time = s_deltaTime = s_unscaledDeltaTime = s_realtime = s_fixedTime = 0f;
 			s_frameCount = 0;
 			s_inFixedUpdate = false;
 			fixedDeltaTime = 0.02f;
