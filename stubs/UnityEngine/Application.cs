@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Application (Unity 4 API): levels (no scene files: Engine.Levels holds what a level builds), paths under a temporary folder, platform.
+// Stand-in for UnityEngine.Application (Unity 4 API): levels (no scene files: Engine.Levels holds what a level builds), paths under a temporary folder, platform,
+// and the log event (logMessageReceived) through which Debug's messages reach listeners.
 using System.Collections.Generic;
 using System.IO;
 
@@ -21,6 +22,17 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return Folder("Persistent"); } }
 		public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
 		internal static bool s_quit;
+
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		/// <summary>Every message Debug logs, as Unity hands its log to listeners.</summary>
+		public static event LogCallback logMessageReceived;
+
+		internal static void CallLogCallback(string condition, string stackTrace, LogType type)
+		{
+			LogCallback handler = logMessageReceived;
+			if (handler != null) handler(condition, stackTrace, type);
+		}
 
 		static Application() { Reset(); }
 

@@ -23,6 +23,14 @@ namespace UnityEngine
 		/// <summary>What each level holds: the host builds a level's objects here when Unity would load its scene.</summary>
 		public static readonly Dictionary<string, Action> Levels = new Dictionary<string, Action>();
 
+		/// <summary>The assembly holding the scripts, which Unity names Assembly-CSharp: Assembly.Load("Assembly-CSharp") finds it.</summary>
+		public static string ScriptsAssembly = "Game";
+
+		static Engine()
+		{
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => new AssemblyName(args.Name).Name == "Assembly-CSharp" ? Assembly.Load(ScriptsAssembly) : null;
+		}
+
 		class InvokeEntry { public MonoBehaviour owner; public string method; public float time; public float rate; }
 		class PendingLevel { public string name; public bool additive; public AsyncOperation op; public int frame; }
 

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Lorrorio.Unity.Debugger;
+using UnityEngine;
+using Xunit;
+
+public class DebuggerTests : IDisposable
+{
+	readonly List<string> m_log = new List<string>();
+
+	public DebuggerTests()
+	{
+		Engine.Reset();
+		Application.logMessageReceived += OnLog;
+	}
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		Engine.Reset();
+	}
+
+	void OnLog(string message, string stackTrace, LogType type) { m_log.Add(type + ": " + message); }
+
+	static string Type(ICommandLine commandLine, string input, KeyCode key, ref int historyIndex)
+	{
+		bool autoComplete = false, snapToEnd = false;
+		Engine.SetGUIEvent(new Event { type = EventType.KeyDown, keyCode = key });
+		return CommandLineDrawer.Draw(commandLine, input, ref historyIndex, ref autoComplete, ref snapToEnd);
+	}
+
+	// Job 1: a command typed on the command line runs, its answer is shown and the line kept in the history.
+	[Fact]
+	public void ATypedCommandRunsShowsItsAnswerAndIsKept()
+	{
+		CLI.Init();
+		LocalCommandLine commandLine = new LocalCommandLine();
+		int historyIndex = 0;
+
+		string left = Type(commandLine, "app.name", KeyCode.Return, ref historyIndex);
+
+		Assert.Equal("Log: AppName -> LegoCity", m_log.Last());
+		Assert.Equal("app.name", commandLine.History.Last());
+		Assert.Equal(commandLine.History.Count, historyIndex);
+		Assert.Equal(string.Empty, left);
+		Assert.Equal("app.name", Type(commandLine, string.Empty, KeyCode.UpArrow, ref historyIndex));
+	}
+
+	[Fact]
+	public void TabCompletesAUniqueCommandOrTheCommonPrefixOfSeveral()
+	{
+		CLI.Init();
+		LocalCommandLine commandLine = new LocalCommandLine();
+		int historyIndex = 0;
+		Assert.Equal("module.list;app.name", Type(commandLine, "module.list;app.na", KeyCode.Tab, ref historyIndex));
+		Assert.Equal("app.android.", Type(commandLine, "app.an", KeyCode.Tab, ref historyIndex));
+	}
+
+	[Fact]
+	public void AnUnknownCommandIsReportedAndTheOthersOfTheLineStillRun()
+	{
+		CLI.Init();
+		CLI.Execute("no.such.command; app.name");
+		Assert.Equal(new[] { "Warning: Unknown command 'no.such.command'", "Log: AppName -> LegoCity" }, m_log.ToArray());
+	}
+
+	public static int Lives { get; set; }
+	public static bool Paused { get; set; }
+
+	[Fact]
+	public void SettersParseTheirArgumentAndABoolWithoutOneToggles()
+	{
+		PropertyInfo lives = typeof(DebuggerTests).GetProperty("Lives");
+		PropertyInfo paused = typeof(DebuggerTests).GetProperty("Paused");
+		Assert.Equal("Set value of 'Lives' to '3'", CLIAutoCommands.IntSetterCommand(lives, null)(new[] { "lives", "3" }));
+		Assert.Equal("Argument at pos 1 is not a System.Int32.", CLIAutoCommands.IntSetterCommand(lives, null)(new[] { "lives", "x" }));
+		Assert.Equal(3, Lives);
+		Paused = false;
+		Assert.Equal("Toggled 'Paused' to True", CLIAutoCommands.BoolSetterCommand(paused, null)(new[] { "paused" }));
+		Assert.Equal("Toggled 'Paused' to False", CLIAutoCommands.BoolSetterCommand(paused, null)(new[] { "paused", "false" }));
+	}
+}
