@@ -5,6 +5,7 @@ using System.Reflection;
 using Lorrorio.Unity.Debugger;
 using UnityEngine;
 using Xunit;
+using DebugConsole = Lorrorio.Unity.Debugger.Console;
 
 public class DebuggerTests : IDisposable
 {
@@ -80,5 +81,47 @@ public class DebuggerTests : IDisposable
 		Paused = false;
 		Assert.Equal("Toggled 'Paused' to True", CLIAutoCommands.BoolSetterCommand(paused, null)(new[] { "paused" }));
 		Assert.Equal("Toggled 'Paused' to False", CLIAutoCommands.BoolSetterCommand(paused, null)(new[] { "paused", "false" }));
+	}
+
+	// Job 2: Unity's log messages reach the console as events of their type, shown by their first line.
+	[Fact]
+	public void UnityLogMessagesBecomeConsoleEventsOfTheirType()
+	{
+		DebugConsole console = new DebugConsole();
+		UnityConsoleAppender.SetConsole(console);
+
+		Debug.LogWarning("Low fuel\nat Truck.Update");
+
+		IConsoleEvent warning = console.Events.Last();
+		Assert.Equal(ConsoleEventType.Warning, warning.Type);
+		Assert.Equal("Low fuel", warning.MessageShort);
+		Assert.Equal("[WARNING]", warning.Type.GetPrefix());
+		Assert.Equal("UnityConsoleAppender attached", console.Events[0].Message);
+	}
+
+	[Fact]
+	public void AClickOnALogRowTogglesItsStackTraceAndCtrlLClearsTheConsole()
+	{
+		DebugConsole console = new DebugConsole();
+		UnityConsoleAppender.SetConsole(console);
+		Debug.LogError("Missing prefab");
+
+		Engine.SetGUIClick(string.Empty);
+		ConsoleDrawer.Draw(console, GUIStyle.none);
+		Assert.False(console.Events[0].ShowStackTrace);
+		Assert.True(console.Events[1].ShowStackTrace);
+
+		Engine.SetGUIEvent(new Event { type = EventType.KeyDown, keyCode = KeyCode.L, modifiers = EventModifiers.Control });
+		ConsoleDrawer.Draw(console, GUIStyle.none);
+		Assert.Empty(console.Events);
+	}
+
+	[Fact]
+	public void TheConsoleKeepsOnlyTheLastThousandEvents()
+	{
+		DebugConsole console = new DebugConsole();
+		for (int i = 0; i <= DebugConsole.kMaxLogEntries; i++) console.Log("line " + i);
+		Assert.Equal(DebugConsole.kMaxLogEntries, console.Events.Count);
+		Assert.Equal("line 1", console.Events[0].Message);
 	}
 }
