@@ -1,4 +1,4 @@
-// Stand-ins for the attributes Unity reads off scripts (Unity 4 API); RequireComponent is honoured by AddComponent.
+// Stand-ins for the attributes Unity reads off scripts (Unity 4 API); RequireComponent is honoured by AddComponent, RuntimeInitializeOnLoadMethod by the first level load.
 using System;
 
 namespace UnityEngine
@@ -20,6 +20,10 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
+
+	/// <summary>A static method Unity calls once the game has loaded (after the first level's objects awoke).</summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute

@@ -18,6 +18,7 @@ namespace UnityEngine
 		static readonly List<PendingLevel> s_pendingLevels = new List<PendingLevel>();
 		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 		static bool s_endOfFrame;
+		static bool s_launched;
 		static double s_fixedAccumulator;
 
 		/// <summary>What each level holds: the host builds a level's objects here when Unity would load its scene.</summary>
@@ -86,6 +87,7 @@ namespace UnityEngine
 			s_pendingLevels.Clear();
 			Levels.Clear();
 			s_fixedAccumulator = 0;
+			s_launched = false;
 			Time.Reset();
 			Input.Reset();
 			Application.Reset();
@@ -681,6 +683,23 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				{
 					if (!mb.m_destroyed && mb.m_awoken && mb.gameObject.activeInHierarchy) Invoke(mb, "OnLevelWasLoaded", Application.loadedLevel, true);
+				}
+			}
+			if (!s_launched)
+			{
+				s_launched = true;
+				RunInitializeOnLoadMethods();
+			}
+		}
+
+		// The game has loaded: Unity calls the scripts' [RuntimeInitializeOnLoadMethod] methods.
+		static void RunInitializeOnLoadMethods()
+		{
+			foreach (Type type in Assembly.Load(ScriptsAssembly).GetTypes())
+			{
+				foreach (MethodInfo m in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)) m.Invoke(null, null);
 				}
 			}
 		}

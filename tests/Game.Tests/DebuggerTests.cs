@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Lorrorio.Unity.Debugger;
+using Lorrorio.Unity.Debugger.Modules;
+using Lorrorio.Unity.Debugger.Modules.Inspector;
 using UnityEngine;
 using Xunit;
 using DebugConsole = Lorrorio.Unity.Debugger.Console;
@@ -30,6 +32,23 @@ public class DebuggerTests : IDisposable
 		bool autoComplete = false, snapToEnd = false;
 		Engine.SetGUIEvent(new Event { type = EventType.KeyDown, keyCode = key });
 		return CommandLineDrawer.Draw(commandLine, input, ref historyIndex, ref autoComplete, ref snapToEnd);
+	}
+
+	// A new launch of the player: the debugger's statics start empty, as in a new process.
+	static Debugger Launch()
+	{
+		typeof(Debugger).GetField("_exists", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		((System.Collections.IDictionary)typeof(ModuleManager).GetField("_modules", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		Application.LoadLevel("Preloader");
+		Engine.Step();
+		return UnityEngine.Object.FindObjectOfType<Debugger>();
+	}
+
+	static void Press(KeyCode key)
+	{
+		Engine.SetGUIEvent(new Event { type = EventType.KeyDown, keyCode = key });
+		Engine.Step();
+		Engine.SetGUIEvent(null);
 	}
 
 	// Job 1: a command typed on the command line runs, its answer is shown and the line kept in the history.
@@ -123,5 +142,47 @@ public class DebuggerTests : IDisposable
 		for (int i = 0; i <= DebugConsole.kMaxLogEntries; i++) console.Log("line " + i);
 		Assert.Equal(DebugConsole.kMaxLogEntries, console.Events.Count);
 		Assert.Equal("line 1", console.Events[0].Message);
+	}
+
+	// Job 3: the game's start makes the debugger root, with its windows and its modules, and the console runs what is typed.
+	[Fact]
+	public void TheGameStartsTheDebuggerRootWithItsWindowsAndModules()
+	{
+		Debugger root = Launch();
+		Assert.NotNull(root.GetComponent<GUIButtons>());
+		Assert.NotNull(root.GetComponent<UIVersion>());
+		Assert.NotNull(ModuleManager.GetModule<RuntimeInspector>());
+
+		Application.LoadLevel("City_Mobile");
+		Engine.Step();
+		Press(KeyCode.BackQuote);
+		Engine.SetGUIText("app.name");
+		Engine.Step();
+		Assert.True(DebuggerSharedGUI.IsPointInGUI(new Vector2(10f, 10f)));
+		Press(KeyCode.Return);
+
+		Assert.NotNull(root.GetComponent<GUIConsole>());
+		Assert.Equal("Log: AppName -> LegoCity", m_log.Last());
+	}
+
+	[Fact]
+	public void TheButtonPanelWalksCommandPanelGroupsAndRunsACommand()
+	{
+		Launch();
+		Press(KeyCode.F1);
+		Engine.SetGUIClick("App");
+		Engine.Step();
+		Engine.SetGUIClick("Name");
+		Engine.Step();
+		Assert.Equal("Log: AppName -> LegoCity", m_log.Last());
+	}
+
+	[Fact]
+	public void ASecondDebuggerRemovesItself()
+	{
+		Launch();
+		GameObject second = new GameObject("Debugger");
+		second.AddComponent<Debugger>();
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<Debugger>());
 	}
 }
