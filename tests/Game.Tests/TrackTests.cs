@@ -24,12 +24,19 @@ public class TrackTests : IDisposable
 		from.joint.connections = to;
 	}
 
+	// A: 10 straight then a quarter turn 10 long; B: 20 straight from A's end, behind A's joint
+	static void TwoTracks(out ArcTrack a, out ArcTrack b)
+	{
+		a = MakeTrack("A", Vector3.zero, Vector3.forward, 0, 10, 90, 10);
+		b = MakeTrack("B", a.endPoint, a.endDirection, 0, 20);
+		Join(a, b);
+	}
+
 	[Fact]
 	public void ARunnerFollowsTheTracksAcrossTheJointToTheEnd()
 	{
-		ArcTrack a = MakeTrack("A", Vector3.zero, Vector3.forward, 0, 10, 90, 10);
-		ArcTrack b = MakeTrack("B", a.endPoint, a.endDirection, 0, 20);
-		Join(a, b);
+		ArcTrack a, b;
+		TwoTracks(out a, out b);
 
 		GameObject car = new GameObject("car");
 		car.AddComponent<Movement>().maxSpeed = 10;
@@ -51,9 +58,8 @@ public class TrackTests : IDisposable
 	[Fact]
 	public void ATrainCarriesItsWagonOnTwoAxlesAlongTheTrack()
 	{
-		ArcTrack a = MakeTrack("A", Vector3.zero, Vector3.forward, 0, 10, 90, 10);
-		ArcTrack b = MakeTrack("B", a.endPoint, a.endDirection, 0, 20);
-		Join(a, b);
+		ArcTrack a, b;
+		TwoTracks(out a, out b);
 
 		GameObject wagon = new GameObject("wagon");
 		RailVehicle rail = wagon.AddComponent<RailVehicle>();
