@@ -187,9 +187,9 @@ public class User : IndestructibleSingletonBehaviour<User>
             }
         }
 
+        HandleDidLoad(m_data);
 		if (onDidLoad != null)
         {
-            HandleDidLoad(m_data);
             onDidLoad(m_data);
         }
 
@@ -240,8 +240,8 @@ public class User : IndestructibleSingletonBehaviour<User>
         if (onWillSave != null)
         {
             onWillSave.Invoke(m_data);
-            HandleWillSave(m_data);
         }
+        HandleWillSave(m_data);
 
         if (!GameController.IsLite())
         {
@@ -393,9 +393,9 @@ public class User : IndestructibleSingletonBehaviour<User>
 
         m_id = saveId;
 
+        HandleDidLoad(m_data);
         if (onDidLoad != null)
         {
-            HandleDidLoad(m_data);
             onDidLoad(m_data);
         }
     }

@@ -85,7 +85,7 @@ public class TransactionManager : IndestructibleSingletonBehaviour<TransactionMa
         foreach (CurrencyTransaction transac in m_userTransactions.transactions)
         {
             if (!transac.waitForResponse)
-                ApplyTransaction(transac);
+                StartCoroutine("ApplyTransaction", transac);
         }
     }
 

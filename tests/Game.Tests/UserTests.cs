@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class UserTests : IDisposable
+{
+	public UserTests() { Engine.Reset(); }
+	public void Dispose() { Engine.Reset(); }
+
+	// A new session of the game: the User of the last one is gone, a new one loads the save in Awake.
+	static User NewSession(UserSaveFormat format = UserSaveFormat.Prefs)
+	{
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.dataPath, "Data"));
+		User old = UnityEngine.Object.FindObjectOfType(typeof(User)) as User;
+		if (old) UnityEngine.Object.DestroyImmediate(old.gameObject);
+		GameObject go = new GameObject("User");
+		go.SetActive(false);
+		User user = go.AddComponent<User>();
+		user.format = format;
+		go.SetActive(true);
+		return user;
+	}
+
+	// Job 1: the player's progress survives the session in each save format.
+	[Theory]
+	[InlineData(UserSaveFormat.Prefs)]
+	[InlineData(UserSaveFormat.Xml)]
+	[InlineData(UserSaveFormat.Json)]
+	public void ASaveIsLoadedBackInTheNextSession(UserSaveFormat format)
+	{
+		User user = NewSession(format);
+		user.EarnStuds(120);
+		user.RemoveStuds(20);
+		user.SetTutorialStage(TutorialStage.Jobs);
+		user.SetBuildingType("NC01_1", BuildingType.PizzaShop);
+		user.SetNeighborhoodUnlocked("NC02", true);
+		user.SetMinifigUnlocked("Chef", true);
+		user.SetPromoUnlocked("CODE1", true);
+		user.Save();
+
+		user = NewSession(format);
+		Assert.Equal(100, user.GetStuds());
+		Assert.Equal(120, user.GetLifetimeStuds());
+		Assert.Equal(TutorialStage.Jobs, user.GetTutorialStage());
+		Assert.Equal(BuildingType.PizzaShop, user.GetBuildingType("NC01_1"));
+		Assert.True(user.GetNeighborhoodUnlocked("NC02"));
+		Assert.True(user.GetMinifigUnlocked("Chef"));
+		Assert.True(user.GetPromoUnlocked("CODE1"));
+	}
+
+	[Fact]
+	public void ARemoteSaveIsMergedWithTheLocalOne()
+	{
+		User user = NewSession();
+		user.EarnStuds(50);
+		user.SetBuildingType("NC01_1", BuildingType.PizzaShop);
+		user.SetPromoUnlocked("LOCAL", true);
+		user.Save();
+
+		UserData remote = new UserData();
+		remote.studs = 80;
+		remote.lifetimeStuds = 10;
+		remote.tutorialStage = TutorialStage.Completed;
+		remote.promoKeys.Add("REMOTE");
+		remote.promoValues.Add(true);
+		string xml = Lego.Serializer.SerializeObjectToString(new UserEncapsulateData(Lego.Serializer.Compress(Lego.Serializer.SerializeObjectToString(remote))));
+		user.LoadUserState(xml);
+		Engine.Run(3);
+
+		Assert.Equal(80, user.GetStuds());
+		Assert.Equal(50, user.GetLifetimeStuds());
+		Assert.Equal(TutorialStage.Completed, user.GetTutorialStage());
+		Assert.Equal(BuildingType.PizzaShop, user.GetBuildingType("NC01_1"));
+		Assert.True(user.GetPromoUnlocked("LOCAL") && user.GetPromoUnlocked("REMOTE"));
+	}
+
+	[Fact]
+	public void TheCityCameraComesBackWhereAndAsCloseAsItWasLeft()
+	{
+		User user = NewSession();
+		GameObject cam = new GameObject("Main Camera", typeof(CameraZoom));
+		cam.transform.position = new Vector3(10f, 50f, 20f);
+		cam.SendMessage("SetZoom", 0.8f);
+		user.SaveCityCameraPosition(cam);
+		Application.LoadLevel("Garage");
+		Engine.Step();
+
+		GameObject back = new GameObject("Main Camera", typeof(CameraZoom));
+		back.transform.position = new Vector3(0f, 50f, 0f);
+		user.LoadCityCameraPosition(back);
+
+		Assert.Equal(new Vector3(10f, 50f, 20f), back.transform.position);
+		Assert.Equal(0.8f, back.GetComponent<CameraZoom>().targetZoom);
+	}
+
+	// Job 2: studs earned and spent; the HUD counts up to them.
+	[Fact]
+	public void TheHudCountsTheStudsEarnedAndSpent()
+	{
+		User user = NewSession();
+		int earned = 0;
+		Callback<int> onEarn = a => earned += a;
+		Messenger<int>.AddListener("EarnStuds", onEarn);
+		GameObject hud = new GameObject("Studs", typeof(UILabel), typeof(UIStuds));
+		Engine.Step();
+
+		user.EarnStuds(1500);
+		Engine.Run(60);
+		Assert.Equal("1,500$", hud.GetComponent<UILabel>().text);
+
+		Assert.True(user.RemoveStuds(500));
+		Engine.Run(60);
+		Messenger<int>.RemoveListener("EarnStuds", onEarn);
+
+		Assert.Equal("1,000$", hud.GetComponent<UILabel>().text);
+		Assert.Equal(1500, earned);
+		Assert.Equal(1500, user.GetLifetimeStuds());
+		Assert.True(user.HasStuds(1000));
+		Assert.False(user.HasStuds(1001));
+	}
+
+	[Fact]
+	public void StudsThePlayerHasNotAreNotSpent()
+	{
+		User user = NewSession();
+		user.EarnStuds(30);
+
+		Assert.False(user.RemoveStuds(31));
+		Assert.False(user.EarnStuds(-5));
+		Assert.Equal(30, user.GetStuds());
+	}
+
+	// Job 3: studs deposited into the LEGO ID currency; the service refuses (never signed in), the deposit is reversed.
+	[Fact]
+	public void ARefusedDepositGivesTheStudsBack()
+	{
+		User user = NewSession();
+		TransactionManager.Instance.SetUser(user.userId);
+		user.EarnStuds(100);
+		Engine.Run(3);
+
+		Assert.Equal(100, user.GetStuds());
+		Assert.Equal(0, LegoAPI.Instance.Currency);
+		string queue = PlayerPrefs.GetString(TransactionManager.TRANSACTION_KEY);
+		Assert.Contains("user_default_transactions", queue);
+		Assert.DoesNotContain("<Transaction ", queue);
+		Assert.Equal(100, NewSession().GetStuds());
+	}
+
+	[Fact]
+	public void ATransactionLeftQueuedByTheLastSessionIsSentAgain()
+	{
+		Transactions left = new Transactions();
+		UserTransactions mine = new UserTransactions("u1_transactions");
+		mine.transactions.Add(new CurrencyTransaction("t1", 30, TransactionType.Withdraw));
+		left.userTransactions.Add(mine);
+		PlayerPrefs.SetString(TransactionManager.TRANSACTION_KEY, Lego.Serializer.SerializeObjectToString(left));
+		User user = NewSession();
+		user.EarnStuds(40);
+
+		TransactionManager.Instance.SetUser("u1");
+		TransactionManager.Instance.SendTransactionsToServer();
+		Engine.Run(3);
+
+		Assert.DoesNotContain("t1", PlayerPrefs.GetString(TransactionManager.TRANSACTION_KEY));
+		Assert.Equal(40, user.GetStuds());
+		Assert.Equal(0, LegoAPI.Instance.Currency);
+	}
+}
