@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -166,5 +168,141 @@ public class UserTests : IDisposable
 		Assert.DoesNotContain("t1", PlayerPrefs.GetString(TransactionManager.TRANSACTION_KEY));
 		Assert.Equal(40, user.GetStuds());
 		Assert.Equal(0, LegoAPI.Instance.Currency);
+	}
+
+	// A web server on 127.0.0.1 that answers each path from a table and keeps what was asked of it.
+	class LocalServer : IDisposable
+	{
+		readonly HttpListener m_listener = new HttpListener();
+		public readonly Dictionary<string, string> answers = new Dictionary<string, string>();
+		public readonly List<string> asked = new List<string>();
+		public readonly string url;
+
+		public LocalServer()
+		{
+			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			m_listener.Prefixes.Add(url);
+			m_listener.Start();
+			m_listener.BeginGetContext(Serve, null);
+		}
+
+		void Serve(IAsyncResult result)
+		{
+			HttpListenerContext context;
+			try { context = m_listener.EndGetContext(result); m_listener.BeginGetContext(Serve, null); }
+			catch (Exception) { return; }
+			string path = context.Request.Url.AbsolutePath;
+			string body = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();
+			string answer;
+			lock (asked) { asked.Add(context.Request.HttpMethod + " " + path + (body.Length > 0 ? " " + body : "")); answers.TryGetValue(path, out answer); }
+			context.Response.StatusCode = answer == null ? 500 : 200;
+			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(answer ?? "refused");
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+		}
+
+		public void Dispose() { m_listener.Close(); }
+	}
+
+	static void StepUntil(Func<bool> done)
+	{
+		DateTime end = DateTime.Now.AddSeconds(10);
+		while (!done() && DateTime.Now < end)
+		{
+			Engine.Step();
+			System.Threading.Thread.Sleep(5);
+		}
+	}
+
+	static void PointPortalAt(LocalServer server)
+	{
+		foreach (string field in new[] { "tokenURL", "balanceURL", "depositURL" })
+			typeof(LegoCurrencyManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, server.url + field.Replace("URL", "") + (field == "depositURL" ? "/" : ""));
+	}
+
+	// Job 4: the studs deposited on the web portal, checked against its balance.
+	[Fact]
+	public void StudsAreDepositedOnTheWebPortal()
+	{
+		User user = NewSession();
+		user.EarnStuds(300);
+		using (LocalServer portal = new LocalServer())
+		{
+			PointPortalAt(portal);
+			portal.answers["/balance"] = "<data><response>40</response></data>";
+			portal.answers["/token"] = "<data><response>TOK</response><checksum>c</checksum></data>";
+			portal.answers["/deposit/300/TOK"] = "<data><response>ok</response></data>";
+			GameObject web = new GameObject("LegoCurrency", typeof(LegoCurrencyManager), typeof(LegoCurrencyController));
+			List<string> heard = new List<string>();
+			Callback<bool> onIcon = b => heard.Add("icon " + b);
+			Callback<int> onDeposited = n => heard.Add("deposited " + n);
+			Messenger<bool>.AddListener("UpdateIconState", onIcon);
+			Messenger<int>.AddListener("StudsDeposited", onDeposited);
+
+			Messenger<LegoCurrencyManager.CurrentOperation>.Broadcast("BeginRequest", LegoCurrencyManager.CurrentOperation.CheckStatus);
+			StepUntil(() => heard.Count == 1);
+			portal.answers["/balance"] = "<data><response>340</response></data>";
+			web.GetComponent<LegoCurrencyManager>().TransferStudsToWeb();
+			StepUntil(() => heard.Count == 2);
+			Messenger<bool>.RemoveListener("UpdateIconState", onIcon);
+			Messenger<int>.RemoveListener("StudsDeposited", onDeposited);
+
+			Assert.Equal(new[] { "icon True", "deposited 300" }, heard);
+			Assert.Equal(new[] { "GET /balance", "GET /token", "POST /deposit/300/TOK " + LegoAPI.Instance.CalculateChecksum("300TOK", "YOUR_CHECKSUM_KEY"), "GET /balance" }, portal.asked);
+		}
+	}
+
+	[Fact]
+	public void ADepositThePortalRefusesOrMiscountsIsReportedFailed()
+	{
+		User user = NewSession();
+		user.EarnStuds(300);
+		using (LocalServer portal = new LocalServer())
+		{
+			PointPortalAt(portal);
+			portal.answers["/balance"] = "<data><response>40</response></data>";
+			portal.answers["/token"] = "<data><response>TOK</response><checksum>c</checksum></data>";
+			GameObject web = new GameObject("LegoCurrency", typeof(LegoCurrencyManager), typeof(LegoCurrencyController));
+			List<bool> results = new List<bool>();
+			Callback<bool> onResult = r => results.Add(r);
+			Messenger<bool>.AddListener("TransferResultReceived", onResult);
+
+			web.GetComponent<LegoCurrencyManager>().TransferStudsToWeb();
+			StepUntil(() => results.Count == 1);
+			portal.answers["/deposit/300/TOK"] = "<data><response>ok</response></data>";
+			web.GetComponent<LegoCurrencyManager>().TransferStudsToWeb();
+			StepUntil(() => results.Count == 2);
+			Messenger<bool>.RemoveListener("TransferResultReceived", onResult);
+
+			Assert.Equal(new[] { false, false }, results);
+			Assert.Equal(300, user.GetStuds());
+		}
+	}
+
+	[Fact]
+	public void WithoutAConnectionTheAnswerIsNotAwaited()
+	{
+		NewSession();
+		using (LocalServer portal = new LocalServer())
+		{
+			PointPortalAt(portal);
+			portal.answers["/balance"] = "<data><response>40</response></data>";
+			new GameObject("LegoCurrency", typeof(LegoCurrencyManager), typeof(LegoCurrencyController));
+			bool heard = false;
+			Callback<bool> onIcon = b => heard = true;
+			Messenger<bool>.AddListener("UpdateIconState", onIcon);
+			Application.internetReachability = NetworkReachability.NotReachable;
+
+			Messenger<LegoCurrencyManager.CurrentOperation>.Broadcast("BeginRequest", LegoCurrencyManager.CurrentOperation.CheckStatus);
+			Engine.Run(20);
+			System.Threading.Thread.Sleep(200);
+			Engine.Run(20);
+			Messenger<bool>.RemoveListener("UpdateIconState", onIcon);
+
+			Assert.False(heard);
+		}
 	}
 }
