@@ -217,10 +217,14 @@ public class UserTests : IDisposable
 		}
 	}
 
-	static void PointPortalAt(LocalServer server)
+	// The portal's URLs pointed at the local server, which knows a balance of 40 and a token; the scene's currency object.
+	static LegoCurrencyManager OpenPortal(LocalServer server)
 	{
 		foreach (string field in new[] { "tokenURL", "balanceURL", "depositURL" })
 			typeof(LegoCurrencyManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, server.url + field.Replace("URL", "") + (field == "depositURL" ? "/" : ""));
+		server.answers["/balance"] = "<data><response>40</response></data>";
+		server.answers["/token"] = "<data><response>TOK</response><checksum>c</checksum></data>";
+		return new GameObject("LegoCurrency", typeof(LegoCurrencyManager), typeof(LegoCurrencyController)).GetComponent<LegoCurrencyManager>();
 	}
 
 	// Job 4: the studs deposited on the web portal, checked against its balance.
@@ -231,11 +235,8 @@ public class UserTests : IDisposable
 		user.EarnStuds(300);
 		using (LocalServer portal = new LocalServer())
 		{
-			PointPortalAt(portal);
-			portal.answers["/balance"] = "<data><response>40</response></data>";
-			portal.answers["/token"] = "<data><response>TOK</response><checksum>c</checksum></data>";
+			LegoCurrencyManager web = OpenPortal(portal);
 			portal.answers["/deposit/300/TOK"] = "<data><response>ok</response></data>";
-			GameObject web = new GameObject("LegoCurrency", typeof(LegoCurrencyManager), typeof(LegoCurrencyController));
 			List<string> heard = new List<string>();
 			Callback<bool> onIcon = b => heard.Add("icon " + b);
 			Callback<int> onDeposited = n => heard.Add("deposited " + n);
@@ -245,7 +246,7 @@ public class UserTests : IDisposable
 			Messenger<LegoCurrencyManager.CurrentOperation>.Broadcast("BeginRequest", LegoCurrencyManager.CurrentOperation.CheckStatus);
 			StepUntil(() => heard.Count == 1);
 			portal.answers["/balance"] = "<data><response>340</response></data>";
-			web.GetComponent<LegoCurrencyManager>().TransferStudsToWeb();
+			web.TransferStudsToWeb();
 			StepUntil(() => heard.Count == 2);
 			Messenger<bool>.RemoveListener("UpdateIconState", onIcon);
 			Messenger<int>.RemoveListener("StudsDeposited", onDeposited);
@@ -262,18 +263,15 @@ public class UserTests : IDisposable
 		user.EarnStuds(300);
 		using (LocalServer portal = new LocalServer())
 		{
-			PointPortalAt(portal);
-			portal.answers["/balance"] = "<data><response>40</response></data>";
-			portal.answers["/token"] = "<data><response>TOK</response><checksum>c</checksum></data>";
-			GameObject web = new GameObject("LegoCurrency", typeof(LegoCurrencyManager), typeof(LegoCurrencyController));
+			LegoCurrencyManager web = OpenPortal(portal);
 			List<bool> results = new List<bool>();
 			Callback<bool> onResult = r => results.Add(r);
 			Messenger<bool>.AddListener("TransferResultReceived", onResult);
 
-			web.GetComponent<LegoCurrencyManager>().TransferStudsToWeb();
+			web.TransferStudsToWeb();
 			StepUntil(() => results.Count == 1);
 			portal.answers["/deposit/300/TOK"] = "<data><response>ok</response></data>";
-			web.GetComponent<LegoCurrencyManager>().TransferStudsToWeb();
+			web.TransferStudsToWeb();
 			StepUntil(() => results.Count == 2);
 			Messenger<bool>.RemoveListener("TransferResultReceived", onResult);
 
@@ -288,9 +286,7 @@ public class UserTests : IDisposable
 		NewSession();
 		using (LocalServer portal = new LocalServer())
 		{
-			PointPortalAt(portal);
-			portal.answers["/balance"] = "<data><response>40</response></data>";
-			new GameObject("LegoCurrency", typeof(LegoCurrencyManager), typeof(LegoCurrencyController));
+			OpenPortal(portal);
 			bool heard = false;
 			Callback<bool> onIcon = b => heard = true;
 			Messenger<bool>.AddListener("UpdateIconState", onIcon);
