@@ -103,6 +103,47 @@ public class CityMissionTests : IDisposable
 		return Lego.Serializer.DeserializeStringToObject<UserData>(Lego.Serializer.Decompress(saved.Data));
 	}
 
+	// A component on the object at the path under root, the path's objects made as needed.
+	static T At<T>(GameObject root, string path) where T : Component
+	{
+		Transform t = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = t.Find(name);
+			t = next != null ? next : Child(t.gameObject, name).transform;
+		}
+		if (path == "") t = root.transform;
+		T c = t.GetComponent<T>();
+		return c != null ? c : t.gameObject.AddComponent<T>();
+	}
+
+	// The minigame popup of the city's UI: three difficulty items and the progress badge.
+	static InitLaunchMinigame MakeMinigamePopup()
+	{
+		GameObject popup = new GameObject("MiniGamePopup");
+		for (int i = 0; i < 3; i++)
+		{
+			At<BoxCollider>(popup, "GridRoot/item" + i);
+			At<LaunchMinigameOnClick>(popup, "GridRoot/item" + i);
+			At<DifficultyBadgeHandler>(popup, "GridRoot/item" + i + "/Animation");
+			foreach (string sprite in new[] { "icon", "iconBG", "btnHolder" })
+				At<UISprite>(popup, "GridRoot/item" + i + "/Animation/" + sprite);
+		}
+		foreach (string sprite in new[] { "icon", "iconHolder", "badgeHolder" })
+			At<UISprite>(popup, "DifficultyProgressBadge/" + sprite);
+		At<UIStripDifficultyPopup>(popup, "").difficultyParts = new[] { popup.transform.Find("DifficultyProgressBadge").gameObject };
+		popup.SetActive(false);
+
+		GameObject init = new GameObject("Initializer");
+		init.SetActive(false);
+		InitLaunchMinigame launch = init.AddComponent<InitLaunchMinigame>();
+		launch.miniGamePopup = popup;
+		launch.blur = new GameObject("Blur");
+		launch.blur.SetActive(false);
+		init.SetActive(true);
+		return launch;
+	}
+
 	static void LoadCity(Action build)
 	{
 		Engine.Levels["City"] = build;
@@ -147,5 +188,42 @@ public class CityMissionTests : IDisposable
 		Engine.Step();
 		UIMission shown = GameObject.FindObjectOfType<UIMission>();
 		Assert.Equal("1/2", shown.progressMission.text);
+	}
+
+	[Fact]
+	public void WinsUnlockDifficultiesAndAClickLaunchesALevelOfThatDifficulty()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MakeLauncher();
+		LoadCity(() => MakeMinigameScore());
+		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, false);
+		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Assert.Equal(2, Saved().wins[JobType.Police.ToIndex()]);
+
+		InitLaunchMinigame init = MakeMinigamePopup();
+		GameObject button = new GameObject("PoliceJob");
+		button.SetActive(false);
+		ShowMiniGamePopup show = button.AddComponent<ShowMiniGamePopup>();
+		show.type = JobType.Police;
+		show.badge = button.AddComponent<UISprite>();
+		button.SetActive(true);
+		button.SendMessage("OnClick");
+
+		// two wins reach the easy goal: easy and medium open, hard locked; the beginner's popup is stripped
+		GameObject popup = init.miniGamePopup;
+		Assert.True(popup.activeSelf && init.blur.activeSelf);
+		Assert.True(popup.transform.Find("GridRoot/item1").collider.enabled);
+		Assert.False(popup.transform.Find("GridRoot/item2").collider.enabled);
+		Assert.Equal(1f, popup.transform.Find("GridRoot/item1/Animation/icon").GetComponent<UISprite>().alpha);
+		Assert.True(popup.transform.Find("GridRoot/item2/Animation/icon").GetComponent<UISprite>().alpha < 1f);
+		Assert.False(popup.transform.Find("DifficultyProgressBadge").gameObject.activeSelf);
+		Assert.Equal("policeChaseIcon", popup.transform.Find("GridRoot/item0/Animation/icon").GetComponent<UISprite>().spriteName);
+
+		popup.transform.Find("GridRoot/item1").SendMessage("OnClick");
+		Engine.Run(10);
+		Assert.Contains(Application.loadedLevelName, new[] { "Chase_01_M", "Chase_02_M" });
+		Assert.Equal(1, User.Instance.GetCurrentDifficutly());
+		Assert.Equal(Application.loadedLevelName, User.Instance.GetCurrentLevel());
 	}
 }
