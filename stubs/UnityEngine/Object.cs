@@ -61,7 +61,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type).ToArray(); }
+		// The array is of the asked type, as Unity's is, so that callers may cast it ("as UICustom[]").
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> all = Engine.FindAll(type);
+			Object[] result = (Object[])Array.CreateInstance(type, all.Count);
+			all.CopyTo(result);
+			return result;
+		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 

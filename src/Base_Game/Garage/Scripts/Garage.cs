@@ -4,7 +4,7 @@ using UnityEngine;
 /// The garage showroom: when a vehicle is selected it builds it once on each platform of the turntable
 /// (GarageCirclePlatform's targets), the plain vehicle first and then each customization, whose decals are
 /// offset by DecalController; GarageCirclePlatform reads them back through GetCurrentVehicles. It opens on the
-/// vehicle User.garage names, and a new category shows that category's default vehicle, as UIGarage does.
+/// vehicle User.garage names (its category's default, Police for none), and a new category shows that category's default vehicle, as UIGarage does.
 /// </summary>
 public class Garage : MonoBehaviour
 {
@@ -28,7 +28,7 @@ public class Garage : MonoBehaviour
 		string vehicle = garage.vehicle;
 		if (string.IsNullOrEmpty(vehicle))
 		{
-			vehicle = SingletonBehaviour<VehiclePartController>.Instance.GetDefaultVehicleForCategory(garage.category);
+			vehicle = SingletonBehaviour<VehiclePartController>.Instance.GetDefaultVehicleForCategory((VehicleType)Mathf.Max((int)garage.category, 1));
 		}
 		OnSelectVehicle(vehicle);
 	}
