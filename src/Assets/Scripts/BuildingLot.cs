@@ -182,7 +182,7 @@ public class BuildingLot : Lot
 		{
 			if (tag.type != buildingType)
 			{
-				if (tag.category != BuildingCategory.LowPoly)
+				if (tag.category == BuildingCategory.LowPoly)
 				{
 					CreateBuilding(tag.type, BuildingCategory.Rig);
 					animation = (ConstructionAnimation)m_modelContainer.GetComponentInChildren(typeof(ConstructionAnimation));

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class CityBuildingTests : IDisposable
+{
+	public CityBuildingTests() { Engine.Reset(); }
+	public void Dispose() { Engine.Reset(); }
+
+	// ---------------------------------------------------------------- the city scene's pieces
+
+	static GameObject Inactive(string name, Transform parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent) go.transform.parent = parent;
+		go.SetActive(false);
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	static TextAsset Data(string name)
+	{
+		return Resources.Load("GameData/" + name, typeof(TextAsset)) as TextAsset;
+	}
+
+	// The city camera, looking straight down on the origin from above.
+	static GameObject CityCamera()
+	{
+		GameObject go = Inactive("Main Camera");
+		go.tag = "MainCamera";
+		go.transform.position = new Vector3(0f, 100f, 0f);
+		go.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		go.AddComponent<Camera>();
+		go.AddComponent<CameraZoom>();
+		go.AddComponent<TopDownFocusCamera>();
+		go.AddComponent<TopDownRotateCamera>();
+		go.AddComponent<TopDownWorldDragCamera>().useFixedHeight = true;
+		go.AddComponent<TopDownKeyboardCamera>();
+		go.AddComponent<LotInput>();
+		go.SetActive(true);
+		return go;
+	}
+
+	// A building prefab (low poly) or its construction rig: bricks under a root that ConstructionAnimation drops in.
+	static GameObject Building(string name, bool rig, int itemSpots)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<BuildingProp>().buildingGroup = BuildingGroup.City;
+		if (rig)
+		{
+			GameObject root = Child(go, "Bricks");
+			for (int i = 0; i < 3; i++) Child(root, "Brick" + i).transform.localPosition = new Vector3(i, 0f, 0f);
+			ConstructionAnimation anim = go.AddComponent<ConstructionAnimation>();
+			anim.root = root.transform;
+		}
+		for (int i = 0; i < itemSpots; i++)
+		{
+			GameObject spot = Inactive("Spot" + i, go.transform);
+			Child(spot, "Model");
+			spot.AddComponent<BoxCollider>();
+			spot.AddComponent<ItemLot>().mask = ItemCategory.Bench | ItemCategory.Tree;
+			spot.SetActive(true);
+		}
+		return Engine.MakePrefab(go);
+	}
+
+	static BuildingController Buildings()
+	{
+		GameObject go = Inactive("BuildingController");
+		BuildingController controller = go.AddComponent<BuildingController>();
+		controller.asset = Data("BuildingsCost");
+		int count = Enum.GetValues(typeof(BuildingType)).Length;
+		controller.buildingPrefabs = new GameObject[count];
+		controller.constructionPrefabs = new GameObject[count];
+		foreach (BuildingType type in new[] { BuildingType.School, BuildingType.Hospital })
+		{
+			controller.buildingPrefabs[(int)type] = Building(type.ToString(), false, 2);
+			controller.constructionPrefabs[(int)type] = Building(type + "_Rig", true, 0);
+		}
+		controller.emptyLot = Engine.MakePrefab(new GameObject("EmptyLot"));
+		go.SetActive(true);
+
+		GameObject items = Inactive("ItemController");
+		items.AddComponent<ItemController>().asset = Data("Items");
+		items.SetActive(true);
+		return controller;
+	}
+
+	static BuildingLot Lot(string id, Vector3 position)
+	{
+		GameObject go = Inactive("BuildingLot");
+		go.transform.position = position;
+		Child(go, "Model");
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.center = new Vector3(0f, 8f, 0f);
+		box.size = new Vector3(24f, 16f, 16f);
+		BuildingLot lot = go.AddComponent<BuildingLot>();
+		lot.id = id;
+		go.SetActive(true);
+		return lot;
+	}
+
+	// The building menu as the city's UI holds it: a grid of building buttons made from an icon prefab, a confirm and a close button.
+	static UIBuildingMenu BuildingMenu()
+	{
+		GameObject icon = new GameObject("BuildingIcon");
+		icon.AddComponent<BoxCollider>();
+		icon.AddComponent<UIToggle>();
+		icon.AddComponent<UIGridIndex>();
+		GameObject panel = Child(icon, "Panel");
+		Child(panel, "LiteVersion").AddComponent<UISprite>();
+		Child(panel, "Cost").AddComponent<UILabel>();
+		Child(icon, "Box").AddComponent<UISprite>();
+		Child(icon, "Selected").AddComponent<UISprite>();
+		UIBuildingConstructButton button = icon.AddComponent<UIBuildingConstructButton>();
+		button.sprite = Child(icon, "Icon").AddComponent<UISprite>();
+		Engine.MakePrefab(icon);
+
+		GameObject go = Inactive("UIBuildingMenu");
+		GameObject root = Child(go, "Animation");
+		GameObject grid = Child(root, "Grid");
+		UIGridShift shift = grid.AddComponent<UIGridShift>();
+		shift.grid = grid.AddComponent<UIGrid>();
+		shift.arrowLeft = Arrow(root, "Left");
+		shift.arrowRight = Arrow(root, "Right");
+		GameObject confirm = Child(root, "Confirm");
+		confirm.AddComponent<BoxCollider>();
+		confirm.AddComponent<UIConfirmConstruction>();
+		GameObject close = Child(root, "Close");
+		close.AddComponent<BoxCollider>();
+		close.AddComponent<UILotInputUnselect>();
+		UIBuildingMenu menu = go.AddComponent<UIBuildingMenu>();
+		menu.animationRoot = root.transform;
+		menu.buildingGroup = BuildingGroup.City;
+		menu.buildingIcon = icon;
+		go.SetActive(true);
+		return menu;
+	}
+
+	static UISprite Arrow(GameObject parent, string name)
+	{
+		GameObject arrow = Child(parent, name);
+		arrow.AddComponent<BoxCollider>();
+		arrow.AddComponent<UIButton>();
+		return Child(arrow, "Sprite").AddComponent<UISprite>();
+	}
+
+	static void Click()
+	{
+		Engine.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+		Engine.SetMouseButton(0, true);
+		Engine.Step();
+		Engine.SetMouseButton(0, false);
+		Engine.Step();
+	}
+
+	static GameObject ButtonOf(UIBuildingMenu menu, BuildingType type)
+	{
+		return UIBuildingMenu.GetButton(type).gameObject;
+	}
+
+	// ---------------------------------------------------------------- 1. buy and construct a building on a lot
+
+	[Fact]
+	public void AClickedLotBuysTheChosenBuildingRewindsTheOldOneAndSavesItsType()
+	{
+		CityCamera();
+		Buildings();
+		UIBuildingMenu menu = BuildingMenu();
+		User.Instance.SetBuildingType("NC01_1", BuildingType.School);
+		User.Instance.EarnStuds(1000);
+		BuildingLot lot = Lot("NC01_1", Vector3.zero);
+		List<CityAudio.Audio> sounds = new List<CityAudio.Audio>();
+		Callback<CityAudio.Audio, string> onAudio = (a, s) => sounds.Add(a);
+		Messenger<CityAudio.Audio, string>.AddListener("Audio", onAudio);
+		Engine.Run(3);
+		Assert.Equal(BuildingType.School, lot.buildingType);
+
+		Click();
+		Engine.Run(60);
+		Assert.True(menu.visible);
+
+		ButtonOf(menu, BuildingType.Hospital).SendMessage("OnClick");
+		UIBuildingMenu.GetConfirmButton().SendMessage("OnClick");
+		Engine.Run(300);
+		Messenger<CityAudio.Audio, string>.RemoveListener("Audio", onAudio);
+
+		Assert.Equal(400, User.Instance.GetStuds());
+		Assert.Equal(BuildingType.Hospital, lot.buildingType);
+		UnityEngine.Object.DestroyImmediate(User.Instance.gameObject);
+		Assert.Equal(BuildingType.Hospital, User.Instance.GetBuildingType("NC01_1"));
+		BuildingTag tag = lot.modelContainer.GetComponentInChildren<BuildingTag>();
+		Assert.Equal(BuildingCategory.LowPoly, tag.category);
+		Assert.Equal(new[] { CityAudio.Audio.RewindBrick, CityAudio.Audio.Contruction }, sounds.FindAll(a => a != CityAudio.Audio.SelectBuilding).GetRange(0, 2));
+	}
+}
