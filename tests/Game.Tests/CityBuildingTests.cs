@@ -64,11 +64,20 @@ public class CityBuildingTests : IDisposable
 		for (int i = 0; i < itemSpots; i++)
 		{
 			GameObject spot = Inactive("Spot" + i, go.transform);
+			spot.transform.localPosition = new Vector3(6f * i, 0f, 0f);
 			Child(spot, "Model");
 			spot.AddComponent<BoxCollider>();
 			spot.AddComponent<ItemLot>().mask = ItemCategory.Bench | ItemCategory.Tree;
 			spot.SetActive(true);
 		}
+		return Engine.MakePrefab(go);
+	}
+
+	static GameObject Item(string name, ItemCategory category)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent<ItemProp>().category = category;
 		return Engine.MakePrefab(go);
 	}
 
@@ -89,7 +98,9 @@ public class CityBuildingTests : IDisposable
 		go.SetActive(true);
 
 		GameObject items = Inactive("ItemController");
-		items.AddComponent<ItemController>().asset = Data("Items");
+		ItemController itemController = items.AddComponent<ItemController>();
+		itemController.asset = Data("Items");
+		itemController.itemPrefabs = new[] { Item("Bench", ItemCategory.Bench), Item("Tree", ItemCategory.Tree), Item("Fountain", ItemCategory.Decoration) };
 		items.SetActive(true);
 		return controller;
 	}
@@ -108,10 +119,9 @@ public class CityBuildingTests : IDisposable
 		return lot;
 	}
 
-	// The building menu as the city's UI holds it: a grid of building buttons made from an icon prefab, a confirm and a close button.
-	static UIBuildingMenu BuildingMenu()
+	static GameObject MenuIcon<T>(string name) where T : Component
 	{
-		GameObject icon = new GameObject("BuildingIcon");
+		GameObject icon = new GameObject(name);
 		icon.AddComponent<BoxCollider>();
 		icon.AddComponent<UIToggle>();
 		icon.AddComponent<UIGridIndex>();
@@ -120,15 +130,17 @@ public class CityBuildingTests : IDisposable
 		Child(panel, "Cost").AddComponent<UILabel>();
 		Child(icon, "Box").AddComponent<UISprite>();
 		Child(icon, "Selected").AddComponent<UISprite>();
-		UIBuildingConstructButton button = icon.AddComponent<UIBuildingConstructButton>();
-		button.sprite = Child(icon, "Icon").AddComponent<UISprite>();
-		Engine.MakePrefab(icon);
+		icon.AddComponent<T>();
+		return icon;
+	}
 
-		GameObject go = Inactive("UIBuildingMenu");
+	// A lot menu as the city's UI holds it (still inactive): its grid of buttons with the arrows that shift it, a confirm and a close button.
+	static T LotMenu<T>(string name) where T : UILotMenu
+	{
+		GameObject go = Inactive(name);
 		GameObject root = Child(go, "Animation");
-		GameObject grid = Child(root, "Grid");
-		UIGridShift shift = grid.AddComponent<UIGridShift>();
-		shift.grid = grid.AddComponent<UIGrid>();
+		UIGridShift shift = go.AddComponent<UIGridShift>();
+		shift.grid = Child(root, "Grid").AddComponent<UIGrid>();
 		shift.arrowLeft = Arrow(root, "Left");
 		shift.arrowRight = Arrow(root, "Right");
 		GameObject confirm = Child(root, "Confirm");
@@ -137,11 +149,29 @@ public class CityBuildingTests : IDisposable
 		GameObject close = Child(root, "Close");
 		close.AddComponent<BoxCollider>();
 		close.AddComponent<UILotInputUnselect>();
-		UIBuildingMenu menu = go.AddComponent<UIBuildingMenu>();
+		T menu = go.AddComponent<T>();
 		menu.animationRoot = root.transform;
+		return menu;
+	}
+
+	static UIItemMenu ItemMenu()
+	{
+		GameObject icon = MenuIcon<UIItemConstructButton>("ItemIcon");
+		icon.GetComponent<UIItemConstructButton>().iconSprite = Child(icon, "Icon").AddComponent<UISprite>();
+		UIItemMenu menu = LotMenu<UIItemMenu>("UIItemMenu");
+		menu.itemIcon = Engine.MakePrefab(icon);
+		menu.gameObject.SetActive(true);
+		return menu;
+	}
+
+	static UIBuildingMenu BuildingMenu()
+	{
+		GameObject icon = MenuIcon<UIBuildingConstructButton>("BuildingIcon");
+		icon.GetComponent<UIBuildingConstructButton>().sprite = Child(icon, "Icon").AddComponent<UISprite>();
+		UIBuildingMenu menu = LotMenu<UIBuildingMenu>("UIBuildingMenu");
 		menu.buildingGroup = BuildingGroup.City;
-		menu.buildingIcon = icon;
-		go.SetActive(true);
+		menu.buildingIcon = Engine.MakePrefab(icon);
+		menu.gameObject.SetActive(true);
 		return menu;
 	}
 
@@ -153,18 +183,24 @@ public class CityBuildingTests : IDisposable
 		return Child(arrow, "Sprite").AddComponent<UISprite>();
 	}
 
-	static void Click()
+	// A tap on the screen point above a world point, as LotInput reads it.
+	static void Click(Vector3 world)
 	{
-		Engine.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+		Engine.SetMousePosition(Camera.main.WorldToScreenPoint(world));
 		Engine.SetMouseButton(0, true);
 		Engine.Step();
 		Engine.SetMouseButton(0, false);
 		Engine.Step();
 	}
 
-	static GameObject ButtonOf(UIBuildingMenu menu, BuildingType type)
+	// The city with its camera and controllers, and the user's school on lot NC01_1 at the origin.
+	static BuildingLot SchoolLot(int studs)
 	{
-		return UIBuildingMenu.GetButton(type).gameObject;
+		CityCamera();
+		Buildings();
+		User.Instance.SetBuildingType("NC01_1", BuildingType.School);
+		User.Instance.EarnStuds(studs);
+		return Lot("NC01_1", Vector3.zero);
 	}
 
 	// ---------------------------------------------------------------- 1. buy and construct a building on a lot
@@ -172,23 +208,19 @@ public class CityBuildingTests : IDisposable
 	[Fact]
 	public void AClickedLotBuysTheChosenBuildingRewindsTheOldOneAndSavesItsType()
 	{
-		CityCamera();
-		Buildings();
+		BuildingLot lot = SchoolLot(1000);
 		UIBuildingMenu menu = BuildingMenu();
-		User.Instance.SetBuildingType("NC01_1", BuildingType.School);
-		User.Instance.EarnStuds(1000);
-		BuildingLot lot = Lot("NC01_1", Vector3.zero);
 		List<CityAudio.Audio> sounds = new List<CityAudio.Audio>();
 		Callback<CityAudio.Audio, string> onAudio = (a, s) => sounds.Add(a);
 		Messenger<CityAudio.Audio, string>.AddListener("Audio", onAudio);
 		Engine.Run(3);
 		Assert.Equal(BuildingType.School, lot.buildingType);
 
-		Click();
+		Click(Vector3.zero);
 		Engine.Run(60);
 		Assert.True(menu.visible);
 
-		ButtonOf(menu, BuildingType.Hospital).SendMessage("OnClick");
+		UIBuildingMenu.GetButton(BuildingType.Hospital).SendMessage("OnClick");
 		UIBuildingMenu.GetConfirmButton().SendMessage("OnClick");
 		Engine.Run(300);
 		Messenger<CityAudio.Audio, string>.RemoveListener("Audio", onAudio);
@@ -200,5 +232,31 @@ public class CityBuildingTests : IDisposable
 		BuildingTag tag = lot.modelContainer.GetComponentInChildren<BuildingTag>();
 		Assert.Equal(BuildingCategory.LowPoly, tag.category);
 		Assert.Equal(new[] { CityAudio.Audio.RewindBrick, CityAudio.Audio.Contruction }, sounds.FindAll(a => a != CityAudio.Audio.SelectBuilding).GetRange(0, 2));
+	}
+
+	// ---------------------------------------------------------------- 2. place an item on a lot's spot
+
+	[Fact]
+	public void AnItemPlacedOnASpotIsPaidForAndSavedUnderItsBuildingLot()
+	{
+		BuildingLot lot = SchoolLot(100);
+		BuildingMenu();
+		UIItemMenu menu = ItemMenu();
+		Engine.Run(3);
+		Click(Vector3.zero);
+		Engine.Run(60);
+
+		Click(new Vector3(6f, 0f, 0f));
+		Engine.Run(2);
+		Assert.True(menu.visible);
+		Assert.Null(UIItemMenu.GetButton("Fountain")); // locked: not offered
+		UIItemMenu.GetButton("Bench").SendMessage("OnClick");
+		UIItemMenu.GetConfirmButton().SendMessage("OnClick");
+
+		Assert.Equal(50, User.Instance.GetStuds());
+		BuildingItem item = ItemController.Instance.GetItemListForLot("NC01_1")[0];
+		Assert.Equal("L2", item.spotID);
+		Assert.Equal("Bench", item.name);
+		Assert.Equal("Bench", lot.GetComponentsInChildren<ItemLot>()[1].modelContainer.GetChild(0).name);
 	}
 }

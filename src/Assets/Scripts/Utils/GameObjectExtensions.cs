@@ -8,7 +8,7 @@ public static class GameObjectExtensions
 {
 	public static T GetComponentInParents<T>(this GameObject gameObject) where T : Component
 	{
-		for (Transform t = gameObject.transform; t != null; t = t.parent)
+		for (Transform t = gameObject.transform.parent; t != null; t = t.parent)
 		{
 			T component = t.GetComponent<T>();
 			if (component != null)
