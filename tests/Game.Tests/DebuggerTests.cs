@@ -185,4 +185,36 @@ public class DebuggerTests : IDisposable
 		second.AddComponent<Debugger>();
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<Debugger>());
 	}
+
+	// Job 4: a key shows the hierarchy of live objects; a click selects one, whose fields the inspector shows and edits.
+	[Fact]
+	public void TheHierarchySelectsAnObjectWhoseFieldsTheInspectorEdits()
+	{
+		GameObject root = Launch().gameObject;
+		DebuggerSharedGUI.SetSharedSkin(new GUISkin());
+		root.AddComponent<GUIHierarchy>();
+		root.AddComponent<GUIInspector>();
+		CLI.Execute("module.load runtimeinspector");
+		GameObject truck = new GameObject("Truck");
+		Engine.Run(60);
+
+		Press(KeyCode.F2);
+		Engine.SetGUIEvent(new Event { type = EventType.Layout });
+		Engine.Step();
+		Engine.SetGUIClick("Truck");
+		Engine.Step();
+		Engine.SetGUIText("7");
+		Engine.Step();
+
+		Assert.Equal("Truck", GUIInspector.inspectedObject.name);
+		Assert.Equal(new Vector3(7f, 0f, 0f), truck.transform.localPosition);
+	}
+
+	[Fact]
+	public void AVector4FieldKeepsEveryComponentOfWhatIsTyped()
+	{
+		Engine.SetGUIText("0.5");
+		Vector4 typed = RuntimeGUILayout.Vector4Field("Tint", new Vector4(1f, 2f, 3f, 4f));
+		Assert.Equal(new Vector4(1f, 2f, 3f, 0.5f), typed);
+	}
 }
