@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Lorrorio.Unity.Debugger;
 using Lorrorio.Unity.Debugger.Modules;
+using Lorrorio.Unity.Debugger.Modules.Fps;
 using Lorrorio.Unity.Debugger.Modules.Inspector;
 using UnityEngine;
 using Xunit;
@@ -216,5 +217,24 @@ public class DebuggerTests : IDisposable
 		Engine.SetGUIText("0.5");
 		Vector4 typed = RuntimeGUILayout.Vector4Field("Tint", new Vector4(1f, 2f, 3f, 4f));
 		Assert.Equal(new Vector4(1f, 2f, 3f, 0.5f), typed);
+	}
+
+	// Job 5: the frame-rate module samples every half second of frames and hands each sample on; the counter and graph show and hide by command.
+	[Fact]
+	public void TheFrameRateIsSampledEveryHalfSecondForTheCounterAndGraph()
+	{
+		Debugger root = Launch();
+		CLI.Execute("fps.gui show; fps.graph show");
+		FPS fps = ModuleManager.GetModule<FPS>();
+		List<float> samples = new List<float>();
+		fps.Sample += samples.Add;
+
+		Engine.Run(21, 0.025f);
+
+		Assert.Single(samples);
+		Assert.Equal(40f, fps.Fps, 0.5f);
+		Assert.NotNull(root.GetComponent<GUIFPS>());
+		CLI.Execute("fps.graph hide");
+		Assert.Null(root.GetComponent<GUIFPSGraph>());
 	}
 }

@@ -1,0 +1,4 @@
+namespace Lorrorio.Unity.Debugger.Modules.Fps
+{
+    public delegate void SampleDelegate(float fps);
+}
