@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		static void Hand(object message, LogType type)
 		{
-			Application.CallLogCallback(message == null ? "Null" : message.ToString(), new System.Diagnostics.StackTrace(2, true).ToString(), type);
+			Application.CallLogCallback(message == null ? "Null" : message.ToString(), new System.Diagnostics.StackTrace(2, false).ToString(), type);
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

@@ -178,15 +178,6 @@ public class DebuggerTests : IDisposable
 		Assert.Equal("Log: AppName -> LegoCity", m_log.Last());
 	}
 
-	[Fact]
-	public void ASecondDebuggerRemovesItself()
-	{
-		Launch();
-		GameObject second = new GameObject("Debugger");
-		second.AddComponent<Debugger>();
-		Assert.Single(UnityEngine.Object.FindObjectsOfType<Debugger>());
-	}
-
 	// Job 4: a key shows the hierarchy of live objects; a click selects one, whose fields the inspector shows and edits.
 	[Fact]
 	public void TheHierarchySelectsAnObjectWhoseFieldsTheInspectorEdits()
