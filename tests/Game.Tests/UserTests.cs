@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using UnityEngine;
@@ -300,5 +301,38 @@ public class UserTests : IDisposable
 
 			Assert.False(heard);
 		}
+	}
+
+	// What the game logs while an action runs.
+	static string Logged(Action action)
+	{
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
+	// Job 5: crooks caught for the web rewards: at lifetime-stud thresholds, after a won job, and on a click.
+	[Fact]
+	public void CrooksAreCaughtForStudsWinsAndClicks()
+	{
+		User user = NewSession();
+		CTCController.Instance.SetData("<crooks><stud1>11</stud1><stud3>13</stud3><policegamemedium>21</policegamemedium><bank>31</bank></crooks>");
+		GameObject crook = new GameObject("Crook", typeof(CatchCrookOnClick));
+		crook.GetComponent<CatchCrookOnClick>().key = "bank";
+		user.SetCurrentDifficulty(1);
+
+		string log = Logged(() =>
+		{
+			user.EarnStuds(999);
+			user.EarnStuds(1);
+			Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, false);
+			Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+			crook.SendMessage("OnClick");
+		});
+
+		Assert.Equal(new[] { "13", "21", "31" }, System.Text.RegularExpressions.Regex.Matches(log, @"crook (\d+)").Select(m => m.Groups[1].Value));
 	}
 }

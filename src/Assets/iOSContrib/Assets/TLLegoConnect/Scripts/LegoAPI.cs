@@ -31,6 +31,7 @@ public class LegoAPI : IndestructibleSingletonBehaviour<LegoAPI>
 
     public void CatchCrook(string id)
     {
+        Debug.Log("LegoAPI: not signed in, crook " + id + " not caught");
     }
 
     public void Deposit(string id, int amount)
