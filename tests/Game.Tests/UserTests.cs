@@ -306,11 +306,11 @@ public class UserTests : IDisposable
 	// What the game logs while an action runs.
 	static string Logged(Action action)
 	{
-		System.IO.TextWriter console = Console.Out;
-		System.IO.StringWriter log = new System.IO.StringWriter();
-		Console.SetOut(log);
+		System.Text.StringBuilder log = new System.Text.StringBuilder();
+		Application.LogCallback onLog = (message, stack, type) => log.AppendLine(message);
+		Application.logMessageReceived += onLog;
 		try { action(); }
-		finally { Console.SetOut(console); }
+		finally { Application.logMessageReceived -= onLog; }
 		return log.ToString();
 	}
 
