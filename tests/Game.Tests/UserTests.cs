@@ -9,7 +9,7 @@ using Xunit;
 public class UserTests : IDisposable
 {
 	public UserTests() { Engine.Reset(); }
-	public void Dispose() { Engine.Reset(); }
+	public void Dispose() { Engine.Reset(); GameController.lite = false; }
 
 	// A new session of the game: the User of the last one is gone, a new one loads the save in Awake.
 	static User NewSession(UserSaveFormat format = UserSaveFormat.Prefs)
@@ -334,5 +334,55 @@ public class UserTests : IDisposable
 		});
 
 		Assert.Equal(new[] { "13", "21", "31" }, System.Text.RegularExpressions.Regex.Matches(log, @"crook (\d+)").Select(m => m.Groups[1].Value));
+	}
+
+	// Job 6: what the lite build hides and locks in the city once the tutorial is done.
+	[Fact]
+	public void TheLiteCityHidesTheRedeemCodeAndLocksAllButItsVehicles()
+	{
+		GameController.lite = true;
+		Application.LoadLevel("City");
+		Engine.Step();
+		User user = NewSession();
+		user.SetTutorialStage(TutorialStage.Completed);
+		GameObject hud = new GameObject("UI Root");
+		hud.tag = "UIRoot";
+		Transform path = hud.transform;
+		foreach (string part in "Camera/Anchor - Left/Buttons/Redeem Code Button".Split('/'))
+		{
+			GameObject child = new GameObject(part);
+			child.transform.parent = path;
+			path = child.transform;
+		}
+		GameObject redeem = path.gameObject;
+		new GameObject("LiteVersionController", typeof(LiteVersionController));
+		Engine.Run(3);
+
+		Assert.False(redeem);
+		Assert.True(VehiclePartController.Instance.IsUnlocked("police_car"));
+		Assert.False(VehiclePartController.Instance.IsUnlocked("police_truck"));
+		Assert.False(VehiclePartController.Instance.IsUnlocked("car_generic"));
+	}
+
+	[Fact]
+	public void TheLitePlazaLeavesOneMinifigToCustomize()
+	{
+		GameController.lite = true;
+		Application.LoadLevel("Plaza");
+		Engine.Step();
+		NewSession();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject go = new GameObject("Minifig" + i, typeof(BoxCollider));
+			go.SetActive(false);
+			CustomMinifig minifig = go.AddComponent<CustomMinifig>();
+			minifig.head = minifig.body = minifig.legs = new SkinnedMeshRenderer[0];
+			go.SetActive(true);
+		}
+		new GameObject("LiteVersionController", typeof(LiteVersionController));
+		Engine.Run(3);
+
+		CustomMinifig[] minifigs = UnityEngine.Object.FindObjectsOfType(typeof(CustomMinifig)) as CustomMinifig[];
+		Assert.Equal(new[] { false, false, true, false }, minifigs.Select(m => m.collider.enabled));
 	}
 }

@@ -1,14 +1,16 @@
 /// <summary>
 /// The build's own settings: which edition this is, and how cinematics and the screen are shown.
-/// This build is the full game, played inside the LEGO app (not lite, not standalone).
+/// This build is the full game, played inside the LEGO app (not standalone); lite is the switch the lite build turns on.
 /// </summary>
 public static class GameController
 {
 	private static bool s_cinematicUIEnabled = true;
 
+	public static bool lite = false;
+
 	public static bool IsLite()
 	{
-		return false;
+		return lite;
 	}
 
 	public static bool IsStandAlone()
