@@ -385,4 +385,30 @@ public class UserTests : IDisposable
 		CustomMinifig[] minifigs = UnityEngine.Object.FindObjectsOfType(typeof(CustomMinifig)) as CustomMinifig[];
 		Assert.Equal(new[] { false, false, true, false }, minifigs.Select(m => m.collider.enabled));
 	}
+
+	// Job 7: a click on a mission button is tracked as a Google Analytics event, pushed to the web page's _gaq.
+	[Fact]
+	public void AMissionClickIsTrackedAsAnAnalyticsEvent()
+	{
+		GameObject button = new GameObject("Mission", typeof(ShowMissionProgressOnClick));
+		button.GetComponent<ShowMissionProgressOnClick>().id = "M12";
+		Engine.Step();
+
+		string log = Logged(() => button.SendMessage("OnClick"));
+
+		Assert.Contains("ExternalCall _gaq.push([\"_trackEvent\",\"Neighborhoods\",\"MissionClicked\",\"M12\",0])", log);
+	}
+
+	[Fact]
+	public void AnEventWithoutALabelIsSentWithAnEmptyOneAndItsValueAsANumber()
+	{
+		Dictionary<string, string> props = new Dictionary<string, string>();
+		props["category"] = "Minigame";
+		props["action"] = "Score";
+		props["value"] = "1500";
+
+		string log = Logged(() => AnalyticsManager.Instance.LogEvent(props));
+
+		Assert.Contains("_gaq.push([\"_trackEvent\",\"Minigame\",\"Score\",\"\",1500])", log);
+	}
 }
