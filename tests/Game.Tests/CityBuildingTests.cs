@@ -259,4 +259,52 @@ public class CityBuildingTests : IDisposable
 		Assert.Equal("Bench", item.name);
 		Assert.Equal("Bench", lot.GetComponentsInChildren<ItemLot>()[1].modelContainer.GetChild(0).name);
 	}
+
+	// ---------------------------------------------------------------- 3. customise a building's five parts
+
+	static GameObject Part(string name)
+	{
+		GameObject go = new GameObject(name);
+		Child(go, name);
+		return Engine.MakePrefab(go);
+	}
+
+	[Fact]
+	public void AClickedBuildingFocusesTheToolCameraAndPart3RightAdvancesPartThree()
+	{
+		GameObject cam = Inactive("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0f, 100f, 0f);
+		cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<BuildingToolCamera>().layer = 1 << 0;
+		cam.SetActive(true);
+		GameObject toolUI = new GameObject("BuildingToolUI");
+		toolUI.SetActive(false);
+		GameObject hud = Inactive("UI Root");
+		hud.AddComponent<UIBuidlingToolControler>().buildingToolUI = toolUI;
+		hud.SetActive(true);
+		GameObject tool = Inactive("BuildingCustomization");
+		BuildingCustomizationController controller = tool.AddComponent<BuildingCustomizationController>();
+		controller.buildingParts = new[] { Part("A"), Part("B"), Part("C") };
+		tool.SetActive(true);
+		GameObject building = Inactive("Building");
+		building.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
+		for (int i = 1; i <= 5; i++) Child(Child(building, "Part" + i + "Container"), "Part");
+		building.AddComponent<BuildingTemplate>();
+		building.SetActive(true);
+		UIButton button = new GameObject("Part3Right").AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(controller.UpdateBuilding));
+		Engine.Run(2);
+
+		Click(building.transform.position);
+		Engine.Run(200);
+		Assert.True(toolUI.activeSelf);
+		Assert.True(Vector3.Distance(cam.transform.position, new Vector3(0f, 1f, 10f)) < 0.1f);
+
+		button.SendMessage("OnClick");
+		Engine.Step();
+		Assert.Equal("B", building.transform.Find("Part3Container/Part").GetChild(0).name);
+		Assert.Equal("A", building.transform.Find("Part2Container/Part").GetChild(0).name);
+	}
 }
