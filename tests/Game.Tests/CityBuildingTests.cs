@@ -31,14 +31,20 @@ public class CityBuildingTests : IDisposable
 		return Resources.Load("GameData/" + name, typeof(TextAsset)) as TextAsset;
 	}
 
-	// The city camera, looking straight down on the origin from above.
-	static GameObject CityCamera()
+	// The main camera (still inactive), looking straight down on the origin from above.
+	static GameObject MainCamera()
 	{
 		GameObject go = Inactive("Main Camera");
 		go.tag = "MainCamera";
 		go.transform.position = new Vector3(0f, 100f, 0f);
 		go.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 		go.AddComponent<Camera>();
+		return go;
+	}
+
+	static GameObject CityCamera()
+	{
+		GameObject go = MainCamera();
 		go.AddComponent<CameraZoom>();
 		go.AddComponent<TopDownFocusCamera>();
 		go.AddComponent<TopDownRotateCamera>();
@@ -54,6 +60,7 @@ public class CityBuildingTests : IDisposable
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<BuildingProp>().buildingGroup = BuildingGroup.City;
+		if (!rig) go.AddComponent<BuildingJob>().job = name == "School" ? JobType.Police : JobType.NONE;
 		if (rig)
 		{
 			GameObject root = Child(go, "Bricks");
@@ -272,11 +279,7 @@ public class CityBuildingTests : IDisposable
 	[Fact]
 	public void AClickedBuildingFocusesTheToolCameraAndPart3RightAdvancesPartThree()
 	{
-		GameObject cam = Inactive("Main Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0f, 100f, 0f);
-		cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		cam.AddComponent<Camera>();
+		GameObject cam = MainCamera();
 		cam.AddComponent<BuildingToolCamera>().layer = 1 << 0;
 		cam.SetActive(true);
 		GameObject toolUI = new GameObject("BuildingToolUI");
@@ -306,5 +309,72 @@ public class CityBuildingTests : IDisposable
 		Engine.Step();
 		Assert.Equal("B", building.transform.Find("Part3Container/Part").GetChild(0).name);
 		Assert.Equal("A", building.transform.Find("Part2Container/Part").GetChild(0).name);
+	}
+
+	// ---------------------------------------------------------------- 4. unlock and buy a neighbourhood
+
+	// A neighbourhood as the city holds it: its active and locked roots, its unlock UI with the cost label, a road with
+	// its traffic joints, an event spawn, a vehicle part spawn and a police job spot; lots come under the active root.
+	static Neighborhood District(string id, bool unlocked, params Vector3[] lots)
+	{
+		GameObject go = Inactive(id);
+		GameObject active = Child(go, "Active");
+		GameObject locked = Child(go, "Locked");
+		GameObject ui = Child(locked, "UI");
+		UIButton unlock = Child(ui, "Unlock").AddComponent<UIButton>();
+		ui.AddComponent<UINeighborhood>().unlockButton = unlock;
+		Child(ui, "Cost").AddComponent<UILabel>().gameObject.AddComponent<UINeighborhoodCost>();
+		GameObject road = Child(active, "Road");
+		Child(Child(road, "Traffic Joints"), "Joint_Top");
+		Child(active, "EventSpawn").AddComponent<CityEventSpawn>();
+		Child(active, "PartSpawn").AddComponent<VehiclePartSpawn>();
+		Child(active, "JobSpot").AddComponent<Job>().availableJobs = JobType.Police;
+		foreach (Vector3 position in lots) Lot(null, position).transform.parent = active.transform;
+		Neighborhood district = go.AddComponent<Neighborhood>();
+		go.AddComponent<JobDispatcher>();
+		district.neighborhoodId = id;
+		district.unlocked = unlocked;
+		district.activeRoot = active;
+		district.lockRoot = locked;
+		district.roads = new[] { road.AddComponent<Road>() };
+		district.events = active.GetComponentsInChildren<CityEventSpawn>();
+		return district;
+	}
+
+	static void NeighborhoodControllers()
+	{
+		GameObject go = Inactive("NeighborhoodController");
+		go.AddComponent<NeighborhoodController>().asset = Data("NeighborhoodsCost");
+		go.AddComponent<VehiclePartDispatcher>();
+		go.AddComponent<CityEventController>().prefabsEvent = new GameObject[0];
+		go.AddComponent<MinigameLauncher>().asset = Data("Minigames");
+		GameObject sign = new GameObject("PoliceSign");
+		sign.AddComponent<BoxCollider>();
+		sign.AddComponent<LaunchMinigameOnClick>().type = JobType.Police;
+		go.AddComponent<JobController>().signPrefabs = new[] { Engine.MakePrefab(sign) };
+		go.SetActive(true);
+	}
+
+	[Fact]
+	public void ABoughtNeighborhoodCostsItsPriceAndOpensItsRoadsPartsAndJobs()
+	{
+		User.Instance.EarnStuds(3000);
+		Neighborhood district = District("NC02", false);
+		district.gameObject.SetActive(true);
+		NeighborhoodControllers();
+		Engine.Run(3);
+		Assert.False(district.activeRoot.activeSelf);
+
+		district.GetComponentInChildren<UINeighborhood>().unlockButton.SendMessage("OnClick");
+		Engine.Run(3);
+
+		Assert.Equal(500, User.Instance.GetStuds());
+		Assert.True(User.Instance.GetNeighborhoodUnlocked("NC02"));
+		Assert.False(district.lockRoot.activeSelf);
+		Assert.True(district.roads[0].traffic_Top && district.roads[0].pedestrians_Top);
+		Assert.True(district.roads[0].transform.Find("Traffic Joints/Joint_Top").gameObject.activeSelf);
+		GameObject part = UnityEngine.Object.FindObjectOfType<VehiclePartDispatcher>().Dispatch(VehicleType.Fire);
+		Assert.Equal("PartSpawn", part.transform.parent.name);
+		Assert.Equal(JobType.Police, district.transform.Find("Active/JobSpot").GetComponentInChildren<LaunchMinigameOnClick>().type);
 	}
 }
