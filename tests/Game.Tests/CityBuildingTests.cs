@@ -377,4 +377,36 @@ public class CityBuildingTests : IDisposable
 		Assert.Equal("PartSpawn", part.transform.parent.name);
 		Assert.Equal(JobType.Police, district.transform.Find("Active/JobSpot").GetComponentInChildren<LaunchMinigameOnClick>().type);
 	}
+
+	// ---------------------------------------------------------------- 5. jobs in the city's buildings
+
+	[Fact]
+	public void ASchoolsPoliceSignOnItsLotLaunchesAChaseLevel()
+	{
+		Buildings();
+		User.Instance.SetBuildingType("NC01_1", BuildingType.School);
+		Neighborhood district = District("NC01", true, Vector3.zero);
+		district.transform.Find("Active/JobSpot").GetComponent<Job>().availableJobs = JobType.Fire;
+		district.gameObject.SetActive(true);
+		NeighborhoodControllers();
+		UISprite badge = null;
+		Engine.Levels["Loading"] = () =>
+		{
+			GameObject screen = Inactive("UILoading");
+			UILoading loading = screen.AddComponent<UILoading>();
+			loading.badge = badge = Child(screen, "Badge").AddComponent<UISprite>();
+			loading.gameIcon = Child(screen, "Icon").AddComponent<UITexture>();
+			screen.SetActive(true);
+		};
+		Engine.Run(5);
+
+		BuildingLot lot = district.GetBuildingLot("NC01_1");
+		LaunchMinigameOnClick sign = lot.GetComponentInChildren<LaunchMinigameOnClick>();
+		Assert.Equal("Job Police", sign.name);
+		sign.Invoke("OnClick", 0f); // in a frame, as NGUI delivers it
+		Engine.Run(20);
+
+		Assert.Equal("badgeLoadingChase", badge.spriteName);
+		Assert.Equal("Chase_01_E", Application.loadedLevelName);
+	}
 }

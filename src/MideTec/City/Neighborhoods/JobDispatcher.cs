@@ -3,14 +3,13 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Puts the minigame jobs of a neighborhood on view: a job marker (jobPrefab, which holds a LaunchMinigameOnClick)
+/// Puts the minigame jobs of a neighborhood on view: a job sign (JobController.CreateSign, which holds a LaunchMinigameOnClick)
 /// on a free Job spot of its children that offers the job's type, or on a building lot whose building offers one
 /// (GlobalDispatch). The neighborhood sends "DispatchJobs" once its jobs are unlocked; numberMissions caps the
 /// markers of each type (index JobType.ToIndex()).
 /// </summary>
 public class JobDispatcher : MonoBehaviour
 {
-	public GameObject jobPrefab;
 	public int defaultNumberMissions = 1;
 	
 	[HideInInspector] public int[] numberMissions = new int[Enum.GetValues(typeof(JobType)).Length];
@@ -179,17 +178,19 @@ public class JobDispatcher : MonoBehaviour
 	
 	private GameObject CreateMarker(JobType type, Transform place)
 	{
-		GameObject marker = (jobPrefab != null) ? Instantiate(jobPrefab) as GameObject : new GameObject("Job");
+		int difficulty = SingletonBehaviour<MinigameLauncher>.Instance.GetDifficultyLevel(type);
+		GameObject marker = SingletonBehaviour<JobController>.Instance.CreateSign(type, difficulty) ?? new GameObject("Job");
 		marker.name = "Job " + type;
 		marker.transform.parent = place;
 		marker.transform.localPosition = Vector3.zero;
 		marker.transform.localRotation = Quaternion.identity;
 		
 		LaunchMinigameOnClick launcher = marker.GetComponentInChildren<LaunchMinigameOnClick>();
-		if (launcher == null)
+		if (launcher == null) {
 			launcher = marker.AddComponent<LaunchMinigameOnClick>();
+			launcher.difficulty = difficulty;
+		}
 		launcher.type = type;
-		launcher.difficulty = SingletonBehaviour<MinigameLauncher>.Instance.GetDifficultyLevel(type);
 		return marker;
 	}
 }
