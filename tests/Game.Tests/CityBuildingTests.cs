@@ -409,4 +409,72 @@ public class CityBuildingTests : IDisposable
 		Assert.Equal("badgeLoadingChase", badge.spriteName);
 		Assert.Equal("Chase_01_E", Application.loadedLevelName);
 	}
+
+	// ---------------------------------------------------------------- 6. the city camera
+
+	// The city camera at 60 degrees over the origin, inside a 100 x 100 area; returns the point of the ground it looks at.
+	static GameObject TiltedCityCamera()
+	{
+		GameObject go = MainCamera();
+		go.transform.position = new Vector3(0f, 50f, -50f / Mathf.Tan(60f * Mathf.Deg2Rad));
+		go.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
+		go.AddComponent<CameraZoom>();
+		go.AddComponent<TopDownFocusCamera>();
+		go.AddComponent<TopDownRotateCamera>().useFixedHeight = true;
+		go.AddComponent<TopDownWorldDragCamera>().useFixedHeight = true;
+		go.AddComponent<TopDownKeyboardCamera>().sensitivity = 100f;
+		go.SetActive(true);
+		TopDownBoundingArea area = new GameObject("CameraArea").AddComponent<TopDownBoundingArea>();
+		area.area = new Vector2(100f, 100f);
+		area.target = go.transform;
+		return go;
+	}
+
+	static Vector3 LookedAt(GameObject camera)
+	{
+		return MathUtil.PointOnRayAtHeight(new Ray(camera.transform.position, camera.transform.forward), 0f);
+	}
+
+	[Fact]
+	public void TheCityCameraPansByDragAndKeysInsideItsAreaAndZooms()
+	{
+		GameObject cam = TiltedCityCamera();
+		Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+		Engine.SetMousePosition(centre);
+		Engine.Run(2);
+
+		Engine.SetMouseButton(0, true);
+		Engine.Step();
+		Engine.SetMousePosition(centre + new Vector3(100f, 0f, 0f));
+		Engine.Run(60);
+		Engine.SetMouseButton(0, false);
+		Engine.Run(60);
+		Assert.True(LookedAt(cam).x < -5f);
+
+		Engine.SetAxis("Horizontal", 1f);
+		Engine.Run(100);
+		Engine.SetAxis("Horizontal", 0f);
+		Assert.Equal(50f, LookedAt(cam).x, 1);
+
+		cam.SendMessage("SetZoom", 1f);
+		Engine.Run(200);
+		Assert.Equal(20f, cam.GetComponent<Camera>().fieldOfView, 0);
+	}
+
+	[Fact]
+	public void TheCityCameraCentresOnAFocusAndTurnsWhenAsked()
+	{
+		GameObject cam = TiltedCityCamera();
+		Transform target = new GameObject("Target").transform;
+		target.position = new Vector3(20f, 0f, 30f);
+		Engine.Run(2);
+
+		cam.SendMessage("Focus", target);
+		cam.GetComponent<TopDownRotateCamera>().RotateBy(90f);
+		Engine.Run(300);
+
+		Assert.False(cam.GetComponent<TopDownKeyboardCamera>().enabled);
+		Assert.True(Vector3.Distance(LookedAt(cam), target.position) < 0.5f);
+		Assert.Equal(90f, cam.transform.eulerAngles.y, 0);
+	}
 }
