@@ -144,6 +144,39 @@ public class CityMissionTests : IDisposable
 		return launch;
 	}
 
+	// The promo screen: the code entry (NGUI input whose onSubmit calls UIPromo.OnSubmit, its shake tween), the grid
+	// of promo elements, the minifig that cheers an unlock.
+	static UIInputCustom MakePromoScreen(params string[] codes)
+	{
+		GameObject screen = new GameObject("UIPromo");
+		screen.SetActive(false);
+		screen.AddComponent<UIPanel>();
+		UIPromo promo = screen.AddComponent<UIPromo>();
+		promo.codeEntry = Child(screen, "CodeEntry");
+		UIInputCustom input = promo.codeEntry.AddComponent<UIInputCustom>();
+		input.label = promo.inputLabel = promo.codeEntry.AddComponent<UILabel>();
+		TweenPosition shake = promo.codeEntry.AddComponent<TweenPosition>();
+		shake.to = new Vector3(10, 0, 0);
+		shake.style = UITweener.Style.PingPong;
+		shake.duration = 0.1f;
+		shake.enabled = false;
+		EventDelegate.Add(input.onSubmit, promo.OnSubmit);
+		promo.keyboardSprite = Child(screen, "Keyboard").AddComponent<UISprite>();
+		promo.minifig = Child(screen, "Minifig");
+		promo.promoGrid = Child(screen, "Grid");
+		promo.promoGrid.AddComponent<UIGrid>();
+		promo.promoGrid.AddComponent<SpringPanel>();
+		foreach (string code in codes)
+		{
+			UIPromoElement element = Child(promo.promoGrid, code).AddComponent<UIPromoElement>();
+			element.code = code;
+			element.unlocked = Child(element.gameObject, "Unlocked");
+			Child(element.unlocked, "Title").AddComponent<UILabel>();
+		}
+		screen.SetActive(true);
+		return input;
+	}
+
 	static void LoadCity(Action build)
 	{
 		Engine.Levels["City"] = build;
@@ -225,5 +258,58 @@ public class CityMissionTests : IDisposable
 		Assert.Contains(Application.loadedLevelName, new[] { "Chase_01_M", "Chase_02_M" });
 		Assert.Equal(1, User.Instance.GetCurrentDifficutly());
 		Assert.Equal(Application.loadedLevelName, User.Instance.GetCurrentLevel());
+	}
+
+	[Fact]
+	public void ATypedCodeOrItsAliasUnlocksItsPromoAndAnUnknownCodeShakesTheEntry()
+	{
+		UIInputCustom input = MakePromoScreen("STUDS1000");
+		GameObject screen = input.transform.parent.gameObject;
+		screen.SetActive(true);
+		Engine.Step();
+
+		input.value = "nocode";
+		input.Submit();
+		Engine.Step();
+		Assert.True(input.GetComponent<TweenPosition>().enabled);
+		Engine.Run(20);
+		Assert.False(input.GetComponent<TweenPosition>().enabled);
+		Assert.Equal(Vector3.zero, input.transform.localPosition);
+
+		input.value = "legocity";
+		input.Submit();
+		Engine.Run(150);
+		Assert.Equal(1000, User.Instance.GetStuds());
+		Assert.True(Saved().studs == 1000);
+		Assert.Equal("STUDS1000", screen.transform.Find("Grid/STUDS1000/Unlocked/Title").GetComponent<UILabel>().text);
+		Assert.Equal("", input.value);
+	}
+
+	[Fact]
+	public void EachKindOfPromoUnlocksWhatItNamesOnce()
+	{
+		GameObject buildings = new GameObject("Buildings");
+		buildings.SetActive(false);
+		BuildingController bc = buildings.AddComponent<BuildingController>();
+		bc.asset = new TextAsset("<Buildings><Building name=\"School\" unlocked=\"false\">100</Building></Buildings>");
+		bc.buildingPrefabs = bc.constructionPrefabs = new GameObject[0];
+		buildings.SetActive(true);
+		int successes = 0;
+		Callback<string> onSuccess = code => successes++;
+		Messenger<string>.AddListener("UnlockPromoSuccess", onSuccess);
+
+		foreach (string code in new[] { "school", "FIREFIGHTER", "Bicycle", "BLURCHASE", "DOUBLECHASE", "SCHOOL" })
+			PromoController.Instance.UnlockPromo(code);
+		Messenger<string>.RemoveListener("UnlockPromoSuccess", onSuccess);
+
+		Assert.Equal(5, successes);
+		Assert.True(bc.IsUnlocked(BuildingType.School));
+		Assert.True(User.Instance.GetMinifigUnlocked("firefighterA"));
+		Assert.True(ItemController.Instance.IsUnlocked("prefab_bicycle"));
+		Assert.True(PromoController.Instance.IsSpecialPromoActive(PromoSpecial.MotionBlur, JobType.Police));
+		Assert.False(PromoController.Instance.IsSpecialPromoActive(PromoSpecial.MotionBlur, JobType.Fire));
+		// the multiplier doubles one minigame's studs, then is spent
+		Assert.Equal(100, PromoController.Instance.ApplyMultiplier(JobType.Police, 50));
+		Assert.False(PromoController.Instance.IsMultiplierPromoActive(JobType.Police));
 	}
 }

@@ -24,7 +24,7 @@ public class PromoList
 public class PromoDataXML
 {
 	[XmlAttribute("name")] public string code { set; get; }
-	[XmlAttribute("type", typeof(PromoType))] public PromoType type { set; get; }
+	[XmlAttribute("type")] public PromoType type { set; get; }
 	
 	[XmlAttribute("value")] public string value { set; get; }
 	[XmlAttribute("data")] public string data { set; get; }
