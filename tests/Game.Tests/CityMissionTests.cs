@@ -288,6 +288,7 @@ public class CityMissionTests : IDisposable
 	[Fact]
 	public void EachKindOfPromoUnlocksWhatItNamesOnce()
 	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
 		GameObject buildings = new GameObject("Buildings");
 		buildings.SetActive(false);
 		BuildingController bc = buildings.AddComponent<BuildingController>();
@@ -298,11 +299,13 @@ public class CityMissionTests : IDisposable
 		Callback<string> onSuccess = code => successes++;
 		Messenger<string>.AddListener("UnlockPromoSuccess", onSuccess);
 
-		foreach (string code in new[] { "school", "FIREFIGHTER", "Bicycle", "BLURCHASE", "DOUBLECHASE", "SCHOOL" })
+		foreach (string code in new[] { "school", "FIREFIGHTER", "Bicycle", "BLURCHASE", "DOUBLECHASE", "SCHOOL", "POLICEPARTS", "POLICECAR" })
 			PromoController.Instance.UnlockPromo(code);
 		Messenger<string>.RemoveListener("UnlockPromoSuccess", onSuccess);
 
-		Assert.Equal(5, successes);
+		Assert.Equal(7, successes);
+		Assert.Equal(2, VehiclePartController.Instance.GetVehicleCategories()[(int)VehicleType.Police].count);
+		Assert.True(VehiclePartController.Instance.IsUnlocked("police_promo"));
 		Assert.True(bc.IsUnlocked(BuildingType.School));
 		Assert.True(User.Instance.GetMinifigUnlocked("firefighterA"));
 		Assert.True(ItemController.Instance.IsUnlocked("prefab_bicycle"));
