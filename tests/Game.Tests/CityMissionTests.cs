@@ -26,6 +26,7 @@ public class CityMissionTests : IDisposable
 		Neighborhood n = go.AddComponent<Neighborhood>();
 		n.neighborhoodId = id;
 		n.unlocked = true;
+		n.nbVehicles = n.nbMinifigs = 0;
 		n.roads = new Road[0];
 		n.events = new CityEventSpawn[0];
 		n.activeRoot = Child(go, "Active");
@@ -177,6 +178,44 @@ public class CityMissionTests : IDisposable
 		return input;
 	}
 
+	// The reward popups of the city's UI: the mission reward (label, studs prefab, button that loads a level) and the vehicle reward.
+	static RewardController MakeRewards()
+	{
+		GameObject stud = new GameObject("Stud");
+		stud.AddComponent<UILabel>();
+		GameObject missionReward = new GameObject("UIMissionReward");
+		UIMissionReward ui = missionReward.AddComponent<UIMissionReward>();
+		ui.label = Child(missionReward, "Label").AddComponent<UILabel>();
+		ui.prefabStud = Prefab(stud);
+		ui.target = Child(missionReward, "Target").transform;
+		ui.buttonIcon = Child(missionReward, "Button").AddComponent<UISprite>();
+		ui.buttonIcon.gameObject.AddComponent<LoadLevelOnClick>().levelName = "Garage";
+		GameObject vehicleReward = new GameObject("UIVehicles");
+		UIVehicles vehicles = vehicleReward.AddComponent<UIVehicles>();
+		vehicles.label = Child(vehicleReward, "Label").AddComponent<UILabel>();
+		vehicles.sprite = Child(vehicleReward, "Icon").AddComponent<UISprite>();
+		vehicles.target = Child(vehicleReward, "Target").transform;
+
+		GameObject go = new GameObject("Rewards");
+		go.SetActive(false);
+		RewardController rewards = go.AddComponent<RewardController>();
+		rewards.UIMissionReward = Prefab(missionReward);
+		rewards.UIVehicleReward = Prefab(vehicleReward);
+		go.SetActive(true);
+		return rewards;
+	}
+
+	// The city's main camera with its depth-of-field blur, off.
+	static DepthOfFieldScatter MakeMainCamera()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		DepthOfFieldScatter blur = cam.AddComponent<DepthOfFieldScatter>();
+		blur.enabled = false;
+		return blur;
+	}
+
 	static void LoadCity(Action build)
 	{
 		Engine.Levels["City"] = build;
@@ -314,5 +353,60 @@ public class CityMissionTests : IDisposable
 		// the multiplier doubles one minigame's studs, then is spent
 		Assert.Equal(100, PromoController.Instance.ApplyMultiplier(JobType.Police, 50));
 		Assert.False(PromoController.Instance.IsMultiplierPromoActive(JobType.Police));
+	}
+
+	[Fact]
+	public void ACompletedMissionShowsItsRewardOverTheBlurredCity()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MakeLauncher();
+		DepthOfFieldScatter blur = null;
+		LoadCity(() =>
+		{
+			MakeMinigameScore();
+			MakeNeighborhood("NC01", JobType.Police);
+			MakeCityControllers();
+			new GameObject("Missions").AddComponent<MissionController>();
+			MakeRewards();
+			blur = MakeMainCamera();
+		});
+		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Engine.Run(20);
+		UIMissionReward reward = GameObject.FindObjectOfType<UIMissionReward>();
+		Assert.Equal("1/1", reward.label.text);
+		Assert.Equal("300", reward.target.GetComponentInChildren<UILabel>().text);
+		Assert.Equal("tickIcon", reward.buttonIcon.spriteName);
+		Assert.Equal(300, User.Instance.GetStuds());
+		Assert.True(Saved().completed[0].rewarded);
+		Assert.True(blur.enabled);
+
+		reward.buttonIcon.SendMessage("OnClick");
+		Engine.Step();
+		Assert.Null(GameObject.FindObjectOfType<UIMissionReward>());
+		Assert.False(blur.enabled);
+		Assert.Equal("City", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AVehicleUnlockedByPartsShowsItsRewardOnCheck()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		// the city's traffic vehicles bundle, loaded with the city's dependencies
+		AssetBundleController bundles = AssetBundleController.Instance;
+		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
+		LoadCity(() =>
+		{
+			MakeRewards();
+			MakeMainCamera();
+		});
+		VehiclePartController.Instance.CollectVehiclePart(VehicleType.Police, 3);
+		Messenger.Broadcast("CheckRewards");
+		Engine.Step();
+
+		UIVehicles reward = GameObject.FindObjectOfType<UIVehicles>();
+		Assert.Equal("3/3 [part0]", reward.label.text);
+		Assert.Equal("policeChaseIcon", reward.sprite.spriteName);
+		Assert.Equal("police_truck", User.Instance.garage.vehicle);
+		Assert.True(Camera.main.GetComponent<DepthOfFieldScatter>().enabled);
 	}
 }
