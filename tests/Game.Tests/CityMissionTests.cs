@@ -81,12 +81,14 @@ public class CityMissionTests : IDisposable
 	}
 
 	// The city's controllers as the scene holds them, with the inspector links the jobs read.
-	static void MakeCityControllers()
+	static void MakeCityControllers(params GameObject[] eventPrefabs)
 	{
 		new GameObject("Neighborhoods").AddComponent<NeighborhoodController>();
 		GameObject events = new GameObject("CityEvents");
 		events.SetActive(false);
-		events.AddComponent<CityEventController>().prefabsEvent = new GameObject[0];
+		CityEventController cityEvents = events.AddComponent<CityEventController>();
+		cityEvents.prefabsEvent = eventPrefabs;
+		cityEvents.events = new[] { 1, 1, 0 };
 		events.SetActive(true);
 		GameObject buildings = new GameObject("Buildings");
 		buildings.SetActive(false);
@@ -408,5 +410,65 @@ public class CityMissionTests : IDisposable
 		Assert.Equal("policeChaseIcon", reward.sprite.spriteName);
 		Assert.Equal("police_truck", User.Instance.garage.vehicle);
 		Assert.True(Camera.main.GetComponent<DepthOfFieldScatter>().enabled);
+	}
+
+	static CityEventSpawn MakeEventSpawn(Neighborhood n, CityEventType type, Vector3 at, Road road)
+	{
+		CityEventSpawn spawn = Child(n.gameObject, "EventSpawn").AddComponent<CityEventSpawn>();
+		spawn.availableEvent = type;
+		spawn.transform.position = at;
+		spawn.shutdownRoads = new[] { road.gameObject };
+		n.events = new[] { spawn };
+		return spawn;
+	}
+
+	static GameObject MakeEventPrefab(CityEventType type)
+	{
+		GameObject go = new GameObject(type + "Event");
+		CityEvent ev = go.AddComponent<CityEvent>();
+		ev.cityEventType = type;
+		ev.traffic_A = false;
+		ev.pedestrians_B = false;
+		GameObject race = Child(go, "Race");
+		race.SetActive(false);
+		SwitchRaceAnimations anims = race.AddComponent<SwitchRaceAnimations>();
+		anims.bikeAnimation = Child(race, "Bike");
+		anims.carAnimation = Child(race, "Car");
+		race.SetActive(true);
+		return Prefab(go);
+	}
+
+	[Fact]
+	public void CityEventsAreDispatchedOnceEveryNeighborhoodHasRegistered()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MakeLauncher();
+		Road thiefRoad = null, fireRoad = null;
+		LoadCity(() =>
+		{
+			Neighborhood open = MakeNeighborhood("NC01", JobType.Police);
+			Neighborhood locked = MakeNeighborhood("NC02", JobType.Police);
+			locked.unlocked = false;
+			thiefRoad = new GameObject("ThiefRoad").AddComponent<Road>();
+			fireRoad = new GameObject("FireRoad").AddComponent<Road>();
+			MakeEventSpawn(open, CityEventType.Thief, new Vector3(5, 0, 5), thiefRoad);
+			MakeEventSpawn(locked, CityEventType.Fire, new Vector3(50, 0, 50), fireRoad);
+			MakeCityControllers(MakeEventPrefab(CityEventType.Thief), MakeEventPrefab(CityEventType.Fire));
+		});
+
+		CityEvent[] spawned = GameObject.FindObjectsOfType<CityEvent>();
+		Assert.Single(spawned);
+		Assert.Equal(CityEventType.Thief, spawned[0].cityEventType);
+		Assert.Equal(new Vector3(5, 0, 5), spawned[0].transform.position);
+		Assert.True(CityEventController.Instance.AreAllDispatch);
+		// the event's road is shut on its A side and locked so
+		Assert.False(thiefRoad.traffic_Top);
+		Assert.True(thiefRoad.traffic_Bottom);
+		thiefRoad.SetTrafficEnabled(true, true);
+		Assert.False(thiefRoad.traffic_Top);
+		Assert.True(fireRoad.traffic_Top);
+		// the race on show is either the bikes or the cars
+		SwitchRaceAnimations race = spawned[0].GetComponentInChildren<SwitchRaceAnimations>();
+		Assert.NotEqual(race.bikeAnimation.activeSelf, race.carAnimation.activeSelf);
 	}
 }
