@@ -151,4 +151,51 @@ public class GarageTests : IDisposable
 		Assert.Equal(500, User.Instance.GetStuds());
 		Assert.False(locked.activeSelf);
 	}
+
+	[Fact]
+	public void AVehiclesLadderOpensOnAClickTowardItsSideAndItsDoorFollowsADrag()
+	{
+		Engine.SetScreenSize(800, 600);
+		GameObject eye = new GameObject("Camera");
+		eye.tag = "MainCamera";
+		eye.AddComponent<Camera>();
+		eye.transform.position = new Vector3(0, 0, -10);
+
+		GameObject truck = new GameObject("Truck");
+		GameObject ladder = Child(truck, "Ladder");
+		ladder.SetActive(false);
+		EaseBetweenAngle ease = ladder.AddComponent<EaseBetweenAngle>();
+		RotateLadder rotate = ladder.AddComponent<RotateLadder>();
+		ClickInteraction click = Child(ladder, "Handle").AddComponent<ClickInteraction>();
+		click.target = ease;
+		ladder.SetActive(true);
+
+		GameObject door = Child(truck, "Door");
+		RotatableObject hinge = door.AddComponent<RotatableObject>();
+		door.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.1f);
+		DragInteraction drag = door.AddComponent<DragInteraction>();
+		drag.target = hinge;
+		drag.sensitivity = 10f;
+		Engine.Step();
+
+		rotate.Direction(new Vector3(-5, 0, 0));
+		click.SendMessage("OnClick");
+		Engine.Run(60);
+		Assert.Equal(90f, ease.CurrentAngle, 3);
+		Assert.Equal(270f, ladder.transform.localEulerAngles.y, 1);
+
+		click.SendMessage("OnClick");
+		Engine.Run(60);
+		Assert.Equal(0f, ease.CurrentAngle, 3);
+
+		Engine.SetMousePosition(new Vector3(400, 300, 0));
+		Engine.SetMouseButton(0, true);
+		Engine.Step();
+		Engine.SetMousePosition(new Vector3(400, 500, 0));
+		Engine.Run(2);
+		Engine.SetMouseButton(0, false);
+		Engine.Step();
+		Assert.InRange(hinge.position, 0.1f, 1f);
+		Assert.Equal(hinge.position * 90f, door.transform.localEulerAngles.y, 2);
+	}
 }
