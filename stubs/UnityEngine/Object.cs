@@ -61,7 +61,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		// The array is of the asked type, as Unity's is, so that callers may cast it ("as UICustom[]").
+		// As Unity's, the array is of the type asked for, so that callers may cast it (FindObjectsOfType(typeof(T)) as T[]).
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> all = Engine.FindAll(type);
