@@ -126,7 +126,7 @@ public class GarageTests : IDisposable
 		User.Instance.AddStuds(1000);
 		Load("Garage", BuildGarage, "garagevehicles.unity3d");
 		Engine.Run(3);
-		Assert.NotNull(Find("Platform/Target0/police_car"));
+		Assert.NotNull(Find("Platform/Target0/prefab_60042_policeCar"));
 
 		Icon("police_truck").SendMessage("OnClick");
 		Assert.Equal("0/3[part0]", Icon("police_truck").GetComponentInChildren<UILabel>().text);
@@ -137,7 +137,7 @@ public class GarageTests : IDisposable
 			if (category.vehicleType == VehicleType.Train) category.SendMessage("OnClick");
 		Assert.NotNull(Find("Platform/Target2/train_engine"));
 		Assert.NotNull(Icon("train_engine"));
-		Assert.Null(Icon("police_car"));
+		Assert.Null(Icon("prefab_60042_policeCar"));
 
 		Messenger<VehicleType>.Broadcast("SelectCategory", VehicleType.Police);
 		Find("UI Garage/Arrow1").SendMessage("OnClick");
@@ -147,7 +147,7 @@ public class GarageTests : IDisposable
 		Assert.Equal("500$", locked.GetComponentInChildren<UILabel>().text);
 
 		locked.SendMessage("OnClick");
-		Assert.True(VehiclePartController.Instance.IsUnlocked("police_car_a"));
+		Assert.True(VehiclePartController.Instance.IsUnlocked("prefab_60042_policeCar_a"));
 		Assert.Equal(500, User.Instance.GetStuds());
 		Assert.False(locked.activeSelf);
 	}
@@ -155,12 +155,7 @@ public class GarageTests : IDisposable
 	[Fact]
 	public void AVehiclesLadderOpensOnAClickTowardItsSideAndItsDoorFollowsADrag()
 	{
-		Engine.SetScreenSize(800, 600);
-		GameObject eye = new GameObject("Camera");
-		eye.tag = "MainCamera";
-		eye.AddComponent<Camera>();
-		eye.transform.position = new Vector3(0, 0, -10);
-
+		MainCamera();
 		GameObject truck = new GameObject("Truck");
 		GameObject ladder = Child(truck, "Ladder");
 		ladder.SetActive(false);
@@ -197,5 +192,72 @@ public class GarageTests : IDisposable
 		Engine.Step();
 		Assert.InRange(hinge.position, 0.1f, 1f);
 		Assert.Equal(hinge.position * 90f, door.transform.localEulerAngles.y, 2);
+	}
+
+	static GameObject MainCamera()
+	{
+		Engine.SetScreenSize(800, 600);
+		GameObject eye = new GameObject("Camera");
+		eye.tag = "MainCamera";
+		eye.AddComponent<Camera>();
+		eye.transform.position = new Vector3(0, 0, -10);
+		return eye;
+	}
+
+	[Fact]
+	public void ClickedPartsCountTowardTheCurrentVehicleUntilItUnlocksWithItsReward()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		VehiclePartController controller = VehiclePartController.Instance;
+		Load("City_Mobile", () =>
+		{
+			MainCamera().AddComponent<ClickableInput>();
+			GameObject panel = new GameObject("Popup");
+			panel.SetActive(false);
+			panel.AddComponent<UIPopupVehiclePart>().target = Child(panel, "Panel").transform;
+			Child(panel, "Label").AddComponent<UILabel>();
+			panel.SetActive(true);
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject part = new GameObject("Part" + i);
+				part.AddComponent<BoxCollider>();
+				part.AddComponent<VehiclePart>().vehicleType = VehicleType.Police;
+			}
+		});
+		GameObject popup = Find("Popup");
+
+		Engine.SetMousePosition(new Vector3(400, 300, 0));
+		for (int i = 0; i < 3; i++)
+		{
+			Engine.SetMouseButton(0, true);
+			Engine.Step();
+			Engine.SetMouseButton(0, false);
+			Engine.Step();
+			if (i == 1) Assert.Equal("2/3[part0]", popup.GetComponentInChildren<UILabel>().text);
+		}
+
+		VehicleCategory police = controller.GetVehicleCategories()[(int)VehicleType.Police];
+		Assert.True(police.vehicles[1].unlocked);
+		Assert.True(police.vehicles[1].reward);
+		Assert.Equal("police_helicopter", police.GetCurrent().name);
+		Assert.Equal(0, police.count);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<VehiclePart>());
+	}
+
+	[Fact]
+	public void UnlockingAllVehiclesReachesThePromotionsAndLockingAllLocksThem()
+	{
+		VehiclePartController controller = VehiclePartController.Instance;
+		VehicleCategory police = controller.GetVehicleCategories()[(int)VehicleType.Police];
+		Assert.False(controller.IsUnlocked("police_promo"));
+
+		controller.UnlockedAllVehicles();
+		Assert.True(controller.IsUnlocked("police_promo"));
+		Assert.True(controller.IsUnlocked("prefab_60042_policeCar_b"));
+		Assert.Equal("police_promo", police.GetCombinedVehicleList()[3].name);
+
+		controller.LockAllVehicles();
+		Assert.False(controller.IsUnlocked("police_promo"));
+		Assert.Equal(3, police.GetCombinedVehicleList().Count);
 	}
 }

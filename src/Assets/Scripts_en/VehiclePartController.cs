@@ -252,7 +252,6 @@ public class VehiclePartController : IndestructibleSingletonBehaviour<VehiclePar
 
                 for (int j = 0; j < category.promotions.Count; j++)
                 {
-                    if (category.promotions[j].name == this.name)
                     {
                         category.promotions[j].unlocked = false;
                     }
@@ -280,7 +279,6 @@ public class VehiclePartController : IndestructibleSingletonBehaviour<VehiclePar
 
                 for (int j = 0; j < category.promotions.Count; j++)
                 {
-                    if (category.promotions[j].name == this.name)
                     {
                         category.promotions[j].unlocked = true;
                         for (int k = 0; k < category.promotions[j].customs.Count; k++)
