@@ -260,4 +260,48 @@ public class GarageTests : IDisposable
 		Assert.False(controller.IsUnlocked("police_promo"));
 		Assert.Equal(3, police.GetCombinedVehicleList().Count);
 	}
+
+	static string[] Names(GameObject[] vehicles)
+	{
+		string[] names = new string[vehicles.Length];
+		for (int i = 0; i < names.Length; i++) names[i] = vehicles[i].name;
+		Array.Sort(names);
+		return names;
+	}
+
+	[Fact]
+	public void TheFactoryBuildsVehiclesByNameAndTrafficPerTypeForTheScene()
+	{
+		GameObject police = Resources.Load("prefab_60042_policeCar", typeof(GameObject)) as GameObject;
+		Child(police, "driver");
+		Engine.MakePrefab(police);
+		foreach (string name in new[] { "train_engine", "prefab_60052_cargoWagonContainer" })
+			(Resources.Load(name, typeof(GameObject)) as GameObject).AddComponent<TrainsTemplate>().type = TrainType.Freigth_A;
+
+		Load("City", () => new GameObject("Wagon").AddComponent<TrailerVehicle>().vehicleName = "prefab_60052_cargoWagonContainer",
+			"trafficvehicles.unity3d", "sharedvehicles.unity3d");
+		VehicleFactory factory = VehicleFactory.Instance;
+		GameObject withDriver = factory.Create("prefab_60042_policeCar");
+		GameObject withoutDriver = factory.Create("prefab_60042_policeCar", false);
+		Engine.Step();
+		Assert.NotNull(withDriver.transform.FindChild("driver"));
+		Assert.Null(withoutDriver.transform.FindChild("driver"));
+		Assert.NotNull(Find("Wagon/prefab_60052_cargoWagonContainer"));
+		Assert.Equal(new[] { "car_generic", "demolition_crane", "fire_truck", "great_truck", "prefab_60042_policeCar" },
+			Names(factory.CreateEachUnlockedVehicleOneTime(Vehicle.Type.Land)));
+		Assert.Empty(factory.CreateEachUnlockedVehicleOneTime(Vehicle.Type.Snow));
+		Assert.Equal(new[] { "train_engine" }, Names(factory.CreateTrain(1, Vehicle.Type.Rail, TrainType.Freigth_A)));
+		Assert.Equal(3, factory.CreateRailTrailers(3, Vehicle.Type.RailTrailer, TrainType.Freigth_A).Length);
+
+		Load("Arctic", () =>
+		{
+			GameObject spot = new GameObject("Spot");
+			spot.SetActive(false);
+			spot.AddComponent<BoxCollider>();
+			spot.AddComponent<SpawnRandomVehicle>().type = Vehicle.Type.Snow;
+			spot.SetActive(true);
+		}, "trafficvehicles.unity3d", "sharedvehicles.unity3d");
+		Assert.NotNull(Find("Spot/arctic_snowmobile"));
+		Assert.Empty(VehicleFactory.Instance.CreateEachUnlockedVehicleOneTime(Vehicle.Type.Land));
+	}
 }
