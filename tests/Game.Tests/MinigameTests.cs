@@ -68,6 +68,8 @@ public class MinigameTests : IDisposable
 		hud.score.gameObject.AddComponent<UIScoring>();
 		hud.studs = Child(hud.win, "Studs").AddComponent<UILabel>();
 		hud.studs.gameObject.AddComponent<UIStudCounter>();
+		hud.win.SetActive(false);
+		hud.lose.SetActive(false);
 		root.SetActive(true);
 		return hud;
 	}
@@ -172,5 +174,91 @@ public class MinigameTests : IDisposable
 		Assert.True(hud.lose.activeSelf);
 		Assert.False(hud.win.activeSelf);
 		Assert.Equal(0, SingletonBehaviour<User>.Instance.GetUntrackStuds());
+	}
+
+	// ---------------------------------------------------------------- 2. cinematics and animation-frame events
+
+	// A cinematic (intro or outro): its camera and animation, and the frame event that broadcasts its end at the clip's last frame.
+	static GameObject Cinematic(GameObject parent, string name, string end)
+	{
+		GameObject go = Child(parent, name);
+		go.SetActive(false);
+		Child(go, "Camera").AddComponent<Camera>().gameObject.AddComponent<AudioListener>();
+		go.AddComponent<Animation>().clip = new AnimationClip { name = name, length = 4f };
+		BroadcastOnAnimationFrame frameEvent = go.AddComponent<BroadcastOnAnimationFrame>();
+		frameEvent.callback = end;
+		frameEvent.frame = 120;
+		return go;
+	}
+
+	[Fact]
+	public void TheIntroHidesTheCameraAndUIUntilItsLastFrameAndASkipEndsIt()
+	{
+		List<string> heard = Record("BeginIntro", "CompleteIntro", "BeginOutro", "CompleteOutro");
+		GameObject cinematics = new GameObject("Cinematics");
+		cinematics.SetActive(false);
+		DefaultCinematicController controller = cinematics.AddComponent<DefaultCinematicController>();
+		controller.m_intro = Cinematic(cinematics, "Intro", "CompleteIntro");
+		controller.m_outro = Cinematic(cinematics, "Outro", "CompleteOutro");
+		GameObject game = BuildFireHelicopter(60f);
+		Hud hud = BuildHud();
+		GameObject camera = Camera.main.gameObject;
+		cinematics.SetActive(true);
+
+		Engine.Run(8, 0.25f);
+		Assert.Equal(new[] { "BeginIntro" }, heard);
+		Assert.False(camera.activeSelf);
+		Assert.False(hud.timer.gameObject.activeInHierarchy);
+		Engine.Run(11, 0.25f);
+		Assert.Equal(new[] { "BeginIntro", "CompleteIntro" }, heard);
+		Assert.True(camera.activeSelf);
+		Assert.True(hud.timer.gameObject.activeInHierarchy);
+		Assert.False(controller.m_intro.activeSelf);
+
+		Messenger<bool>.Broadcast("CompleteLevel", true);
+		Engine.Run(4, 0.25f);
+		Assert.Equal("BeginOutro", heard[heard.Count - 1]);
+		Assert.True(controller.m_outro.activeSelf);
+		Assert.False(hud.win.activeSelf);
+		Messenger.Broadcast("SkipCinematic");
+		Engine.Step(0.25f);
+		Assert.Equal(new[] { "BeginIntro", "CompleteIntro", "BeginOutro", "CompleteOutro", "CompleteMinigame FireHelicopter True" }, heard);
+		Assert.True(hud.win.activeSelf);
+		Assert.False(camera.activeSelf);
+	}
+
+	[Fact]
+	public void TheMobileCinematicEndsTheIntroByItselfAndFrameEventsFireAtTheirFrame()
+	{
+		List<string> heard = Record("BeginIntro", "CompleteIntro");
+		BuildFireHelicopter(60f);
+		GameObject camera = Camera.main.gameObject;
+		new GameObject("Cinematics").AddComponent<DefaultCinematicControllerMobile>();
+		Engine.Step(0.25f);
+		Assert.False(camera.activeSelf);
+		Engine.Step(0.25f);
+		Assert.Equal(new[] { "BeginIntro", "CompleteIntro" }, heard);
+		Assert.True(camera.activeSelf);
+
+		GameObject shot = new GameObject("Shot");
+		shot.SetActive(false);
+		shot.AddComponent<Animation>().clip = new AnimationClip { name = "Dive", length = 4f };
+		UnderwaterEffect underwater = shot.AddComponent<UnderwaterEffect>();
+		shot.AddComponent<CinematicUnderwaterEffect>().frame = 60;
+		SendMessageOnAnimationFrame send = shot.AddComponent<SendMessageOnAnimationFrame>();
+		send.frame = 30;
+		send.target = GameObject.FindWithTag("Player");
+		send.callback = "Fill";
+		WaterTank tank = send.target.GetComponent<WaterTank>();
+		shot.SetActive(true);
+		Assert.False(underwater.enabled);
+
+		Engine.Run(4, 0.25f);
+		Assert.False(tank.IsFull());
+		Engine.Run(4, 0.25f);
+		Assert.True(tank.IsFull());
+		Assert.False(underwater.enabled);
+		Engine.Run(4, 0.25f);
+		Assert.True(underwater.enabled);
 	}
 }
