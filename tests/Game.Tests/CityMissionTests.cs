@@ -26,6 +26,7 @@ public class CityMissionTests : IDisposable
 		Neighborhood n = go.AddComponent<Neighborhood>();
 		n.neighborhoodId = id;
 		n.unlocked = true;
+		n.nbVehicles = n.nbMinifigs = 0;
 		n.roads = new Road[0];
 		n.events = new CityEventSpawn[0];
 		n.activeRoot = Child(go, "Active");
@@ -80,12 +81,14 @@ public class CityMissionTests : IDisposable
 	}
 
 	// The city's controllers as the scene holds them, with the inspector links the jobs read.
-	static void MakeCityControllers()
+	static void MakeCityControllers(params GameObject[] eventPrefabs)
 	{
 		new GameObject("Neighborhoods").AddComponent<NeighborhoodController>();
 		GameObject events = new GameObject("CityEvents");
 		events.SetActive(false);
-		events.AddComponent<CityEventController>().prefabsEvent = new GameObject[0];
+		CityEventController cityEvents = events.AddComponent<CityEventController>();
+		cityEvents.prefabsEvent = eventPrefabs;
+		cityEvents.events = new[] { 1, 1, 0 };
 		events.SetActive(true);
 		GameObject buildings = new GameObject("Buildings");
 		buildings.SetActive(false);
@@ -142,6 +145,77 @@ public class CityMissionTests : IDisposable
 		launch.blur.SetActive(false);
 		init.SetActive(true);
 		return launch;
+	}
+
+	// The promo screen: the code entry (NGUI input whose onSubmit calls UIPromo.OnSubmit, its shake tween), the grid
+	// of promo elements, the minifig that cheers an unlock.
+	static UIInputCustom MakePromoScreen(params string[] codes)
+	{
+		GameObject screen = new GameObject("UIPromo");
+		screen.SetActive(false);
+		screen.AddComponent<UIPanel>();
+		UIPromo promo = screen.AddComponent<UIPromo>();
+		promo.codeEntry = Child(screen, "CodeEntry");
+		UIInputCustom input = promo.codeEntry.AddComponent<UIInputCustom>();
+		input.label = promo.inputLabel = promo.codeEntry.AddComponent<UILabel>();
+		TweenPosition shake = promo.codeEntry.AddComponent<TweenPosition>();
+		shake.to = new Vector3(10, 0, 0);
+		shake.style = UITweener.Style.PingPong;
+		shake.duration = 0.1f;
+		shake.enabled = false;
+		EventDelegate.Add(input.onSubmit, promo.OnSubmit);
+		promo.keyboardSprite = Child(screen, "Keyboard").AddComponent<UISprite>();
+		promo.minifig = Child(screen, "Minifig");
+		promo.promoGrid = Child(screen, "Grid");
+		promo.promoGrid.AddComponent<UIGrid>();
+		promo.promoGrid.AddComponent<SpringPanel>();
+		foreach (string code in codes)
+		{
+			UIPromoElement element = Child(promo.promoGrid, code).AddComponent<UIPromoElement>();
+			element.code = code;
+			element.unlocked = Child(element.gameObject, "Unlocked");
+			Child(element.unlocked, "Title").AddComponent<UILabel>();
+		}
+		screen.SetActive(true);
+		return input;
+	}
+
+	// The reward popups of the city's UI: the mission reward (label, studs prefab, button that loads a level) and the vehicle reward.
+	static RewardController MakeRewards()
+	{
+		GameObject stud = new GameObject("Stud");
+		stud.AddComponent<UILabel>();
+		GameObject missionReward = new GameObject("UIMissionReward");
+		UIMissionReward ui = missionReward.AddComponent<UIMissionReward>();
+		ui.label = Child(missionReward, "Label").AddComponent<UILabel>();
+		ui.prefabStud = Prefab(stud);
+		ui.target = Child(missionReward, "Target").transform;
+		ui.buttonIcon = Child(missionReward, "Button").AddComponent<UISprite>();
+		ui.buttonIcon.gameObject.AddComponent<LoadLevelOnClick>().levelName = "Garage";
+		GameObject vehicleReward = new GameObject("UIVehicles");
+		UIVehicles vehicles = vehicleReward.AddComponent<UIVehicles>();
+		vehicles.label = Child(vehicleReward, "Label").AddComponent<UILabel>();
+		vehicles.sprite = Child(vehicleReward, "Icon").AddComponent<UISprite>();
+		vehicles.target = Child(vehicleReward, "Target").transform;
+
+		GameObject go = new GameObject("Rewards");
+		go.SetActive(false);
+		RewardController rewards = go.AddComponent<RewardController>();
+		rewards.UIMissionReward = Prefab(missionReward);
+		rewards.UIVehicleReward = Prefab(vehicleReward);
+		go.SetActive(true);
+		return rewards;
+	}
+
+	// The city's main camera with its depth-of-field blur, off.
+	static DepthOfFieldScatter MakeMainCamera()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		DepthOfFieldScatter blur = cam.AddComponent<DepthOfFieldScatter>();
+		blur.enabled = false;
+		return blur;
 	}
 
 	static void LoadCity(Action build)
@@ -225,5 +299,176 @@ public class CityMissionTests : IDisposable
 		Assert.Contains(Application.loadedLevelName, new[] { "Chase_01_M", "Chase_02_M" });
 		Assert.Equal(1, User.Instance.GetCurrentDifficutly());
 		Assert.Equal(Application.loadedLevelName, User.Instance.GetCurrentLevel());
+	}
+
+	[Fact]
+	public void ATypedCodeOrItsAliasUnlocksItsPromoAndAnUnknownCodeShakesTheEntry()
+	{
+		UIInputCustom input = MakePromoScreen("STUDS1000");
+		GameObject screen = input.transform.parent.gameObject;
+		screen.SetActive(true);
+		Engine.Step();
+
+		input.value = "nocode";
+		input.Submit();
+		Engine.Step();
+		Assert.True(input.GetComponent<TweenPosition>().enabled);
+		Engine.Run(20);
+		Assert.False(input.GetComponent<TweenPosition>().enabled);
+		Assert.Equal(Vector3.zero, input.transform.localPosition);
+
+		input.value = "legocity";
+		input.Submit();
+		Engine.Run(150);
+		Assert.Equal(1000, User.Instance.GetStuds());
+		Assert.True(Saved().studs == 1000);
+		Assert.Equal("STUDS1000", screen.transform.Find("Grid/STUDS1000/Unlocked/Title").GetComponent<UILabel>().text);
+		Assert.Equal("", input.value);
+	}
+
+	[Fact]
+	public void EachKindOfPromoUnlocksWhatItNamesOnce()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		GameObject buildings = new GameObject("Buildings");
+		buildings.SetActive(false);
+		BuildingController bc = buildings.AddComponent<BuildingController>();
+		bc.asset = new TextAsset("<Buildings><Building name=\"School\" unlocked=\"false\">100</Building></Buildings>");
+		bc.buildingPrefabs = bc.constructionPrefabs = new GameObject[0];
+		buildings.SetActive(true);
+		int successes = 0;
+		Callback<string> onSuccess = code => successes++;
+		Messenger<string>.AddListener("UnlockPromoSuccess", onSuccess);
+
+		foreach (string code in new[] { "school", "FIREFIGHTER", "Bicycle", "BLURCHASE", "DOUBLECHASE", "SCHOOL", "POLICEPARTS", "POLICECAR" })
+			PromoController.Instance.UnlockPromo(code);
+		Messenger<string>.RemoveListener("UnlockPromoSuccess", onSuccess);
+
+		Assert.Equal(7, successes);
+		Assert.Equal(2, VehiclePartController.Instance.GetVehicleCategories()[(int)VehicleType.Police].count);
+		Assert.True(VehiclePartController.Instance.IsUnlocked("police_promo"));
+		Assert.True(bc.IsUnlocked(BuildingType.School));
+		Assert.True(User.Instance.GetMinifigUnlocked("firefighterA"));
+		Assert.True(ItemController.Instance.IsUnlocked("prefab_bicycle"));
+		Assert.True(PromoController.Instance.IsSpecialPromoActive(PromoSpecial.MotionBlur, JobType.Police));
+		Assert.False(PromoController.Instance.IsSpecialPromoActive(PromoSpecial.MotionBlur, JobType.Fire));
+		// the multiplier doubles one minigame's studs, then is spent
+		Assert.Equal(100, PromoController.Instance.ApplyMultiplier(JobType.Police, 50));
+		Assert.False(PromoController.Instance.IsMultiplierPromoActive(JobType.Police));
+	}
+
+	[Fact]
+	public void ACompletedMissionShowsItsRewardOverTheBlurredCity()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MakeLauncher();
+		DepthOfFieldScatter blur = null;
+		LoadCity(() =>
+		{
+			MakeMinigameScore();
+			MakeNeighborhood("NC01", JobType.Police);
+			MakeCityControllers();
+			new GameObject("Missions").AddComponent<MissionController>();
+			MakeRewards();
+			blur = MakeMainCamera();
+		});
+		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Engine.Run(20);
+		UIMissionReward reward = GameObject.FindObjectOfType<UIMissionReward>();
+		Assert.Equal("1/1", reward.label.text);
+		Assert.Equal("300", reward.target.GetComponentInChildren<UILabel>().text);
+		Assert.Equal("tickIcon", reward.buttonIcon.spriteName);
+		Assert.Equal(300, User.Instance.GetStuds());
+		Assert.True(Saved().completed[0].rewarded);
+		Assert.True(blur.enabled);
+
+		reward.buttonIcon.SendMessage("OnClick");
+		Engine.Step();
+		Assert.Null(GameObject.FindObjectOfType<UIMissionReward>());
+		Assert.False(blur.enabled);
+		Assert.Equal("City", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AVehicleUnlockedByPartsShowsItsRewardOnCheck()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		// the city's traffic vehicles bundle, loaded with the city's dependencies
+		AssetBundleController bundles = AssetBundleController.Instance;
+		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
+		LoadCity(() =>
+		{
+			MakeRewards();
+			MakeMainCamera();
+		});
+		VehiclePartController.Instance.CollectVehiclePart(VehicleType.Police, 3);
+		Messenger.Broadcast("CheckRewards");
+		Engine.Step();
+
+		UIVehicles reward = GameObject.FindObjectOfType<UIVehicles>();
+		Assert.Equal("3/3 [part0]", reward.label.text);
+		Assert.Equal("policeChaseIcon", reward.sprite.spriteName);
+		Assert.Equal("police_truck", User.Instance.garage.vehicle);
+		Assert.True(Camera.main.GetComponent<DepthOfFieldScatter>().enabled);
+	}
+
+	static CityEventSpawn MakeEventSpawn(Neighborhood n, CityEventType type, Vector3 at, Road road)
+	{
+		CityEventSpawn spawn = Child(n.gameObject, "EventSpawn").AddComponent<CityEventSpawn>();
+		spawn.availableEvent = type;
+		spawn.transform.position = at;
+		spawn.shutdownRoads = new[] { road.gameObject };
+		n.events = new[] { spawn };
+		return spawn;
+	}
+
+	static GameObject MakeEventPrefab(CityEventType type)
+	{
+		GameObject go = new GameObject(type + "Event");
+		CityEvent ev = go.AddComponent<CityEvent>();
+		ev.cityEventType = type;
+		ev.traffic_A = false;
+		ev.pedestrians_B = false;
+		GameObject race = Child(go, "Race");
+		race.SetActive(false);
+		SwitchRaceAnimations anims = race.AddComponent<SwitchRaceAnimations>();
+		anims.bikeAnimation = Child(race, "Bike");
+		anims.carAnimation = Child(race, "Car");
+		race.SetActive(true);
+		return Prefab(go);
+	}
+
+	[Fact]
+	public void CityEventsAreDispatchedOnceEveryNeighborhoodHasRegistered()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MakeLauncher();
+		Road thiefRoad = null, fireRoad = null;
+		LoadCity(() =>
+		{
+			Neighborhood open = MakeNeighborhood("NC01", JobType.Police);
+			Neighborhood locked = MakeNeighborhood("NC02", JobType.Police);
+			locked.unlocked = false;
+			thiefRoad = new GameObject("ThiefRoad").AddComponent<Road>();
+			fireRoad = new GameObject("FireRoad").AddComponent<Road>();
+			MakeEventSpawn(open, CityEventType.Thief, new Vector3(5, 0, 5), thiefRoad);
+			MakeEventSpawn(locked, CityEventType.Fire, new Vector3(50, 0, 50), fireRoad);
+			MakeCityControllers(MakeEventPrefab(CityEventType.Thief), MakeEventPrefab(CityEventType.Fire));
+		});
+
+		CityEvent[] spawned = GameObject.FindObjectsOfType<CityEvent>();
+		Assert.Single(spawned);
+		Assert.Equal(CityEventType.Thief, spawned[0].cityEventType);
+		Assert.Equal(new Vector3(5, 0, 5), spawned[0].transform.position);
+		Assert.True(CityEventController.Instance.AreAllDispatch);
+		// the event's road is shut on its A side and locked so
+		Assert.False(thiefRoad.traffic_Top);
+		Assert.True(thiefRoad.traffic_Bottom);
+		thiefRoad.SetTrafficEnabled(true, true);
+		Assert.False(thiefRoad.traffic_Top);
+		Assert.True(fireRoad.traffic_Top);
+		// the race on show is either the bikes or the cars
+		SwitchRaceAnimations race = spawned[0].GetComponentInChildren<SwitchRaceAnimations>();
+		Assert.NotEqual(race.bikeAnimation.activeSelf, race.carAnimation.activeSelf);
 	}
 }
