@@ -19,7 +19,7 @@ public class MinigameTests : IDisposable
 
 	// ---------------------------------------------------------------- scene helpers
 
-	static void Set(object target, string field, object value)
+	internal static void Set(object target, string field, object value)
 	{
 		Type t = target.GetType();
 		FieldInfo f = null;
@@ -27,7 +27,7 @@ public class MinigameTests : IDisposable
 		f.SetValue(target, value);
 	}
 
-	static GameObject Child(GameObject parent, string name)
+	internal static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static MinigameTests;
+
+// The minigames of issue 14, jobs 1-5: space, swamp, coast guard rescue, diver rescue, treasure hunter.
+public class SeaMinigameTests : IDisposable
+{
+	readonly List<Action> m_removals = new List<Action>();
+	readonly List<string> m_heard = new List<string>();
+
+	public SeaMinigameTests()
+	{
+		Engine.Reset();
+		Callback<JobType, bool> complete = (job, win) => m_heard.Add(job + " " + win);
+		Messenger<JobType, bool>.AddListener("CompleteMinigame", complete);
+		m_removals.Add(() => Messenger<JobType, bool>.RemoveListener("CompleteMinigame", complete));
+	}
+
+	public void Dispose() { Engine.Reset(); m_removals.ForEach(r => r()); }
+
+	// A prefab: a root and, when given, a child holding the component (as the space parts are built).
+	static GameObject Prefab<T>(string name, bool onChild = false) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		(onChild ? Child(go, "Model") : go).AddComponent<T>();
+		return Engine.MakePrefab(go);
+	}
+
+	// What a minigame scene holds besides its controller: the timer, the scoring and the stud counter; the controller's Awake runs on activation.
+	static GameObject BuildGame<T>(float time, Action<GameObject> before = null) where T : MinigameController
+	{
+		GameObject game = new GameObject("Game");
+		game.SetActive(false);
+		GameTimer timer = game.AddComponent<GameTimer>();
+		timer.countDown = time > 0;
+		timer.startTime = time;
+		timer.startAutomatically = false;
+		game.AddComponent<Scoring>();
+		game.AddComponent<StudCounter>();
+		if (before != null)
+			before(game);
+		game.AddComponent<T>();
+		game.SetActive(true);
+		return game;
+	}
+
+	static Collider Player(Vector3 position)
+	{
+		GameObject player = new GameObject("Player") { tag = "Player" };
+		player.transform.position = position;
+		player.AddComponent<Rigidbody>();
+		return player.AddComponent<BoxCollider>();
+	}
+
+	static int Score() { return (UnityEngine.Object.FindObjectOfType(typeof(Scoring)) as Scoring).score; }
+	static int Studs() { return (UnityEngine.Object.FindObjectOfType(typeof(StudCounter)) as StudCounter).studs; }
+
+	// ---------------------------------------------------------------- 1. space
+
+	[Fact]
+	public void SpaceCollectingEveryPartBeforeTheAirRunsOutWinsWithTheAirLeft()
+	{
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -30);
+		new GameObject("Input").AddComponent<InputManager>();
+		Collider player = Player(Vector3.zero);
+		SpacePartsSpawner parts = new GameObject("Parts").AddComponent<SpacePartsSpawner>();
+		parts.partsList = new[] { Prefab<SpacePart>("Wing", true), Prefab<SpacePart>("Engine", true) };
+		StudsDispatcher studs = new GameObject("Studs").AddComponent<StudsDispatcher>();
+		studs.prefab = Prefab<Rigidbody>("Stud");
+		studs.numStuds = 4;
+		AsteroidSpawner asteroids = new GameObject("Asteroids").AddComponent<AsteroidSpawner>();
+		asteroids.asteroidsList = new[] { Prefab<Rigidbody>("Asteroid") };
+		new GameObject("AirUI").AddComponent<AirMeterUI>().bar = new GameObject("Bar").AddComponent<UISprite>();
+		BuildGame<SpaceGameController>(0, g => g.AddComponent<SpacePartController>().numParts = 3);
+		new GameObject("Air").AddComponent<AirMeter>().airTime = 60;
+		new GameObject("Audio").AddComponent<SpaceAudio>();
+
+		Engine.Run(4, 0.25f);
+		Assert.Equal(0, asteroids.transform.childCount);
+		Engine.Run(41, 0.25f);
+		Assert.Equal(6, asteroids.transform.childCount);
+		Assert.Equal(4, studs.transform.childCount);
+		foreach (SpacePart part in parts.GetComponentsInChildren<SpacePart>())
+			part.SendMessage("OnTriggerEnter", player);
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "SPACE True" }, m_heard);
+		Assert.Equal(3 * 100 + 5, Score());
+		Assert.Equal(175, Studs());
+	}
+}
