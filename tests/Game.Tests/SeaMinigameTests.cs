@@ -90,4 +90,47 @@ public class SeaMinigameTests : IDisposable
 		Assert.Equal(3 * 100 + 5, Score());
 		Assert.Equal(175, Studs());
 	}
+
+	// ---------------------------------------------------------------- 2. swamp police boat
+
+	[Fact]
+	public void SwampThePoliceBoatSteersAfterTheIntroAndCatchingTheCrookWinsWithTheTimeLeft()
+	{
+		GameObject police = new GameObject("PoliceBoat") { tag = "Player" };
+		police.SetActive(false);
+		police.AddComponent<Rigidbody>();
+		Child(police, "CenterOfMass");
+		police.AddComponent<InputManager>();
+		PhysicsBoat boat = police.AddComponent<PhysicsBoat>();
+		boat.boat = Child(police, "Model").transform;
+		boat.engines = new Transform[0];
+		boat.particles = new ParticleSystem[0];
+		police.AddComponent<CaptureBehaviour>();
+		police.SetActive(true);
+		GameObject crook = Child(new GameObject("CrookBoat"), "Crook");
+		crook.tag = "Enemy";
+		crook.AddComponent<Movement>();
+		crook.AddComponent<RunnerAIBoat>().boat = crook.transform.parent;
+		Collider crookCollider = crook.AddComponent<BoxCollider>();
+		GameObject alligator = new GameObject("Alligator");
+		alligator.transform.position = new Vector3(0, 0, 100);
+		alligator.AddComponent<AlligatorDive>();
+		BuildGame<SwampGameController>(60);
+		Engine.SetAxis("Horizontal", 1f);
+
+		Engine.Run(3, 0.25f);
+		Assert.Equal(0f, boat.m_turn);
+		Engine.Run(6, 0.25f);
+		Assert.True(boat.m_turn > 0f);
+		crook.transform.position = new Vector3(0, 0, 90);
+		Engine.Run(8, 0.25f);
+		Assert.True(alligator.transform.position.y < -0.5f);
+		police.SendMessage("OnTriggerEnter", crookCollider);
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "Swamp True" }, m_heard);
+		Assert.False(boat.InputEnable);
+		Assert.Equal(1000 + 57 * 4000, Score());
+		Assert.Equal(57, Studs());
+	}
 }
