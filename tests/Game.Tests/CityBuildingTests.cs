@@ -355,14 +355,21 @@ public class CityBuildingTests : IDisposable
 		go.SetActive(true);
 	}
 
-	[Fact]
-	public void ABoughtNeighborhoodCostsItsPriceAndOpensItsRoadsPartsAndJobs()
+	// Neighbourhood NC02, still locked, in a city where the user has the given studs.
+	static Neighborhood LockedDistrict(int studs)
 	{
-		User.Instance.EarnStuds(3000);
+		User.Instance.EarnStuds(studs);
 		Neighborhood district = District("NC02", false);
 		district.gameObject.SetActive(true);
 		NeighborhoodControllers();
 		Engine.Run(3);
+		return district;
+	}
+
+	[Fact]
+	public void ABoughtNeighborhoodCostsItsPriceAndOpensItsRoadsPartsAndJobs()
+	{
+		Neighborhood district = LockedDistrict(3000);
 		Assert.False(district.activeRoot.activeSelf);
 
 		district.GetComponentInChildren<UINeighborhood>().unlockButton.SendMessage("OnClick");
@@ -476,5 +483,69 @@ public class CityBuildingTests : IDisposable
 		Assert.False(cam.GetComponent<TopDownKeyboardCamera>().enabled);
 		Assert.True(Vector3.Distance(LookedAt(cam), target.position) < 0.5f);
 		Assert.Equal(90f, cam.transform.eulerAngles.y, 0);
+	}
+
+	// ---------------------------------------------------------------- rules the jobs rest on
+
+	[Fact]
+	public void ABuildingTheUserCannotPayIsRefusedAndRemovingOneLeavesAnEmptyLot()
+	{
+		BuildingLot lot = SchoolLot(500);
+		BuildingMenu();
+		int refused = 0;
+		Callback onNoStud = () => refused++;
+		Messenger.AddListener("UI_NoStud", onNoStud);
+		Engine.Run(3);
+		Click(Vector3.zero);
+		Engine.Run(60);
+
+		UIBuildingMenu.GetButton(BuildingType.Hospital).SendMessage("OnClick");
+		UIBuildingMenu.GetConfirmButton().SendMessage("OnClick");
+		Engine.Run(10);
+		Messenger.RemoveListener("UI_NoStud", onNoStud);
+		Assert.Equal(1, refused);
+		Assert.Equal(BuildingType.School, lot.buildingType);
+
+		UIBuildingMenu.GetButton(BuildingType.INVALID).SendMessage("OnClick");
+		UIBuildingMenu.GetConfirmButton().SendMessage("OnClick");
+		Engine.Run(300);
+		Assert.Equal(500, User.Instance.GetStuds());
+		Assert.Equal(BuildingType.INVALID, User.Instance.GetBuildingType("NC01_1"));
+		Assert.Equal("EmptyLot(Clone)", lot.modelContainer.GetChild(0).name);
+	}
+
+	[Fact]
+	public void ANeighborhoodTheUserCannotPayShowsItsCostInRedAndStaysLocked()
+	{
+		Neighborhood district = LockedDistrict(1000);
+		int refused = 0;
+		Callback onNoStud = () => refused++;
+		Messenger.AddListener("UI_NoStud", onNoStud);
+
+		district.GetComponentInChildren<UINeighborhood>().unlockButton.SendMessage("OnClick");
+		Engine.Run(3);
+		Messenger.RemoveListener("UI_NoStud", onNoStud);
+
+		UILabel cost = district.GetComponentInChildren<UINeighborhoodCost>().GetComponent<UILabel>();
+		Assert.Equal("2,500$", cost.text);
+		Assert.Equal(Color.red, cost.color);
+		Assert.Equal(1, refused);
+		Assert.Equal(1000, User.Instance.GetStuds());
+		Assert.True(district.lockRoot.activeSelf);
+	}
+
+	[Fact]
+	public void TheTutorialsLotIsEmptiedByItsNeighborhoodDuringTheConstructionStage()
+	{
+		Buildings();
+		User.Instance.SetTutorialStage(TutorialStage.Construction);
+		User.Instance.SetBuildingType("NA01_1_TUT", BuildingType.School);
+		Neighborhood district = District("NA01", false, Vector3.zero);
+		district.activeRoot.SetActive(false);
+
+		district.gameObject.SetActive(true);
+
+		BuildingLot lot = district.GetBuildingLot("NA01_1_TUT");
+		Assert.Equal("EmptyLot(Clone)", lot.modelContainer.GetChild(0).name);
 	}
 }
