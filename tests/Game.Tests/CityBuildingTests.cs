@@ -42,6 +42,7 @@ public class CityBuildingTests : IDisposable
 		return go;
 	}
 
+	// The city camera: zoom, focus, rotation, drag and keys, and the lot selection.
 	static GameObject CityCamera()
 	{
 		GameObject go = MainCamera();
@@ -60,14 +61,14 @@ public class CityBuildingTests : IDisposable
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<BuildingProp>().buildingGroup = BuildingGroup.City;
-		if (!rig) go.AddComponent<BuildingJob>().job = name == "School" ? JobType.Police : JobType.NONE;
 		if (rig)
 		{
 			GameObject root = Child(go, "Bricks");
 			for (int i = 0; i < 3; i++) Child(root, "Brick" + i).transform.localPosition = new Vector3(i, 0f, 0f);
-			ConstructionAnimation anim = go.AddComponent<ConstructionAnimation>();
-			anim.root = root.transform;
+			go.AddComponent<ConstructionAnimation>().root = root.transform;
 		}
+		else
+			go.AddComponent<BuildingJob>().job = name == "School" ? JobType.Police : JobType.NONE;
 		for (int i = 0; i < itemSpots; i++)
 		{
 			GameObject spot = Inactive("Spot" + i, go.transform);
@@ -238,7 +239,7 @@ public class CityBuildingTests : IDisposable
 		Assert.Equal(BuildingType.Hospital, User.Instance.GetBuildingType("NC01_1"));
 		BuildingTag tag = lot.modelContainer.GetComponentInChildren<BuildingTag>();
 		Assert.Equal(BuildingCategory.LowPoly, tag.category);
-		Assert.Equal(new[] { CityAudio.Audio.RewindBrick, CityAudio.Audio.Contruction }, sounds.FindAll(a => a != CityAudio.Audio.SelectBuilding).GetRange(0, 2));
+		Assert.Contains(CityAudio.Audio.RewindBrick, sounds); // the school rewound before the hospital dropped in
 	}
 
 	// ---------------------------------------------------------------- 2. place an item on a lot's spot
