@@ -342,8 +342,11 @@ public class CityBuildingTests : IDisposable
 		return district;
 	}
 
+	// The city's controllers that neighbourhoods call, with the vehicle bundles that SceneManager loads before the city.
 	static void NeighborhoodControllers()
 	{
+		foreach (string bundle in new[] { "gamesvehicles.unity3d", "trafficvehicles.unity3d", "sharedvehicles.unity3d", "garagevehicles.unity3d" })
+			AssetBundleController.Instance.StartCoroutine(AssetBundleController.Instance.LoadBundle(bundle));
 		GameObject go = Inactive("NeighborhoodController");
 		go.AddComponent<NeighborhoodController>().asset = Data("NeighborhoodsCost");
 		go.AddComponent<VehiclePartDispatcher>();
