@@ -6,7 +6,7 @@ using Xunit;
 public class CityBuildingTests : IDisposable
 {
 	public CityBuildingTests() { Engine.Reset(); }
-	public void Dispose() { Engine.Reset(); }
+	public void Dispose() { Engine.Reset(); GameController.lite = false; }
 
 	// ---------------------------------------------------------------- the city scene's pieces
 
@@ -551,5 +551,17 @@ public class CityBuildingTests : IDisposable
 
 		BuildingLot lot = district.GetBuildingLot("NA01_1_TUT");
 		Assert.Equal("EmptyLot(Clone)", lot.modelContainer.GetChild(0).name);
+	}
+
+	[Fact]
+	public void TheLiteBuildOffersAndPricesOnlyTheBuildingsOfItsList()
+	{
+		GameController.lite = true;
+		SchoolLot(0);
+		BuildingMenu();
+		Engine.Run(3);
+
+		Assert.Equal("250$", UIBuildingMenu.GetButton(BuildingType.School).transform.Find("Panel/Cost").GetComponent<UILabel>().text);
+		Assert.Null(UIBuildingMenu.GetButton(BuildingType.Hospital)); // not on the lite list: not offered
 	}
 }
