@@ -268,6 +268,33 @@ public class CityBuildingTests : IDisposable
 		Assert.Equal("Bench", lot.GetComponentsInChildren<ItemLot>()[1].modelContainer.GetChild(0).name);
 	}
 
+	[Fact]
+	public void CancelPutsBackASpotsItemAndCloseUnselectsTheLot()
+	{
+		BuildingLot lot = SchoolLot(100);
+		BuildingMenu();
+		UIItemMenu menu = ItemMenu();
+		GameObject cancel = Child(menu.animationRoot.gameObject, "Cancel");
+		cancel.AddComponent<UICancelItem>();
+		Engine.Run(3);
+		Click(Vector3.zero);
+		Engine.Run(60);
+		Click(new Vector3(6f, 0f, 0f));
+		Engine.Run(2);
+		ItemLot spot = lot.GetComponentsInChildren<ItemLot>()[1];
+
+		UIItemMenu.GetButton("Tree").SendMessage("OnClick");
+		Assert.Equal("Tree", spot.modelContainer.GetChild(0).name);
+		cancel.SendMessage("OnClick");
+		Assert.Equal(0, spot.modelContainer.childCount);
+
+		UIItemMenu.GetCloseButton().SendMessage("OnClick");
+		Engine.Run(2);
+		Assert.False(menu.visible);
+		Assert.True(lot.collider.enabled);
+		Assert.Equal(100, User.Instance.GetStuds());
+	}
+
 	// ---------------------------------------------------------------- 3. customise a building's five parts
 
 	static GameObject Part(string name)
