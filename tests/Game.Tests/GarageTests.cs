@@ -304,4 +304,85 @@ public class GarageTests : IDisposable
 		Assert.NotNull(Find("Spot/arctic_snowmobile"));
 		Assert.Empty(VehicleFactory.Instance.CreateEachUnlockedVehicleOneTime(Vehicle.Type.Land));
 	}
+
+	// What the characters bundle holds beside art: each accessory's MinifigAccessory.
+	static void Accessories()
+	{
+		string[] names = { "prefab_wigMan02ReddishBrown", "prefab_policeCap", "prefab_walkieTalkie", "prefab_wigWoman01CoolYellow" };
+		AccessoryType[] types = { AccessoryType.Head, AccessoryType.Head, AccessoryType.RightHand, AccessoryType.Head };
+		for (int i = 0; i < names.Length; i++)
+			(Resources.Load(names[i], typeof(GameObject)) as GameObject).AddComponent<MinifigAccessory>().type = types[i];
+	}
+
+	static GameObject MinifigPrefab(string name)
+	{
+		GameObject minifig = new GameObject(name);
+		minifig.AddComponent<Animator>();
+		Child(Child(minifig, "Spine"), "Head");
+		Child(minifig, "RightHand");
+		Child(minifig, "Mesh").AddComponent<SkinnedMeshRenderer>();
+		return Engine.MakePrefab(minifig);
+	}
+
+	static MinifigFactory Factory(GameObject minifig, GameObject customizable)
+	{
+		GameObject go = new GameObject("MinifigFactory");
+		go.SetActive(false);
+		MinifigFactory factory = go.AddComponent<MinifigFactory>();
+		factory.asset = Resources.Load("Minifigs") as TextAsset;
+		factory.minifig = minifig;
+		factory.minifigCustomizable = customizable;
+		go.SetActive(true);
+		return factory;
+	}
+
+	static string Outfit(GameObject minifig)
+	{
+		return minifig.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.name;
+	}
+
+	[Fact]
+	public void TheFarmPlacesTheUnlockedMinifigsOutfittedFromTheCatalogue()
+	{
+		Accessories();
+		User.Instance.lastMinifigUnlocked = "police_officer";
+		Load("City", () =>
+		{
+			Factory(MinifigPrefab("Minifig"), null);
+			GameObject farm = new GameObject("Farm");
+			farm.SetActive(false);
+			MinifigFarmSpawner spawner = farm.AddComponent<MinifigFarmSpawner>();
+			spawner.prefab = new GameObject("Spot");
+			spawner.badgePrefab = Engine.MakePrefab(new GameObject("Badge"));
+			farm.SetActive(true);
+		}, "characters.unity3d");
+		Engine.Step();
+
+		System.Collections.Generic.List<string> farm = new System.Collections.Generic.List<string>();
+		foreach (Animator minifig in UnityEngine.Object.FindObjectsOfType<Animator>())
+			if (minifig.transform.parent != null) farm.Add(Outfit(minifig.gameObject));
+		farm.Sort();
+		Assert.Equal(new[] { "arctic_explorer_mat", "beach_girl_mat", "police_officer_mat", "surfer_mat" }, farm.ToArray());
+		Assert.Equal("", User.Instance.lastMinifigUnlocked);
+
+		MinifigFactory factory = MinifigFactory.Instance;
+		GameObject officer = factory.Create("police_officer");
+		Assert.Equal("police_officer_mat", Outfit(officer));
+		Assert.NotNull(officer.transform.Find("Spine/Head/prefab_policeCap(Clone)"));
+		Assert.NotNull(officer.transform.Find("RightHand/prefab_walkieTalkie(Clone)"));
+		Assert.DoesNotContain("arctic_explorer_mat", Array.ConvertAll(factory.CreateRandom(6), Outfit));
+		Assert.Equal(2, factory.GetCustomizationMaterialCount(MinifigGender.Male, MinifigPart.Legs));
+
+		GameObject face = Child(officer, "Face");
+		face.SetActive(false);
+		face.AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new[] { Vector2.zero } };
+		face.AddComponent<MinifigFace>();
+		Animation talk = face.AddComponent<Animation>();
+		talk.clip = new AnimationClip { name = "Talk", length = 1f };
+		face.AddComponent<AnimateMinifigFace>().expression = MinifigFacialExpression.Pilot_Smile;
+		face.SetActive(true);
+		talk.Play();
+		Engine.Run(2);
+		Assert.Equal(new Vector2(0.625f, -0.25f), face.GetComponent<MeshFilter>().mesh.uv[0]);
+	}
 }

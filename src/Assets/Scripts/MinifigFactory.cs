@@ -450,7 +450,7 @@ public class MinifigFactory : SingletonBehaviour<MinifigFactory>
     public int GetCustomizationMaterialCount(MinifigGender gender, MinifigPart part)
     {
         int i = (int)part;
-        if(i < 0 || i >= m_customizationParts[(int)gender][(int)part].Count)
+        if(i < 0 || i >= m_customizationParts[(int)gender].Length)
             return -1;
 
         return m_customizationParts[(int)gender][(int)part].Count;
