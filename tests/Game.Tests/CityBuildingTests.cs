@@ -31,14 +31,20 @@ public class CityBuildingTests : IDisposable
 		return Resources.Load("GameData/" + name, typeof(TextAsset)) as TextAsset;
 	}
 
-	// The city camera, looking straight down on the origin from above.
-	static GameObject CityCamera()
+	// The main camera (still inactive), looking straight down on the origin from above.
+	static GameObject MainCamera()
 	{
 		GameObject go = Inactive("Main Camera");
 		go.tag = "MainCamera";
 		go.transform.position = new Vector3(0f, 100f, 0f);
 		go.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 		go.AddComponent<Camera>();
+		return go;
+	}
+
+	static GameObject CityCamera()
+	{
+		GameObject go = MainCamera();
 		go.AddComponent<CameraZoom>();
 		go.AddComponent<TopDownFocusCamera>();
 		go.AddComponent<TopDownRotateCamera>();
@@ -54,6 +60,7 @@ public class CityBuildingTests : IDisposable
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<BuildingProp>().buildingGroup = BuildingGroup.City;
+		if (!rig) go.AddComponent<BuildingJob>().job = name == "School" ? JobType.Police : JobType.NONE;
 		if (rig)
 		{
 			GameObject root = Child(go, "Bricks");
@@ -258,5 +265,216 @@ public class CityBuildingTests : IDisposable
 		Assert.Equal("L2", item.spotID);
 		Assert.Equal("Bench", item.name);
 		Assert.Equal("Bench", lot.GetComponentsInChildren<ItemLot>()[1].modelContainer.GetChild(0).name);
+	}
+
+	// ---------------------------------------------------------------- 3. customise a building's five parts
+
+	static GameObject Part(string name)
+	{
+		GameObject go = new GameObject(name);
+		Child(go, name);
+		return Engine.MakePrefab(go);
+	}
+
+	[Fact]
+	public void AClickedBuildingFocusesTheToolCameraAndPart3RightAdvancesPartThree()
+	{
+		GameObject cam = MainCamera();
+		cam.AddComponent<BuildingToolCamera>().layer = 1 << 0;
+		cam.SetActive(true);
+		GameObject toolUI = new GameObject("BuildingToolUI");
+		toolUI.SetActive(false);
+		GameObject hud = Inactive("UI Root");
+		hud.AddComponent<UIBuidlingToolControler>().buildingToolUI = toolUI;
+		hud.SetActive(true);
+		GameObject tool = Inactive("BuildingCustomization");
+		BuildingCustomizationController controller = tool.AddComponent<BuildingCustomizationController>();
+		controller.buildingParts = new[] { Part("A"), Part("B"), Part("C") };
+		tool.SetActive(true);
+		GameObject building = Inactive("Building");
+		building.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
+		for (int i = 1; i <= 5; i++) Child(Child(building, "Part" + i + "Container"), "Part");
+		building.AddComponent<BuildingTemplate>();
+		building.SetActive(true);
+		UIButton button = new GameObject("Part3Right").AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(controller.UpdateBuilding));
+		Engine.Run(2);
+
+		Click(building.transform.position);
+		Engine.Run(200);
+		Assert.True(toolUI.activeSelf);
+		Assert.True(Vector3.Distance(cam.transform.position, new Vector3(0f, 1f, 10f)) < 0.1f);
+
+		button.SendMessage("OnClick");
+		Engine.Step();
+		Assert.Equal("B", building.transform.Find("Part3Container/Part").GetChild(0).name);
+		Assert.Equal("A", building.transform.Find("Part2Container/Part").GetChild(0).name);
+	}
+
+	// ---------------------------------------------------------------- 4. unlock and buy a neighbourhood
+
+	// A neighbourhood as the city holds it: its active and locked roots, its unlock UI with the cost label, a road with
+	// its traffic joints, an event spawn, a vehicle part spawn and a police job spot; lots come under the active root.
+	static Neighborhood District(string id, bool unlocked, params Vector3[] lots)
+	{
+		GameObject go = Inactive(id);
+		GameObject active = Child(go, "Active");
+		GameObject locked = Child(go, "Locked");
+		GameObject ui = Child(locked, "UI");
+		UIButton unlock = Child(ui, "Unlock").AddComponent<UIButton>();
+		ui.AddComponent<UINeighborhood>().unlockButton = unlock;
+		Child(ui, "Cost").AddComponent<UILabel>().gameObject.AddComponent<UINeighborhoodCost>();
+		GameObject road = Child(active, "Road");
+		Child(Child(road, "Traffic Joints"), "Joint_Top");
+		Child(active, "EventSpawn").AddComponent<CityEventSpawn>();
+		Child(active, "PartSpawn").AddComponent<VehiclePartSpawn>();
+		Child(active, "JobSpot").AddComponent<Job>().availableJobs = JobType.Police;
+		foreach (Vector3 position in lots) Lot(null, position).transform.parent = active.transform;
+		Neighborhood district = go.AddComponent<Neighborhood>();
+		go.AddComponent<JobDispatcher>();
+		district.neighborhoodId = id;
+		district.unlocked = unlocked;
+		district.activeRoot = active;
+		district.lockRoot = locked;
+		district.roads = new[] { road.AddComponent<Road>() };
+		district.events = active.GetComponentsInChildren<CityEventSpawn>();
+		return district;
+	}
+
+	static void NeighborhoodControllers()
+	{
+		GameObject go = Inactive("NeighborhoodController");
+		go.AddComponent<NeighborhoodController>().asset = Data("NeighborhoodsCost");
+		go.AddComponent<VehiclePartDispatcher>();
+		go.AddComponent<CityEventController>().prefabsEvent = new GameObject[0];
+		go.AddComponent<MinigameLauncher>().asset = Data("Minigames");
+		GameObject sign = new GameObject("PoliceSign");
+		sign.AddComponent<BoxCollider>();
+		sign.AddComponent<LaunchMinigameOnClick>().type = JobType.Police;
+		go.AddComponent<JobController>().signPrefabs = new[] { Engine.MakePrefab(sign) };
+		go.SetActive(true);
+	}
+
+	[Fact]
+	public void ABoughtNeighborhoodCostsItsPriceAndOpensItsRoadsPartsAndJobs()
+	{
+		User.Instance.EarnStuds(3000);
+		Neighborhood district = District("NC02", false);
+		district.gameObject.SetActive(true);
+		NeighborhoodControllers();
+		Engine.Run(3);
+		Assert.False(district.activeRoot.activeSelf);
+
+		district.GetComponentInChildren<UINeighborhood>().unlockButton.SendMessage("OnClick");
+		Engine.Run(3);
+
+		Assert.Equal(500, User.Instance.GetStuds());
+		Assert.True(User.Instance.GetNeighborhoodUnlocked("NC02"));
+		Assert.False(district.lockRoot.activeSelf);
+		Assert.True(district.roads[0].traffic_Top && district.roads[0].pedestrians_Top);
+		Assert.True(district.roads[0].transform.Find("Traffic Joints/Joint_Top").gameObject.activeSelf);
+		GameObject part = UnityEngine.Object.FindObjectOfType<VehiclePartDispatcher>().Dispatch(VehicleType.Fire);
+		Assert.Equal("PartSpawn", part.transform.parent.name);
+		Assert.Equal(JobType.Police, district.transform.Find("Active/JobSpot").GetComponentInChildren<LaunchMinigameOnClick>().type);
+	}
+
+	// ---------------------------------------------------------------- 5. jobs in the city's buildings
+
+	[Fact]
+	public void ASchoolsPoliceSignOnItsLotLaunchesAChaseLevel()
+	{
+		Buildings();
+		User.Instance.SetBuildingType("NC01_1", BuildingType.School);
+		Neighborhood district = District("NC01", true, Vector3.zero);
+		district.transform.Find("Active/JobSpot").GetComponent<Job>().availableJobs = JobType.Fire;
+		district.gameObject.SetActive(true);
+		NeighborhoodControllers();
+		UISprite badge = null;
+		Engine.Levels["Loading"] = () =>
+		{
+			GameObject screen = Inactive("UILoading");
+			UILoading loading = screen.AddComponent<UILoading>();
+			loading.badge = badge = Child(screen, "Badge").AddComponent<UISprite>();
+			loading.gameIcon = Child(screen, "Icon").AddComponent<UITexture>();
+			screen.SetActive(true);
+		};
+		Engine.Run(5);
+
+		BuildingLot lot = district.GetBuildingLot("NC01_1");
+		LaunchMinigameOnClick sign = lot.GetComponentInChildren<LaunchMinigameOnClick>();
+		Assert.Equal("Job Police", sign.name);
+		sign.Invoke("OnClick", 0f); // in a frame, as NGUI delivers it
+		Engine.Run(20);
+
+		Assert.Equal("badgeLoadingChase", badge.spriteName);
+		Assert.Equal("Chase_01_E", Application.loadedLevelName);
+	}
+
+	// ---------------------------------------------------------------- 6. the city camera
+
+	// The city camera at 60 degrees over the origin, inside a 100 x 100 area; returns the point of the ground it looks at.
+	static GameObject TiltedCityCamera()
+	{
+		GameObject go = MainCamera();
+		go.transform.position = new Vector3(0f, 50f, -50f / Mathf.Tan(60f * Mathf.Deg2Rad));
+		go.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
+		go.AddComponent<CameraZoom>();
+		go.AddComponent<TopDownFocusCamera>();
+		go.AddComponent<TopDownRotateCamera>().useFixedHeight = true;
+		go.AddComponent<TopDownWorldDragCamera>().useFixedHeight = true;
+		go.AddComponent<TopDownKeyboardCamera>().sensitivity = 100f;
+		go.SetActive(true);
+		TopDownBoundingArea area = new GameObject("CameraArea").AddComponent<TopDownBoundingArea>();
+		area.area = new Vector2(100f, 100f);
+		area.target = go.transform;
+		return go;
+	}
+
+	static Vector3 LookedAt(GameObject camera)
+	{
+		return MathUtil.PointOnRayAtHeight(new Ray(camera.transform.position, camera.transform.forward), 0f);
+	}
+
+	[Fact]
+	public void TheCityCameraPansByDragAndKeysInsideItsAreaAndZooms()
+	{
+		GameObject cam = TiltedCityCamera();
+		Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+		Engine.SetMousePosition(centre);
+		Engine.Run(2);
+
+		Engine.SetMouseButton(0, true);
+		Engine.Step();
+		Engine.SetMousePosition(centre + new Vector3(100f, 0f, 0f));
+		Engine.Run(60);
+		Engine.SetMouseButton(0, false);
+		Engine.Run(60);
+		Assert.True(LookedAt(cam).x < -5f);
+
+		Engine.SetAxis("Horizontal", 1f);
+		Engine.Run(100);
+		Engine.SetAxis("Horizontal", 0f);
+		Assert.Equal(50f, LookedAt(cam).x, 1);
+
+		cam.SendMessage("SetZoom", 1f);
+		Engine.Run(200);
+		Assert.Equal(20f, cam.GetComponent<Camera>().fieldOfView, 0);
+	}
+
+	[Fact]
+	public void TheCityCameraCentresOnAFocusAndTurnsWhenAsked()
+	{
+		GameObject cam = TiltedCityCamera();
+		Transform target = new GameObject("Target").transform;
+		target.position = new Vector3(20f, 0f, 30f);
+		Engine.Run(2);
+
+		cam.SendMessage("Focus", target);
+		cam.GetComponent<TopDownRotateCamera>().RotateBy(90f);
+		Engine.Run(300);
+
+		Assert.False(cam.GetComponent<TopDownKeyboardCamera>().enabled);
+		Assert.True(Vector3.Distance(LookedAt(cam), target.position) < 0.5f);
+		Assert.Equal(90f, cam.transform.eulerAngles.y, 0);
 	}
 }
