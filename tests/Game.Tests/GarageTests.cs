@@ -385,4 +385,81 @@ public class GarageTests : IDisposable
 		Engine.Run(2);
 		Assert.Equal(new Vector2(0.625f, -0.25f), face.GetComponent<MeshFilter>().mesh.uv[0]);
 	}
+
+	// The showroom: the camera that focuses on a picked minifig, one customisable minifig and the panel with its confirm buttons.
+	static void BuildShowroom()
+	{
+		Factory(MinifigPrefab("Minifig"), null);
+		GameObject eye = MainCamera();
+		eye.transform.position = new Vector3(0, 1, -10);
+		eye.AddComponent<KeyboardCamera>();
+		eye.AddComponent<FocusCamera>().enabled = false;
+		eye.AddComponent<CamMinifigController>();
+		eye.AddComponent<InputCustomisation>().layer = 1 << LayerMask.NameToLayer("Customization");
+
+		GameObject row = new GameObject("Minifigs");
+		GameObject minifig = Child(row, "Custom");
+		minifig.SetActive(false);
+		minifig.transform.position = new Vector3(3, 0, 0);
+		minifig.layer = LayerMask.NameToLayer("Customization");
+		minifig.AddComponent<Animator>();
+		minifig.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+		Child(minifig, "Head");
+		CustomMinifig custom = minifig.AddComponent<CustomMinifig>();
+		custom.head = new[] { Child(minifig, "HeadMesh").AddComponent<SkinnedMeshRenderer>() };
+		custom.body = new[] { Child(minifig, "BodyMesh").AddComponent<SkinnedMeshRenderer>() };
+		custom.legs = new[] { Child(minifig, "LegsMesh").AddComponent<SkinnedMeshRenderer>() };
+		minifig.SetActive(true);
+		row.AddComponent<CustomMinifigController>();
+
+		GameObject panel = new GameObject("UI Customization");
+		panel.AddComponent<UICustomMinifig>();
+		UIConfirm confirm = Child(panel, "Confirm").AddComponent<UIConfirm>();
+		confirm.valid = Child(confirm.gameObject, "Valid");
+		confirm.cancel = Child(confirm.gameObject, "Cancel");
+	}
+
+	static string Legs(GameObject minifig) { return minifig.transform.Find("LegsMesh").GetComponent<SkinnedMeshRenderer>().sharedMaterial.name; }
+
+	[Fact]
+	public void APickedMinifigKeepsItsNewLookOnConfirmAndGetsItBackOnCancel()
+	{
+		Accessories();
+		Load("Plaza", BuildShowroom, "characters.unity3d");
+		Engine.Step();
+		GameObject minifig = Find("Minifigs/Custom");
+		GameObject confirm = Find("UI Customization/Confirm");
+		Assert.Equal("surfer_mat", Legs(minifig));
+
+		Engine.SetMousePosition(Camera.main.WorldToScreenPoint(minifig.transform.position));
+		Engine.SetMouseButton(0, true);
+		Engine.Step();
+		Engine.SetMouseButton(0, false);
+		Engine.Run(30);
+		Assert.True(Vector3.Angle(Camera.main.transform.forward, minifig.transform.position - Camera.main.transform.position) < 5f);
+
+		minifig.SendMessage("NextLegs");
+		minifig.SendMessage("NextHeadAccessory");
+		confirm.SendMessage("Valid");
+		CustomMinifigData saved = User.Instance.GetCustomMinifigs()[0];
+		Assert.Equal("beach_girl_mat", saved.parts[(int)MinifigPart.Legs]);
+		Assert.Equal("prefab_policeCap", saved.accessories[(int)AccessoryType.Head]);
+		Assert.False(Camera.main.GetComponent<FocusCamera>().enabled);
+
+		minifig.SendMessage("NextLegs");
+		Assert.Equal("surfer_mat", Legs(minifig));
+		confirm.SendMessage("Cancel");
+		Assert.Equal("beach_girl_mat", Legs(minifig));
+	}
+
+	[Fact]
+	public void EachGendersDefaultLookComesFromTheCatalogueAndMakesNoCustomPedestrian()
+	{
+		Accessories();
+		Load("City", () => Factory(MinifigPrefab("Minifig"), null), "characters.unity3d");
+
+		CustomMinifigData female = new CustomMinifigData(MinifigGender.Female);
+		Assert.Equal(new[] { "beach_girl_mat", "beach_girl_mat", "beach_girl_mat" }, female.parts);
+		Assert.Empty(MinifigFactory.Instance.CreateCustom(new[] { female, new CustomMinifigData(MinifigGender.Male) }));
+	}
 }

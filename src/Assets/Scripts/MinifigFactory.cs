@@ -459,7 +459,7 @@ public class MinifigFactory : SingletonBehaviour<MinifigFactory>
     public int GetIndexForCustomizationMaterial(MinifigGender gender, MinifigPart part, string material)
     {
         int i = (int)part;
-        if(i < 0 || i >= m_customizationParts[(int)gender][(int)part].Count)
+        if(i < 0 || i >= m_customizationParts[(int)gender].Length)
             return -1;
 
         return System.Array.IndexOf (m_customizationParts[(int)gender][(int)part].ToArray(), material);
@@ -468,7 +468,7 @@ public class MinifigFactory : SingletonBehaviour<MinifigFactory>
     public string GetCustomizationMaterialFromPartName(MinifigGender gender, MinifigPart part, string partName)
     {
         int i = (int)part;
-        if(i < 0 || i >= m_customizationParts[(int)gender][(int)part].Count)
+        if(i < 0 || i >= m_customizationParts[(int)gender].Length)
             return null;
 
         if(m_availableParts[(int)part].ContainsKey(partName))
@@ -480,7 +480,7 @@ public class MinifigFactory : SingletonBehaviour<MinifigFactory>
     public string GetCustomizationPartNameFromMaterial(MinifigGender gender, MinifigPart part, string material)
     {
         int i = (int)part;
-        if(i < 0 || i >= m_customizationParts[(int)gender][(int)part].Count)
+        if(i < 0 || i >= m_customizationParts[(int)gender].Length)
             return null;
 
         foreach(KeyValuePair<string, string> k in m_availableParts[(int)part])
