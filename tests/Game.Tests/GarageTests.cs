@@ -123,10 +123,16 @@ public class GarageTests : IDisposable
 	[Fact]
 	public void BrowsingTheGarageTurnsTheChosenVehicleAndBuysItsDecal()
 	{
+		GameObject decal = Child(Resources.Load("prefab_60042_policeCar", typeof(GameObject)) as GameObject, "Decal");
+		decal.SetActive(false);
+		decal.AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new[] { Vector2.zero } };
+		decal.AddComponent<DecalController>();
+		Engine.MakePrefab(decal.transform.parent.gameObject);
+		decal.SetActive(true);
 		User.Instance.AddStuds(1000);
 		Load("Garage", BuildGarage, "garagevehicles.unity3d");
 		Engine.Run(3);
-		Assert.NotNull(Find("Platform/Target0/prefab_60042_policeCar"));
+		Assert.Equal(new Vector2(0.25f, 0), Find("Platform/Target1/prefab_60042_policeCar/Decal").GetComponent<MeshFilter>().mesh.uv[0]);
 
 		Icon("police_truck").SendMessage("OnClick");
 		Assert.Equal("0/3[part0]", Icon("police_truck").GetComponentInChildren<UILabel>().text);
