@@ -200,6 +200,21 @@ public class GarageTests : IDisposable
 		Assert.Equal(hinge.position * 90f, door.transform.localEulerAngles.y, 2);
 	}
 
+	[Fact]
+	public void ASavedCategoryKeepsItsUnlocksAndAPartCountBelowTheCostOfItsCurrentVehicle()
+	{
+		VehicleCategory police = VehiclePartController.Instance.GetVehicleCategories()[(int)VehicleType.Police];
+		VehicleCategory saved = VehicleCategory.Load(Resources.Load("GameData/Vehicles") as TextAsset)[(int)VehicleType.Police];
+		saved.vehicles[2].unlocked = true;
+		saved.current = "police_truck";
+		saved.count = 10;
+
+		police.CopyFrom(saved);
+		Assert.True(police.vehicles[2].unlocked);
+		Assert.Equal("police_truck", police.GetCurrentName());
+		Assert.Equal(2, police.count);
+	}
+
 	static GameObject MainCamera()
 	{
 		Engine.SetScreenSize(800, 600);
