@@ -133,4 +133,96 @@ public class SeaMinigameTests : IDisposable
 		Assert.Equal(1000 + 57 * 4000, Score());
 		Assert.Equal(57, Studs());
 	}
+
+	// ---------------------------------------------------------------- 3. coast guard rescue
+
+	class Rescue
+	{
+		public GameObject helicopter, dropZone, patrol;
+		public Collider collider;
+		public Rescuable[] boats;
+		public UILabel counter;
+	}
+
+	// The rescue scene: the sea, the helicopter with its fuel, counter and controls, the rescue boat (drop zone) on its track, two boats in distress and a patrol.
+	static Rescue BuildRescue(float consumption)
+	{
+		Rescue scene = new Rescue();
+		new GameObject("Input").AddComponent<InputManager>();
+		new GameObject("Ocean") { tag = "Ocean" }.AddComponent<Ocean>().gameObject.AddComponent<Wind>();
+		scene.helicopter = new GameObject("Helicopter") { tag = "Player" };
+		scene.collider = scene.helicopter.AddComponent<BoxCollider>();
+		scene.helicopter.AddComponent<AboveWaterObject>().height = 15f;
+		scene.helicopter.AddComponent<ChangeHeightOnRescue>();
+		scene.helicopter.AddComponent<HelicopterControls>();
+		FuelGauge fuel = scene.helicopter.AddComponent<FuelGauge>();
+		fuel.consumption = consumption;
+		Child(Child(scene.helicopter, "ui"), "Base");
+		scene.helicopter.AddComponent<RescueCounter>().required = 2;
+		GameObject rescueBoat = new GameObject("RescueBoat");
+		scene.dropZone = Child(rescueBoat, "Boat");
+		scene.dropZone.AddComponent<Movement>();
+		scene.dropZone.AddComponent<DropZone>();
+		Child(rescueBoat, "Hull").AddComponent<Boyancy>();
+		scene.helicopter.AddComponent<ShowDropZonesOnRescue>().zones = new Renderer[] { scene.dropZone.AddComponent<MeshRenderer>() };
+		scene.helicopter.GetComponent<ShowDropZonesOnRescue>().icon = new GameObject[0];
+		scene.boats = new[] { new GameObject("Boat1").AddComponent<Rescuable>(), new GameObject("Boat2").AddComponent<Rescuable>() };
+		scene.patrol = new GameObject("Patrol");
+		scene.patrol.SetActive(false);
+		Patrol patrol = scene.patrol.AddComponent<Patrol>();
+		patrol.points = new[] { new GameObject("A") { transform = { position = new Vector3(0, 0, 50) } }.transform };
+		patrol.enabled = false;
+		scene.patrol.SetActive(true);
+		scene.counter = new GameObject("Counter").AddComponent<UILabel>();
+		scene.counter.gameObject.AddComponent<UIRescueCounter>();
+		BuildGame<CoastGuardGameController>(0).GetComponent<CoastGuardGameController>().baseTimeLevelInMilliseconds = 100000;
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("Cinematics").AddComponent<DefaultCinematicControllerMobile>();
+		return scene;
+	}
+
+	[Fact]
+	public void CoastGuardRescuingAndDroppingTheRequiredPeopleWinsWithTheTimeLeft()
+	{
+		Rescue scene = BuildRescue(1f);
+		GameObject ui = scene.helicopter.transform.Find("ui/Base").gameObject;
+		Engine.Step(0.25f);
+		Assert.False(ui.activeSelf);
+		Engine.Step(0.25f);
+		Assert.True(ui.activeSelf);
+		Engine.SetAxis("Horizontal", 1f);
+		Engine.Run(4, 0.25f);
+		Assert.Equal(20f, scene.helicopter.transform.position.x, 3);
+		Assert.Equal(new Vector3(0, 0, 5 * 5 * 0.25f), scene.patrol.transform.position);
+
+		foreach (Rescuable boat in scene.boats)
+		{
+			boat.SendMessage("OnTriggerEnter", scene.collider);
+			Engine.Step(0.25f);
+			Assert.Equal(10f, scene.helicopter.GetComponent<AboveWaterObject>().height);
+			Engine.Run(12, 0.25f);
+			Assert.True(scene.dropZone.GetComponent<Renderer>().enabled);
+			scene.dropZone.SendMessage("OnTriggerEnter", scene.collider);
+			Engine.Step(0.25f);
+		}
+
+		Assert.Equal("2/2", scene.counter.text);
+		Engine.Run(2, 0.25f);
+		Assert.Equal(new[] { "CoastGuard True" }, m_heard);
+		Assert.False(scene.dropZone.activeSelf);
+		Assert.False(scene.helicopter.GetComponent<HelicopterControls>().controlEnabled);
+		Assert.Equal(2 * 92000 * 13, Score());
+		Assert.Equal(92 * 2 * 5, Studs());
+	}
+
+	[Fact]
+	public void CoastGuardRunningOutOfFuelLoses()
+	{
+		Rescue scene = BuildRescue(50f);
+		Engine.Run(9, 0.25f);
+		Assert.Empty(m_heard);
+		Engine.Run(2, 0.25f);
+		Assert.Equal(new[] { "CoastGuard False" }, m_heard);
+		Assert.Equal("0/2", scene.counter.text);
+	}
 }
