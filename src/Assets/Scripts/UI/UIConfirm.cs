@@ -19,7 +19,7 @@ public class UIConfirm : MonoBehaviour
 	
 	public void Cancel()
 	{
-		m_customMinifig.SendMessage("ResetCustom", MessengerMode.DONT_REQUIRE_LISTENER);
+		m_customMinifig.SendMessage("ResetCustom", SendMessageOptions.DontRequireReceiver);
 		Messenger.Broadcast("Unselected", MessengerMode.DONT_REQUIRE_LISTENER);
 	}
 	
@@ -30,7 +30,7 @@ public class UIConfirm : MonoBehaviour
 			m_showroomTutorial.SendMessage("Next", SendMessageOptions.RequireReceiver);
 		}
 		
-		m_customMinifig.SendMessage("Save", MessengerMode.DONT_REQUIRE_LISTENER);
+		m_customMinifig.SendMessage("Save", SendMessageOptions.DontRequireReceiver);
 		Cancel();
 	}
 }
