@@ -54,6 +54,13 @@ public class SeaMinigameTests : IDisposable
 		return player.AddComponent<BoxCollider>();
 	}
 
+	static void Press(KeyCode key)
+	{
+		Engine.SetKey(key, true);
+		Engine.Step(0.25f);
+		Engine.SetKey(key, false);
+	}
+
 	static int Score() { return (UnityEngine.Object.FindObjectOfType(typeof(Scoring)) as Scoring).score; }
 	static int Studs() { return (UnityEngine.Object.FindObjectOfType(typeof(StudCounter)) as StudCounter).studs; }
 
@@ -224,5 +231,64 @@ public class SeaMinigameTests : IDisposable
 		Engine.Run(2, 0.25f);
 		Assert.Equal(new[] { "CoastGuard False" }, m_heard);
 		Assert.Equal("0/2", scene.counter.text);
+	}
+
+	// ---------------------------------------------------------------- 4. diver rescue
+
+	// The diver rescue scene: the boat with its cage, a shark, a hiding spot and two divers exploring around their spots below the cage.
+	static Divers[] BuildDiverRescue(Vector3 shark)
+	{
+		new GameObject("Input").AddComponent<InputManager>();
+		new GameObject("Shark") { tag = "Enemy", transform = { position = shark } };
+		new GameObject("Rock").AddComponent<HideSpot>().transform.position = new Vector3(30, -10, 0);
+		Divers[] divers = new Divers[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject go = new GameObject("Diver" + i) { tag = "RescuableSpawner" };
+			go.SetActive(false);
+			go.transform.position = new Vector3(i * 6 - 3, 0, 1);
+			Child(go, "Model").AddComponent<Animator>();
+			divers[i] = go.AddComponent<Divers>();
+			divers[i].diverSpot = new GameObject("Spot" + i) { transform = { position = new Vector3(i * 6 - 3, -10, 0) } }.transform;
+			divers[i].badge = Child(go, "Badge");
+			go.SetActive(true);
+		}
+		Child(new GameObject("Boat") { tag = "Player" }, "Cage").AddComponent<DropCage>();
+		BuildGame<DiverRescueGameController>(60);
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("Cinematics").AddComponent<DefaultCinematicControllerMobile>();
+		return divers;
+	}
+
+	[Fact]
+	public void DiverRescueTheDroppedCagePicksUpTheDiversAndWinsWithTheTimeLeft()
+	{
+		Divers[] divers = BuildDiverRescue(new Vector3(200, -10, 0));
+		DropCage cage = UnityEngine.Object.FindObjectOfType(typeof(DropCage)) as DropCage;
+		Engine.Run(4, 0.25f);
+		Press(KeyCode.Space);
+		Engine.Run(4, 0.25f);
+		Assert.Equal(-10f, cage.transform.position.y);
+		Assert.Equal(2, cage.DiverRescued);
+		Engine.Run(20, 0.25f);
+		Assert.Equal(cage.transform, divers[0].transform.parent);
+
+		Assert.Equal(new[] { "DiverRescue True" }, m_heard);
+		Assert.Equal(1 + 5425, Score());
+		Assert.Equal(196, Studs());
+	}
+
+	[Fact]
+	public void DiverRescueADiverHidingFromASharkIsNotPickedUp()
+	{
+		Divers[] divers = BuildDiverRescue(new Vector3(-20, -10, 0));
+		DropCage cage = UnityEngine.Object.FindObjectOfType(typeof(DropCage)) as DropCage;
+		Engine.Run(4, 0.25f);
+		Press(KeyCode.Space);
+		Engine.Run(24, 0.25f);
+
+		Assert.Equal(1, cage.DiverRescued);
+		Assert.Equal(cage.transform, divers[1].transform.parent);
+		Assert.Empty(m_heard);
 	}
 }
