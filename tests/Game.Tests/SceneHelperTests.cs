@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using Lorrorio.ContentManager;
 using UnityEngine;
 using Xunit;
 
@@ -268,5 +270,40 @@ public class SceneHelperTests : IDisposable
 		Material[] worn = wall.GetComponent<Renderer>().sharedMaterials;
 		Assert.Same(mobileBrick, worn[0]);
 		Assert.Equal("glass", worn[1].name);
+	}
+
+	// ---------------------------------------------------------------- asset-bundle manifests
+
+	[Fact]
+	public void AManifestSavedAsJsonReadsBackAndTheBundleControllerFetchesFromIt()
+	{
+		string bundleFile = Path.Combine(Application.persistentDataPath, "vehicles.unity3d");
+		File.WriteAllBytes(bundleFile, new byte[] { 1, 2, 3 });
+		ManifestData manifest = new ManifestData { version = "1.2.0", buildNumber = 7 };
+		manifest.content["vehicles.unity3d"] = new AssetData { name = "vehicles.unity3d", size = 3, hash = "abc", required = false, url = "file://" + bundleFile };
+		Directory.CreateDirectory(Path.Combine(Application.streamingAssetsPath, "Android"));
+
+		AssetBundleConfig.Save(manifest, "Android");
+		string json = File.ReadAllText(Path.Combine(Path.Combine(Application.streamingAssetsPath, "Android"), AssetBundleConfig.MANIFEST_FILE));
+		ManifestData read = AssetBundleConfig.LoadManifest(new TextAsset(json));
+
+		Assert.Contains("\n", json);
+		Assert.Equal("1.2.0", read.version);
+		Assert.Equal(7, read.buildNumber);
+		AssetData data = read.content["vehicles.unity3d"];
+		Assert.Equal(3, data.size);
+		Assert.False(data.required);
+		Assert.Null(AssetBundleConfig.LoadManifest((TextAsset)null));
+
+		AssetBundleController controller = AssetBundleController.Instance;
+		controller.manifest = read;
+		controller.StartCoroutine(controller.LoadBundle("vehicles.unity3d"));
+		for (int i = 0; i < 50 && controller.bundles["vehicles.unity3d"].state == BundleDownloadState.LOADING; i++)
+		{
+			Engine.Step();
+			System.Threading.Thread.Sleep(5);
+		}
+		Assert.Equal(BundleDownloadState.LOADED, controller.bundles["vehicles.unity3d"].state);
+		Assert.Equal(1f, controller.GetProgressForBundles(new[] { "vehicles.unity3d" }));
 	}
 }
