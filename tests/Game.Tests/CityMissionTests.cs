@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -470,5 +473,92 @@ public class CityMissionTests : IDisposable
 		// the race on show is either the bikes or the cars
 		SwitchRaceAnimations race = spawned[0].GetComponentInChildren<SwitchRaceAnimations>();
 		Assert.NotEqual(race.bikeAnimation.activeSelf, race.carAnimation.activeSelf);
+	}
+
+	// A small web server on 127.0.0.1 that answers each path with its bytes (404 for others), as a service would.
+	sealed class LocalServer : IDisposable
+	{
+		readonly HttpListener m_listener = new HttpListener();
+		public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		public readonly string url;
+
+		public LocalServer()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			url = "http://127.0.0.1:" + port + "/";
+			m_listener.Prefixes.Add(url);
+			m_listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		void Serve()
+		{
+			while (m_listener.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = m_listener.GetContext(); } catch { return; }
+				byte[] body;
+				lock (files) files.TryGetValue(context.Request.Url.AbsolutePath, out body);
+				context.Response.StatusCode = body != null ? 200 : 404;
+				if (body != null) context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
+		}
+
+		public void Dispose() { m_listener.Close(); }
+	}
+
+	// Steps the engine, in real time, until the condition holds (a download over the network) or 5 seconds pass.
+	static void StepUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			Engine.Step();
+			Thread.Sleep(10);
+		}
+	}
+
+	[Fact]
+	public void TheDownloadedMovieOfTheVideoListPlaysOnItsBillboard()
+	{
+		using (LocalServer server = new LocalServer())
+		{
+			server.files["/trailer.mp4"] = new byte[] { 1, 2, 3 };
+			server.files["/race.mp4"] = new byte[] { 4, 5, 6 };
+			LegoAPI.Instance.BillboardVideos = "<videos><minigame><video>" + server.url + "race.mp4</video></minigame>"
+				+ "<trailer><video>" + server.url + "trailer.mp4</video></trailer></videos>";
+			new GameObject("MovieManager").AddComponent<MovieManager>();
+			GameObject go = new GameObject("Billboard");
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+			MovieBillboard billboard = go.AddComponent<MovieBillboard>();
+
+			StepUntil(billboard.IsReady);
+			Engine.Step();
+
+			MovieTexture movie = (MovieTexture)go.renderer.material.mainTexture;
+			Assert.Same(MovieManager.Instance.GetMovie(server.url + "trailer.mp4"), movie);
+			Assert.Equal("trailer", movie.name);
+			Assert.True(movie.isPlaying && movie.loop);
+			Assert.Same(movie.audioClip, go.audio.clip);
+		}
+	}
+
+	[Fact]
+	public void TheTrailerLaunchesByItselfOnlyTheFirstTime()
+	{
+		List<string> launched = new List<string>();
+		Callback<string> onInit = launched.Add;
+		Messenger<string>.AddListener("InitVideo", onInit);
+		new GameObject("Trailer").AddComponent<LaunchVideo>().videoName = "trailer";
+		Engine.Step();
+		Application.LoadLevel("City");
+		Engine.Step();
+		new GameObject("Trailer").AddComponent<LaunchVideo>().videoName = "trailer";
+		Engine.Step();
+		Messenger<string>.RemoveListener("InitVideo", onInit);
+		Assert.Equal(new[] { "trailer" }, launched.ToArray());
 	}
 }

@@ -43,7 +43,7 @@ public class MovieManager : IndestructibleSingletonBehaviour<MovieManager>
 			{
 				if(!m_movies.ContainsKey(n.InnerText))
 				{
-					m_movies.Add(n.InnerText, new MovieTexture());
+					m_movies.Add(n.InnerText, null);
 				}
 			}
 		}
