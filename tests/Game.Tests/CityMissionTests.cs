@@ -561,4 +561,45 @@ public class CityMissionTests : IDisposable
 		Messenger<string>.RemoveListener("InitVideo", onInit);
 		Assert.Equal(new[] { "trailer" }, launched.ToArray());
 	}
+
+	[Fact]
+	public void PauseStopsTimeOrTheAudioAndTheControlChoiceIsSavedForTheJob()
+	{
+		GameObject pause = new GameObject("PauseMenu");
+		pause.AddComponent<UICheckboxControllerTimeScale>();
+		pause.AddComponent<UICheckboxControllerAudioPause>();
+		pause.SendMessage("OnActivate", true);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(AudioManager.Instance.IsPause);
+		pause.SendMessage("OnActivate", false);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(AudioManager.Instance.IsPause);
+		GameObject button = new GameObject("PauseButton");
+		button.AddComponent<UIControllerTimeScale>();
+		button.SendMessage("OnClick");
+		Assert.Equal(0f, Time.timeScale);
+		GameObject.Destroy(button);
+		Engine.Step();
+		Assert.Equal(1f, Time.timeScale);
+
+		new GameObject("Chase").AddComponent<ChaseGameController>();
+		GameObject controls = new GameObject("Controls");
+		controls.AddComponent<ControlSettings>();
+		List<ControlState> shown = new List<ControlState>();
+		int applied = 0;
+		Callback<ControlState> onView = shown.Add;
+		Callback onApply = () => applied++;
+		Messenger<ControlState>.AddListener("UpdateTutorialView", onView);
+		Messenger.AddListener("ApplyControlChanges", onApply);
+		Engine.Step();
+		controls.SendMessage("OnClick");
+		string key = PlayerPrefSaveKeys.ACCELEROMETER_POLICE.ToString();
+		Assert.Equal(0, PlayerPrefs.GetInt(key, -1));
+		controls.SendMessage("OnClick");
+		Messenger<ControlState>.RemoveListener("UpdateTutorialView", onView);
+		Messenger.RemoveListener("ApplyControlChanges", onApply);
+		Assert.Equal(1, PlayerPrefs.GetInt(key, -1));
+		Assert.Equal(new[] { ControlState.Accelerometer, ControlState.TouchControl, ControlState.Accelerometer }, shown.ToArray());
+		Assert.Equal(2, applied);
+	}
 }
