@@ -481,6 +481,7 @@ public class CityMissionTests : IDisposable
 		readonly HttpListener m_listener = new HttpListener();
 		public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
 		public readonly string url;
+		public int delayMs;
 
 		public LocalServer()
 		{
@@ -500,12 +501,20 @@ public class CityMissionTests : IDisposable
 			{
 				HttpListenerContext context;
 				try { context = m_listener.GetContext(); } catch { return; }
-				byte[] body;
-				lock (files) files.TryGetValue(context.Request.Url.AbsolutePath, out body);
-				context.Response.StatusCode = body != null ? 200 : 404;
-				if (body != null) context.Response.OutputStream.Write(body, 0, body.Length);
-				context.Response.Close();
+				ThreadPool.QueueUserWorkItem(_ => Answer(context));
 			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
+			byte[] body;
+			lock (files) files.TryGetValue(context.Request.Url.AbsolutePath, out body);
+			Thread.Sleep(delayMs);
+			context.Response.KeepAlive = false;
+			context.Response.StatusCode = body != null ? 200 : 404;
+			context.Response.ContentLength64 = body != null ? body.Length : 0;
+			if (body != null) context.Response.OutputStream.Write(body, 0, body.Length);
+			context.Response.Close();
 		}
 
 		public void Dispose() { m_listener.Close(); }
@@ -601,5 +610,94 @@ public class CityMissionTests : IDisposable
 		Assert.Equal(1, PlayerPrefs.GetInt(key, -1));
 		Assert.Equal(new[] { ControlState.Accelerometer, ControlState.TouchControl, ControlState.Accelerometer }, shown.ToArray());
 		Assert.Equal(2, applied);
+	}
+
+	[Fact]
+	public void TheHubsGridLoadsTheChosenLevelAndBackReturnsToTheHub()
+	{
+		Engine.Levels["HubTMP"] = () => new GameObject("Hub").AddComponent<Camera>().gameObject.AddComponent<HubTMPController>();
+		Application.LoadLevel("HubTMP");
+		Engine.Run(3);
+		Engine.SetGUIClick("Police Chase");
+		Engine.Run(3);
+		Assert.Equal("Chase_01_M", Application.loadedLevelName);
+		HubTMPController hub = GameObject.FindObjectOfType<HubTMPController>();
+		Assert.False(hub.GetComponent<Camera>().enabled);
+
+		Engine.SetGUIClick("Back");
+		Engine.Run(3);
+		Assert.Equal("HubTMP", Application.loadedLevelName);
+		HubTMPController[] hubs = GameObject.FindObjectsOfType<HubTMPController>();
+		Assert.Single(hubs);
+		Assert.NotSame(hub, hubs[0]);
+		Assert.True(hubs[0].GetComponent<Camera>().enabled);
+	}
+
+	[Fact]
+	public void ASceneTransitionFadesInFromBlackAndFaderFadesOut()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		TransitionScene transition = new GameObject("Transition").AddComponent<TransitionScene>();
+		Engine.Step(0.02f);
+		Assert.True(cam.GetComponent<CameraFader>().fade > 0.9f);
+		Engine.Run(30, 0.02f);
+		Assert.InRange(cam.GetComponent<CameraFader>().fade, 0.35f, 0.45f);
+		Engine.Run(40, 0.02f);
+		Assert.Null(cam.GetComponent<CameraFader>());
+
+		transition.Fader();
+		Engine.Run(30, 0.02f);
+		CameraFader fader = cam.GetComponent<CameraFader>();
+		Assert.InRange(fader.fade, 0.55f, 0.65f);
+		Engine.Run(30, 0.02f);
+		Assert.Equal(1f, fader.fade);
+	}
+
+	[Fact]
+	public void WithBundlesALevelLoadsOnceItsBundleIsDownloadedFromTheManifest()
+	{
+		using (LocalServer server = new LocalServer())
+		{
+			server.files["/manifest.json.txt"] = System.Text.Encoding.UTF8.GetBytes(
+				"{\"version\":\"1.0.0\",\"content\":{\"chase_01_m.unity3d\":{\"name\":\"chase_01_m.unity3d\",\"url\":\"" + server.url + "chase.unity3d\"}}}");
+			server.files["/chase.unity3d"] = new byte[] { 1, 2, 3, 4 };
+			server.delayMs = 100;
+			Lorrorio.Unity.BuildTools.BuildInfo.UpdateData(new Dictionary<string, object> { { "client.unity.app.default.NeedsBundles", true } });
+			try
+			{
+				Boot.RegisterLevels();
+				GameObject go = new GameObject("AssetBundleController");
+				go.SetActive(false);
+				go.AddComponent<AssetBundleController>().manifestUrl = server.url + "manifest.json.txt";
+				go.SetActive(true);
+				List<string> status = new List<string>();
+				List<float> progress = new List<float>();
+				// a button of the city, clicked during a frame as NGUI's camera would
+				LoadLevelOnClick button = new GameObject("ChaseButton").AddComponent<LoadLevelOnClick>();
+				button.levelName = "Chase_01_M";
+				button.Invoke("OnClick", 0f);
+				StepUntil(() =>
+				{
+					UILoading loading = GameObject.FindObjectOfType<UILoading>();
+					if (loading != null && (status.Count == 0 || status[status.Count - 1] != loading.statusLabel.text)) status.Add(loading.statusLabel.text);
+					UISlider slider = GameObject.FindObjectOfType<UISlider>();
+					if (slider != null && (progress.Count == 0 || progress[progress.Count - 1] != slider.value)) progress.Add(slider.value);
+					return Application.loadedLevelName == "Chase_01_M" && loading == null;
+				});
+
+				Assert.Equal("Chase_01_M", Application.loadedLevelName);
+				Assert.Equal(BundleDownloadState.LOADED, AssetBundleController.Instance.bundles["chase_01_m.unity3d"].state);
+				Assert.Contains("downloading chase_01_m.unity3d", status);
+				Assert.Equal("loading chase_01_m.unity3d", status[status.Count - 1]);
+				Assert.Contains(0.9f, progress);
+				Assert.Equal(1f, progress[progress.Count - 1]);
+			}
+			finally
+			{
+				Lorrorio.Unity.BuildTools.BuildInfo.UpdateData(new Dictionary<string, object> { { "client.unity.app.default.NeedsBundles", false } });
+			}
+		}
 	}
 }

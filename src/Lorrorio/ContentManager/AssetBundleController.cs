@@ -2,21 +2,49 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Lorrorio.ContentManager;
+using Lorrorio.Unity.BuildTools;
 
 /// <summary>
 /// Loads and unloads the game's asset bundles by name ("<name>.unity3d"). A bundle that the manifest gives a url is
 /// downloaded from it; one it does not name ships with the application. The bundle server is not part of this project:
-/// without one the manifest is empty.
+/// without one the manifest is empty. When the application needs bundles (BuildInfo.AppNeedsBundles), the manifest is
+/// read from the bundle server at manifestUrl; manifest stays null until it has come.
 /// </summary>
 public class AssetBundleController : IndestructibleSingletonBehaviour<AssetBundleController>
 {
+    public string manifestUrl = string.Empty;
     public ManifestData manifest;
     public Dictionary<string, AssetBundleRef> bundles = new Dictionary<string, AssetBundleRef>();
 
     protected override void OnSingletonAwake()
     {
         base.OnSingletonAwake();
-        manifest = new ManifestData();
+        if (BuildInfo.AppNeedsBundles && !string.IsNullOrEmpty(manifestUrl))
+        {
+            StartCoroutine(LoadManifest());
+        }
+        else
+        {
+            manifest = new ManifestData();
+        }
+    }
+
+    private IEnumerator LoadManifest()
+    {
+        using (WWW www = new WWW(manifestUrl))
+        {
+            while (!www.isDone)
+            {
+                yield return null;
+            }
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogError("Manifest " + manifestUrl + " failed to load: " + www.error);
+                manifest = new ManifestData();
+                yield break;
+            }
+            manifest = AssetBundleConfig.LoadManifest(www.bytes);
+        }
     }
 
     public static string GetBundleName(string level)
