@@ -36,6 +36,10 @@ public class CityMissionTests : IDisposable
 		go.AddComponent<JobDispatcher>();
 		go.AddComponent<MissionSpawn>();
 		Child(n.activeRoot, "Job").AddComponent<Job>().availableJobs = jobs;
+		GameObject lot = Child(n.activeRoot, "Lot");
+		Child(lot, "Model");
+		lot.AddComponent<BoxCollider>();
+		lot.AddComponent<BuildingLot>();
 		go.SetActive(true);
 		return n;
 	}
@@ -87,6 +91,7 @@ public class CityMissionTests : IDisposable
 	static void MakeCityControllers(params GameObject[] eventPrefabs)
 	{
 		new GameObject("Neighborhoods").AddComponent<NeighborhoodController>();
+		new GameObject("Jobs").AddComponent<JobController>().signPrefabs = new GameObject[0];
 		GameObject events = new GameObject("CityEvents");
 		events.SetActive(false);
 		CityEventController cityEvents = events.AddComponent<CityEventController>();
@@ -97,8 +102,10 @@ public class CityMissionTests : IDisposable
 		buildings.SetActive(false);
 		BuildingController bc = buildings.AddComponent<BuildingController>();
 		bc.asset = new TextAsset("<Buildings><Building name=\"School\">100</Building></Buildings>");
-		bc.buildingPrefabs = new GameObject[0];
-		bc.constructionPrefabs = new GameObject[0];
+		bc.buildingPrefabs = new GameObject[EnumExtensions.GetLength<BuildingType>()];
+		bc.buildingPrefabs[(int)BuildingType.School] = Prefab(new GameObject("School"));
+		bc.constructionPrefabs = new GameObject[bc.buildingPrefabs.Length];
+		bc.emptyLot = Prefab(new GameObject("EmptyLot"));
 		buildings.SetActive(true);
 	}
 
@@ -699,5 +706,68 @@ public class CityMissionTests : IDisposable
 				Lorrorio.Unity.BuildTools.BuildInfo.UpdateData(new Dictionary<string, object> { { "client.unity.app.default.NeedsBundles", false } });
 			}
 		}
+	}
+
+	[Fact]
+	public void AMissionsBuildingCountsOnceItStandsInItsNeighborhood()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MakeLauncher();
+		List<string> completed = new List<string>();
+		Callback<string> onComplete = completed.Add;
+		Messenger<string>.AddListener("CompleteMission", onComplete);
+		LoadCity(() =>
+		{
+			MakeMinigameScore();
+			MakeNeighborhood("NC01", JobType.Police);
+			MakeCityControllers();
+			new GameObject("Missions").AddComponent<MissionController>();
+		});
+		MissionData school = MissionController.Instance.GetActiveMission("M1");
+		Assert.Equal(1, school.buildings[(int)BuildingType.School]);
+
+		// the user's saved school stands on the neighborhood's lot once the city is loaded again
+		User.Instance.SetBuildingType("NC01_1", BuildingType.School);
+		User.Instance.Save();
+		LoadCity(() =>
+		{
+			MakeMinigameScore();
+			MakeNeighborhood("NC01", JobType.Police);
+			MakeCityControllers();
+		});
+		school = MissionController.Instance.GetActiveMission("M1");
+		Assert.Equal(0, school.buildings[(int)BuildingType.School]);
+		Assert.Empty(completed);
+		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Messenger<string>.RemoveListener("CompleteMission", onComplete);
+		completed.Sort();
+		Assert.Equal(new[] { "M1", "M2" }, completed.ToArray());
+	}
+
+	[Theory]
+	[InlineData(0, 0, "0", "2")]
+	[InlineData(2, 1, "0", "3")]
+	[InlineData(4, 1, "2", "3")]
+	[InlineData(5, 2, "2", "5")]
+	public void WinsGiveTheDifficultyAndThePopupsProgressTowardTheNext(int wins, int difficulty, string scored, string required)
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MinigameLauncher launcher = MakeLauncher();
+		MakeMinigameScore();
+		for (int i = 0; i < wins; i++)
+			Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Assert.Equal(difficulty, launcher.GetDifficultyLevel(JobType.Police));
+
+		InitLaunchMinigame init = MakeMinigamePopup();
+		init.tag = "MobileInitializer";
+		init.GetCurrentJobType = JobType.Police;
+		GameObject indicator = new GameObject("ProgressIndicator");
+		indicator.SetActive(false);
+		UILabel scoredLabel = Child(indicator, "rewardScored").AddComponent<UILabel>();
+		UILabel requiredLabel = Child(indicator, "rewardRequired").AddComponent<UILabel>();
+		indicator.AddComponent<UIProgressIndicatorMobile>();
+		indicator.SetActive(true);
+		Assert.Equal(scored, scoredLabel.text);
+		Assert.Equal(required, requiredLabel.text);
 	}
 }
