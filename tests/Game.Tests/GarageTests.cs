@@ -123,10 +123,16 @@ public class GarageTests : IDisposable
 	[Fact]
 	public void BrowsingTheGarageTurnsTheChosenVehicleAndBuysItsDecal()
 	{
+		GameObject decal = Child(Resources.Load("prefab_60042_policeCar", typeof(GameObject)) as GameObject, "Decal");
+		decal.SetActive(false);
+		decal.AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new[] { Vector2.zero } };
+		decal.AddComponent<DecalController>();
+		Engine.MakePrefab(decal.transform.parent.gameObject);
+		decal.SetActive(true);
 		User.Instance.AddStuds(1000);
 		Load("Garage", BuildGarage, "garagevehicles.unity3d");
 		Engine.Run(3);
-		Assert.NotNull(Find("Platform/Target0/prefab_60042_policeCar"));
+		Assert.Equal(new Vector2(0.25f, 0), Find("Platform/Target1/prefab_60042_policeCar/Decal").GetComponent<MeshFilter>().mesh.uv[0]);
 
 		Icon("police_truck").SendMessage("OnClick");
 		Assert.Equal("0/3[part0]", Icon("police_truck").GetComponentInChildren<UILabel>().text);
@@ -192,6 +198,21 @@ public class GarageTests : IDisposable
 		Engine.Step();
 		Assert.InRange(hinge.position, 0.1f, 1f);
 		Assert.Equal(hinge.position * 90f, door.transform.localEulerAngles.y, 2);
+	}
+
+	[Fact]
+	public void ASavedCategoryKeepsItsUnlocksAndAPartCountBelowTheCostOfItsCurrentVehicle()
+	{
+		VehicleCategory police = VehiclePartController.Instance.GetVehicleCategories()[(int)VehicleType.Police];
+		VehicleCategory saved = VehicleCategory.Load(Resources.Load("GameData/Vehicles") as TextAsset)[(int)VehicleType.Police];
+		saved.vehicles[2].unlocked = true;
+		saved.current = "police_truck";
+		saved.count = 10;
+
+		police.CopyFrom(saved);
+		Assert.True(police.vehicles[2].unlocked);
+		Assert.Equal("police_truck", police.GetCurrentName());
+		Assert.Equal(2, police.count);
 	}
 
 	static GameObject MainCamera()
@@ -303,5 +324,163 @@ public class GarageTests : IDisposable
 		}, "trafficvehicles.unity3d", "sharedvehicles.unity3d");
 		Assert.NotNull(Find("Spot/arctic_snowmobile"));
 		Assert.Empty(VehicleFactory.Instance.CreateEachUnlockedVehicleOneTime(Vehicle.Type.Land));
+	}
+
+	// What the characters bundle holds beside art: each accessory's MinifigAccessory.
+	static void Accessories()
+	{
+		string[] names = { "prefab_wigMan02ReddishBrown", "prefab_policeCap", "prefab_walkieTalkie", "prefab_wigWoman01CoolYellow" };
+		AccessoryType[] types = { AccessoryType.Head, AccessoryType.Head, AccessoryType.RightHand, AccessoryType.Head };
+		for (int i = 0; i < names.Length; i++)
+			(Resources.Load(names[i], typeof(GameObject)) as GameObject).AddComponent<MinifigAccessory>().type = types[i];
+	}
+
+	static GameObject MinifigPrefab(string name)
+	{
+		GameObject minifig = new GameObject(name);
+		minifig.AddComponent<Animator>();
+		Child(Child(minifig, "Spine"), "Head");
+		Child(minifig, "RightHand");
+		Child(minifig, "Mesh").AddComponent<SkinnedMeshRenderer>();
+		return Engine.MakePrefab(minifig);
+	}
+
+	static MinifigFactory Factory(GameObject minifig, GameObject customizable)
+	{
+		GameObject go = new GameObject("MinifigFactory");
+		go.SetActive(false);
+		MinifigFactory factory = go.AddComponent<MinifigFactory>();
+		factory.asset = Resources.Load("Minifigs") as TextAsset;
+		factory.minifig = minifig;
+		factory.minifigCustomizable = customizable;
+		go.SetActive(true);
+		return factory;
+	}
+
+	static string Outfit(GameObject minifig)
+	{
+		return minifig.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.name;
+	}
+
+	[Fact]
+	public void TheFarmPlacesTheUnlockedMinifigsOutfittedFromTheCatalogue()
+	{
+		Accessories();
+		User.Instance.lastMinifigUnlocked = "police_officer";
+		Load("City", () =>
+		{
+			Factory(MinifigPrefab("Minifig"), null);
+			GameObject farm = new GameObject("Farm");
+			farm.SetActive(false);
+			MinifigFarmSpawner spawner = farm.AddComponent<MinifigFarmSpawner>();
+			spawner.prefab = new GameObject("Spot");
+			spawner.badgePrefab = Engine.MakePrefab(new GameObject("Badge"));
+			farm.SetActive(true);
+		}, "characters.unity3d");
+		Engine.Step();
+
+		System.Collections.Generic.List<string> farm = new System.Collections.Generic.List<string>();
+		foreach (Animator minifig in UnityEngine.Object.FindObjectsOfType<Animator>())
+			if (minifig.transform.parent != null) farm.Add(Outfit(minifig.gameObject));
+		farm.Sort();
+		Assert.Equal(new[] { "arctic_explorer_mat", "beach_girl_mat", "police_officer_mat", "surfer_mat" }, farm.ToArray());
+		Assert.Equal("", User.Instance.lastMinifigUnlocked);
+
+		MinifigFactory factory = MinifigFactory.Instance;
+		GameObject officer = factory.Create("police_officer");
+		Assert.Equal("police_officer_mat", Outfit(officer));
+		Assert.NotNull(officer.transform.Find("Spine/Head/prefab_policeCap(Clone)"));
+		Assert.NotNull(officer.transform.Find("RightHand/prefab_walkieTalkie(Clone)"));
+		Assert.DoesNotContain("arctic_explorer_mat", Array.ConvertAll(factory.CreateRandom(6), Outfit));
+		Assert.Equal(2, factory.GetCustomizationMaterialCount(MinifigGender.Male, MinifigPart.Legs));
+
+		GameObject face = Child(officer, "Face");
+		face.SetActive(false);
+		face.AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new[] { Vector2.zero } };
+		face.AddComponent<MinifigFace>();
+		Animation talk = face.AddComponent<Animation>();
+		talk.clip = new AnimationClip { name = "Talk", length = 1f };
+		face.AddComponent<AnimateMinifigFace>().expression = MinifigFacialExpression.Pilot_Smile;
+		face.SetActive(true);
+		talk.Play();
+		Engine.Run(2);
+		Assert.Equal(new Vector2(0.625f, -0.25f), face.GetComponent<MeshFilter>().mesh.uv[0]);
+	}
+
+	// The showroom: the camera that focuses on a picked minifig, one customisable minifig and the panel with its confirm buttons.
+	static void BuildShowroom()
+	{
+		Factory(MinifigPrefab("Minifig"), null);
+		GameObject eye = MainCamera();
+		eye.transform.position = new Vector3(0, 1, -10);
+		eye.AddComponent<KeyboardCamera>();
+		eye.AddComponent<FocusCamera>().enabled = false;
+		eye.AddComponent<CamMinifigController>();
+		eye.AddComponent<InputCustomisation>().layer = 1 << LayerMask.NameToLayer("Customization");
+
+		GameObject row = new GameObject("Minifigs");
+		GameObject minifig = Child(row, "Custom");
+		minifig.SetActive(false);
+		minifig.transform.position = new Vector3(3, 0, 0);
+		minifig.layer = LayerMask.NameToLayer("Customization");
+		minifig.AddComponent<Animator>();
+		minifig.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+		Child(minifig, "Head");
+		CustomMinifig custom = minifig.AddComponent<CustomMinifig>();
+		custom.head = new[] { Child(minifig, "HeadMesh").AddComponent<SkinnedMeshRenderer>() };
+		custom.body = new[] { Child(minifig, "BodyMesh").AddComponent<SkinnedMeshRenderer>() };
+		custom.legs = new[] { Child(minifig, "LegsMesh").AddComponent<SkinnedMeshRenderer>() };
+		minifig.SetActive(true);
+		row.AddComponent<CustomMinifigController>();
+
+		GameObject panel = new GameObject("UI Customization");
+		panel.AddComponent<UICustomMinifig>();
+		UIConfirm confirm = Child(panel, "Confirm").AddComponent<UIConfirm>();
+		confirm.valid = Child(confirm.gameObject, "Valid");
+		confirm.cancel = Child(confirm.gameObject, "Cancel");
+	}
+
+	static string Legs(GameObject minifig) { return minifig.transform.Find("LegsMesh").GetComponent<SkinnedMeshRenderer>().sharedMaterial.name; }
+
+	[Fact]
+	public void APickedMinifigKeepsItsNewLookOnConfirmAndGetsItBackOnCancel()
+	{
+		Accessories();
+		Load("Plaza", BuildShowroom, "characters.unity3d");
+		Engine.Step();
+		GameObject minifig = Find("Minifigs/Custom");
+		GameObject confirm = Find("UI Customization/Confirm");
+		Assert.Equal("surfer_mat", Legs(minifig));
+
+		Engine.SetMousePosition(Camera.main.WorldToScreenPoint(minifig.transform.position));
+		Engine.SetMouseButton(0, true);
+		Engine.Step();
+		Engine.SetMouseButton(0, false);
+		Engine.Run(30);
+		Assert.True(Vector3.Angle(Camera.main.transform.forward, minifig.transform.position - Camera.main.transform.position) < 5f);
+
+		minifig.SendMessage("NextLegs");
+		minifig.SendMessage("NextHeadAccessory");
+		confirm.SendMessage("Valid");
+		CustomMinifigData saved = User.Instance.GetCustomMinifigs()[0];
+		Assert.Equal("beach_girl_mat", saved.parts[(int)MinifigPart.Legs]);
+		Assert.Equal("prefab_policeCap", saved.accessories[(int)AccessoryType.Head]);
+		Assert.False(Camera.main.GetComponent<FocusCamera>().enabled);
+
+		minifig.SendMessage("NextLegs");
+		Assert.Equal("surfer_mat", Legs(minifig));
+		confirm.SendMessage("Cancel");
+		Assert.Equal("beach_girl_mat", Legs(minifig));
+	}
+
+	[Fact]
+	public void EachGendersDefaultLookComesFromTheCatalogueAndMakesNoCustomPedestrian()
+	{
+		Accessories();
+		Load("City", () => Factory(MinifigPrefab("Minifig"), null), "characters.unity3d");
+
+		CustomMinifigData female = new CustomMinifigData(MinifigGender.Female);
+		Assert.Equal(new[] { "beach_girl_mat", "beach_girl_mat", "beach_girl_mat" }, female.parts);
+		Assert.Empty(MinifigFactory.Instance.CreateCustom(new[] { female, new CustomMinifigData(MinifigGender.Male) }));
 	}
 }
