@@ -242,9 +242,12 @@ public class CityMissionTests : IDisposable
 		List<string> completed = new List<string>();
 		UIMission popup = MakeMissionPopupPrefab();
 		MakeLauncher();
+		DepthOfFieldScatter blur = null;
 		LoadCity(() =>
 		{
 			MakeMinigameScore();
+			blur = MakeMainCamera();
+			blur.gameObject.AddComponent<EnableBlurMainCamera>();
 			MakeNeighborhood("NC01", JobType.Police | JobType.Racer);
 			MakeCityControllers();
 			new GameObject("Missions").AddComponent<MissionController>();
@@ -272,6 +275,10 @@ public class CityMissionTests : IDisposable
 		Engine.Step();
 		UIMission shown = GameObject.FindObjectOfType<UIMission>();
 		Assert.Equal("1/2", shown.progressMission.text);
+		Assert.True(blur.enabled);
+		shown.exitButton.SendMessage("OnClick");
+		Engine.Step();
+		Assert.False(blur.enabled);
 	}
 
 	[Fact]
