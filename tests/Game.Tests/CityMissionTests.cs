@@ -228,6 +228,87 @@ public class CityMissionTests : IDisposable
 		return blur;
 	}
 
+	static CityEventSpawn MakeEventSpawn(Neighborhood n, CityEventType type, Vector3 at, Road road)
+	{
+		CityEventSpawn spawn = Child(n.gameObject, "EventSpawn").AddComponent<CityEventSpawn>();
+		spawn.availableEvent = type;
+		spawn.transform.position = at;
+		spawn.shutdownRoads = new[] { road.gameObject };
+		n.events = new[] { spawn };
+		return spawn;
+	}
+
+	static GameObject MakeEventPrefab(CityEventType type)
+	{
+		GameObject go = new GameObject(type + "Event");
+		CityEvent ev = go.AddComponent<CityEvent>();
+		ev.cityEventType = type;
+		ev.traffic_A = false;
+		ev.pedestrians_B = false;
+		GameObject race = Child(go, "Race");
+		race.SetActive(false);
+		SwitchRaceAnimations anims = race.AddComponent<SwitchRaceAnimations>();
+		anims.bikeAnimation = Child(race, "Bike");
+		anims.carAnimation = Child(race, "Car");
+		race.SetActive(true);
+		return Prefab(go);
+	}
+
+	// A small web server on 127.0.0.1 that answers each path with its bytes (404 for others), as a service would.
+	sealed class LocalServer : IDisposable
+	{
+		readonly HttpListener m_listener = new HttpListener();
+		public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		public readonly string url;
+		public int delayMs;
+
+		public LocalServer()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			url = "http://127.0.0.1:" + port + "/";
+			m_listener.Prefixes.Add(url);
+			m_listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		void Serve()
+		{
+			while (m_listener.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = m_listener.GetContext(); } catch { return; }
+				ThreadPool.QueueUserWorkItem(_ => Answer(context));
+			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
+			byte[] body;
+			lock (files) files.TryGetValue(context.Request.Url.AbsolutePath, out body);
+			Thread.Sleep(delayMs);
+			context.Response.KeepAlive = false;
+			context.Response.StatusCode = body != null ? 200 : 404;
+			context.Response.ContentLength64 = body != null ? body.Length : 0;
+			if (body != null) context.Response.OutputStream.Write(body, 0, body.Length);
+			context.Response.Close();
+		}
+
+		public void Dispose() { m_listener.Close(); }
+	}
+
+	// Steps the engine, in real time, until the condition holds (a download over the network) or 5 seconds pass.
+	static void StepUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			Engine.Step();
+			Thread.Sleep(10);
+		}
+	}
+
 	static void LoadCity(Action build)
 	{
 		Engine.Levels["City"] = build;
@@ -338,7 +419,7 @@ public class CityMissionTests : IDisposable
 		input.Submit();
 		Engine.Run(150);
 		Assert.Equal(1000, User.Instance.GetStuds());
-		Assert.True(Saved().studs == 1000);
+		Assert.Equal(1000, Saved().studs);
 		Assert.Equal("STUDS1000", screen.transform.Find("Grid/STUDS1000/Unlocked/Title").GetComponent<UILabel>().text);
 		Assert.Equal("", input.value);
 	}
@@ -429,32 +510,6 @@ public class CityMissionTests : IDisposable
 		Assert.True(Camera.main.GetComponent<DepthOfFieldScatter>().enabled);
 	}
 
-	static CityEventSpawn MakeEventSpawn(Neighborhood n, CityEventType type, Vector3 at, Road road)
-	{
-		CityEventSpawn spawn = Child(n.gameObject, "EventSpawn").AddComponent<CityEventSpawn>();
-		spawn.availableEvent = type;
-		spawn.transform.position = at;
-		spawn.shutdownRoads = new[] { road.gameObject };
-		n.events = new[] { spawn };
-		return spawn;
-	}
-
-	static GameObject MakeEventPrefab(CityEventType type)
-	{
-		GameObject go = new GameObject(type + "Event");
-		CityEvent ev = go.AddComponent<CityEvent>();
-		ev.cityEventType = type;
-		ev.traffic_A = false;
-		ev.pedestrians_B = false;
-		GameObject race = Child(go, "Race");
-		race.SetActive(false);
-		SwitchRaceAnimations anims = race.AddComponent<SwitchRaceAnimations>();
-		anims.bikeAnimation = Child(race, "Bike");
-		anims.carAnimation = Child(race, "Car");
-		race.SetActive(true);
-		return Prefab(go);
-	}
-
 	[Fact]
 	public void CityEventsAreDispatchedOnceEveryNeighborhoodHasRegistered()
 	{
@@ -487,61 +542,6 @@ public class CityMissionTests : IDisposable
 		// the race on show is either the bikes or the cars
 		SwitchRaceAnimations race = spawned[0].GetComponentInChildren<SwitchRaceAnimations>();
 		Assert.NotEqual(race.bikeAnimation.activeSelf, race.carAnimation.activeSelf);
-	}
-
-	// A small web server on 127.0.0.1 that answers each path with its bytes (404 for others), as a service would.
-	sealed class LocalServer : IDisposable
-	{
-		readonly HttpListener m_listener = new HttpListener();
-		public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
-		public readonly string url;
-		public int delayMs;
-
-		public LocalServer()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			url = "http://127.0.0.1:" + port + "/";
-			m_listener.Prefixes.Add(url);
-			m_listener.Start();
-			new Thread(Serve) { IsBackground = true }.Start();
-		}
-
-		void Serve()
-		{
-			while (m_listener.IsListening)
-			{
-				HttpListenerContext context;
-				try { context = m_listener.GetContext(); } catch { return; }
-				ThreadPool.QueueUserWorkItem(_ => Answer(context));
-			}
-		}
-
-		void Answer(HttpListenerContext context)
-		{
-			byte[] body;
-			lock (files) files.TryGetValue(context.Request.Url.AbsolutePath, out body);
-			Thread.Sleep(delayMs);
-			context.Response.KeepAlive = false;
-			context.Response.StatusCode = body != null ? 200 : 404;
-			context.Response.ContentLength64 = body != null ? body.Length : 0;
-			if (body != null) context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
-		}
-
-		public void Dispose() { m_listener.Close(); }
-	}
-
-	// Steps the engine, in real time, until the condition holds (a download over the network) or 5 seconds pass.
-	static void StepUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++)
-		{
-			Engine.Step();
-			Thread.Sleep(10);
-		}
 	}
 
 	[Fact]
