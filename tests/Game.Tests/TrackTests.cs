@@ -80,4 +80,78 @@ public class TrackTests : IDisposable
 		Assert.True(Vector3.Distance(b.startPoint + b.startDirection * 13, wagon.transform.position) < 0.05f, wagon.transform.position.ToString());
 		Assert.True(Vector3.Angle(b.startDirection, wagon.transform.forward) < 1f);
 	}
+
+	// The City with its traffic bundle, whose locomotive and wagon are rail vehicles of passenger trains A, and a
+	// rail road of that kind: a straight track 100 long.
+	static ArcTrack CityWithARailRoad(TrainType roadType)
+	{
+		Application.LoadLevel("City");
+		Engine.Step();
+		AssetBundleController bundles = AssetBundleController.Instance;
+		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
+		foreach (string name in new[] { "train_engine", "train_wagon" })
+		{
+			GameObject model = Resources.Load<GameObject>(name);
+			model.AddComponent<TrainsTemplate>().type = TrainType.Passenger_A;
+			RailVehicle rail = model.AddComponent<RailVehicle>();
+			rail.frontAxle = new GameObject("front").transform;
+			rail.frontAxle.parent = model.transform;
+			rail.frontAxle.localPosition = new Vector3(0, 0, 2);
+			rail.rearAxle = new GameObject("rear").transform;
+			rail.rearAxle.parent = model.transform;
+			rail.rearAxle.localPosition = new Vector3(0, 0, -2);
+			Engine.MakePrefab(model);
+		}
+
+		GameObject road = new GameObject("rail");
+		road.AddComponent<Road>().type = Vehicle.Type.Rail;
+		road.AddComponent<TrainsTemplate>().type = roadType;
+		ArcTrack track = road.AddComponent<ArcTrack>();
+		track.AddArc(0, 100);
+
+		AgentFactory factory = new GameObject("AgentFactory").AddComponent<AgentFactory>();
+		factory.spawnVehicleAtStart = false;
+		factory.baseVehicle = Engine.MakePrefab(new GameObject("baseVehicle"));
+		factory.baseVehicle.AddComponent<Runner>();
+		return track;
+	}
+
+	static TrafficSpawner TrainSpawner(TrainType trainType)
+	{
+		GameObject go = new GameObject("TrainSpawner");
+		go.SetActive(false);
+		TrafficSpawner spawner = go.AddComponent<TrafficSpawner>();
+		spawner.type = Vehicle.Type.Rail;
+		spawner.trainType = trainType;
+		spawner.rangeSpeed = new MinMax[] { new MinMax { min = 10, max = 11 } };
+		spawner.maxTrailers = 1;
+		go.SetActive(true);
+		return spawner;
+	}
+
+	[Fact]
+	public void TheTrafficSpawnerSendsATrainOfUnlockedVehiclesAlongTheRailRoad()
+	{
+		ArcTrack track = CityWithARailRoad(TrainType.Passenger_A);
+		TrainSpawner(TrainType.Passenger_A);
+
+		Engine.Run(51, 0.02f);
+
+		Train train = (Train)UnityEngine.Object.FindObjectOfType(typeof(Train));
+		Assert.Equal(new[] { "train_engine", "train_wagon" }, System.Array.ConvertAll(train.railVehicles, v => v.name));
+		// the wagon's axles at 0 and 4, the engine's at 4 and 8, its pivot 2 behind its front axle, after 1 s at 10
+		Assert.Equal(16f, train.railVehicles[0].transform.position.z, 0);
+		Assert.Equal(track.startPoint.x, train.railVehicles[0].transform.position.x, 2);
+	}
+
+	[Fact]
+	public void NoTrainLeavesWhenNoUnlockedLocomotiveIsOfTheRoadsKind()
+	{
+		CityWithARailRoad(TrainType.Passenger_B);
+		TrainSpawner(TrainType.Passenger_B);
+
+		Engine.Run(2, 0.02f);
+
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(Train)));
+	}
 }

@@ -253,7 +253,7 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
 
 		List<int> templateIndexes = new List<int> ();
 		foreach (TrainType type in Enum.GetValues(typeof(TrainType))) {
-			if (FlagsHelper.IsSet<TrainType>(type, trainType)) {
+			if (FlagsHelper.IsSet<TrainType>(type, trainType) && list[type.ToIndex()].Count > 0 && m_shuffleListSpecials[Vehicle.Type.RailTrailer][type.ToIndex()].Count > 0) {
 				templateIndexes.Add (type.ToIndex());
 			}
 		}
