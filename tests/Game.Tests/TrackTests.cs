@@ -87,6 +87,13 @@ public class TrackTests : IDisposable
 	{
 		Application.LoadLevel("City");
 		Engine.Step();
+		TextAsset vehicles = new TextAsset("<Vehicles><Category name=\"Train\"><Vehicles>"
+			+ "<Vehicle name=\"train_engine\" unlocked=\"true\" type=\"Rail\" />"
+			+ "<Vehicle name=\"train_wagon\" unlocked=\"true\" type=\"RailTrailer\" /></Vehicles></Category></Vehicles>");
+		GameObject controllers = new GameObject("controllers");
+		controllers.SetActive(false);
+		controllers.AddComponent<VehiclePartController>().asset = vehicles;
+		controllers.AddComponent<VehicleFactory>().asset = vehicles;
 		AssetBundleController bundles = AssetBundleController.Instance;
 		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
 		foreach (string name in new[] { "train_engine", "train_wagon" })
@@ -113,6 +120,7 @@ public class TrackTests : IDisposable
 		factory.spawnVehicleAtStart = false;
 		factory.baseVehicle = Engine.MakePrefab(new GameObject("baseVehicle"));
 		factory.baseVehicle.AddComponent<Runner>();
+		controllers.SetActive(true);
 		return track;
 	}
 
@@ -153,5 +161,89 @@ public class TrackTests : IDisposable
 		Engine.Run(2, 0.02f);
 
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(Train)));
+	}
+
+	// A straight road along z on the Road layer, a car on it driven by the keyboard, the main camera following it.
+	static PhysicsVehicle CarOnARoad()
+	{
+		GameObject road = new GameObject("road");
+		road.layer = LayerMask.NameToLayer("Road");
+		road.AddComponent<BoxCollider>().size = new Vector3(20, 0.2f, 400);
+		road.AddComponent<DirectionalRoad>();
+
+		GameObject car = new GameObject("car");
+		car.transform.position = new Vector3(3, 0.5f, 10);
+		PhysicsVehicle vehicle = car.AddComponent<PhysicsVehicle>();
+		car.AddComponent<PhysicsVehicleKeyboardInput>().throttle = true;
+		car.AddComponent<PhysicsVehicleCrash>();
+
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<CameraFollow>().target = car.transform;
+		return vehicle;
+	}
+
+	[Fact]
+	public void TheKeysSteerAndThrottleTheCarAndACarLeftStandingIsPutBackOnTheRoad()
+	{
+		PhysicsVehicle vehicle = CarOnARoad();
+		Engine.SetAxis("Horizontal", 1);
+		Engine.SetAxis("Vertical", 1);
+
+		Engine.Run(25, 0.02f);
+
+		Assert.Equal(1f, vehicle.steering, 3);
+		Assert.Equal(1f, vehicle.throttle);
+		Assert.True(Vector3.Dot(vehicle.rigidbody.velocity, vehicle.transform.forward) > 0);
+		Assert.True(vehicle.transform.forward.x > 0);
+
+		Engine.SetAxis("Horizontal", 0);
+		Engine.SetAxis("Vertical", 0);
+		vehicle.rigidbody.velocity = Vector3.zero;
+		Engine.Run(110, 0.02f);
+
+		Assert.Equal(new Vector3(0, 0.5f, 0), vehicle.transform.position);
+		Assert.Equal(Vector3.forward, vehicle.transform.forward);
+		Assert.True(Camera.main.GetComponent<CameraFollow>().transition);
+	}
+
+	[Theory]
+	[InlineData(4, 1f, 0)]
+	[InlineData(5, 2f, 1)]
+	public void FiveStudsCollectedTogetherBoostTheCar(int studs, float multiplier, int boosts)
+	{
+		PhysicsVehicle vehicle = CarOnARoad();
+		vehicle.gameObject.AddComponent<PhysicsVehicleBoost>();
+		// the collector finds the car's boost anywhere in the scene: it is not under the car
+		Collector collector = new GameObject("collector").AddComponent<Collector>();
+		int heard = 0;
+		Callback onBoost = () => heard++;
+		Messenger.AddListener("Boost", onBoost);
+
+		for (int i = 0; i < studs; i++)
+		{
+			GameObject stud = new GameObject("stud");
+			stud.tag = "Stud";
+			stud.AddComponent<Collectable>();
+			collector.SendMessage("OnTriggerEnter", stud.AddComponent<SphereCollider>());
+		}
+		Engine.Run(2, 0.02f);
+		Messenger.RemoveListener("Boost", onBoost);
+
+		Assert.Equal(boosts, heard);
+		Assert.Equal(multiplier, vehicle.forceMultiplier);
+	}
+
+	[Fact]
+	public void TheRoadControllerTurnsACarHeadingAcrossTheRoadBackWithinHalfItsTurnRange()
+	{
+		PhysicsVehicle vehicle = CarOnARoad();
+		vehicle.GetComponent<PhysicsVehicleCrash>().enabled = false;
+		vehicle.transform.rotation = Quaternion.Euler(0, -80, 0);
+
+		Engine.Step(0.02f);
+
+		Assert.Equal(-52.5f, MathUtil.SignedAngle(Vector3.forward, vehicle.transform.forward, Vector3.up), 1);
 	}
 }
