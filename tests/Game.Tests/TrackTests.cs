@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -245,5 +246,70 @@ public class TrackTests : IDisposable
 		Engine.Step(0.02f);
 
 		Assert.Equal(-52.5f, MathUtil.SignedAngle(Vector3.forward, vehicle.transform.forward, Vector3.up), 1);
+	}
+
+	[Fact]
+	public void AnAIBoatAheadDropsAnObstacleBehindItOntoThePlayersWay()
+	{
+		ArcTrack river = MakeTrack("river", Vector3.zero, Vector3.forward, 0, 400);
+		GameObject player = new GameObject("player");
+		player.tag = "Player";
+		player.transform.position = new Vector3(0, 0, 10);
+		GameObject obstacle = Engine.MakePrefab(new GameObject("crate"));
+		obstacle.AddComponent<DropObstacles>();
+		GameObject factory = new GameObject("obstacles");
+		factory.SetActive(false);
+		factory.AddComponent<ObstacleFactory>().objs = new[] { obstacle };
+		factory.SetActive(true);
+
+		// the AI boat's rig: its runner, and the boat with the hatch obstacles leave by
+		GameObject rig = new GameObject("police boat");
+		GameObject runner = new GameObject("runner");
+		runner.SetActive(false);
+		runner.transform.parent = rig.transform;
+		runner.AddComponent<Movement>().maxSpeed = 10;
+		Transform boat = new GameObject("boat").transform;
+		boat.parent = runner.transform;
+		Transform hatch = new GameObject("Obstacles").transform;
+		hatch.parent = boat;
+		hatch.localPosition = new Vector3(0, 2, -3);
+		RunnerAIBoat ai = runner.AddComponent<RunnerAIBoat>();
+		ai.boat = boat;
+		runner.SetActive(true);
+		runner.GetComponent<Runner>().track = river;
+		List<SwampPoliceAudio.AudioSwampPolice> heard = new List<SwampPoliceAudio.AudioSwampPolice>();
+		Callback<SwampPoliceAudio.AudioSwampPolice, string> onAudio = (a, d) => heard.Add(a);
+		Messenger<SwampPoliceAudio.AudioSwampPolice, string>.AddListener("Audio", onAudio);
+
+		ai.RunBehavior(true);
+		Engine.Run(270, 0.02f);
+		Messenger<SwampPoliceAudio.AudioSwampPolice, string>.RemoveListener("Audio", onAudio);
+
+		DropObstacles dropped = (DropObstacles)UnityEngine.Object.FindObjectOfType(typeof(DropObstacles));
+		Assert.Equal(new[] { SwampPoliceAudio.AudioSwampPolice.Laugh, SwampPoliceAudio.AudioSwampPolice.DropObstcales }, heard);
+		// dropped 5 s in, from the hatch at z 47, into the water a little toward the player
+		Assert.InRange(dropped.transform.position.y, -2f, -1f);
+		Assert.InRange(dropped.transform.position.z, 45f, 47f);
+	}
+
+	[Fact]
+	public void TheStandingsMeasureABoatAlongTheSegmentOfTheLaneMarkersItIsOn()
+	{
+		ArcTrack river = MakeTrack("river", Vector3.zero, Vector3.forward, 0, 150);
+		// Unity finds the newest object first: the markers are laid from the last one back
+		for (int z = 100; z >= 0; z -= 50)
+		{
+			GameObject marker = new GameObject("lane " + z);
+			marker.transform.parent = river.transform;
+			marker.transform.position = new Vector3(0, 0, z);
+			marker.AddComponent<RacerLaneProperties>();
+		}
+		BoatStandings standings = new GameObject("player boat").AddComponent<BoatStandings>();
+		standings.transform.position = new Vector3(2, 0, 70);
+
+		Engine.Run(2, 0.02f);
+
+		Assert.Equal(1, standings.IndexTrack);
+		Assert.Equal(20f, standings.Distance, 1);
 	}
 }
