@@ -312,4 +312,50 @@ public class TrackTests : IDisposable
 		Assert.Equal(1, standings.IndexTrack);
 		Assert.Equal(20f, standings.Distance, 1);
 	}
+
+	[Fact]
+	public void TheDriveIntroCameraWaitsForTheCarThenHandsItToTheFollowCameraWithCountdownAndTimer()
+	{
+		ArcTrack road = MakeTrack("road", Vector3.zero, Vector3.forward, 0, 1000);
+		GameObject car = new GameObject("car");
+		car.AddComponent<Movement>().maxSpeed = 30;
+		car.GetComponent<Runner>().track = road;
+		Transform startNode = new GameObject("start node").transform;
+		startNode.parent = car.transform;
+		startNode.localPosition = new Vector3(0, 2, -6);
+		Transform look = new GameObject("look at").transform;
+		look.position = new Vector3(0, 1, 30);
+		ArrowOrientation arrow = new GameObject("arrow").AddComponent<ArrowOrientation>();
+
+		GameObject camera = new GameObject("Main Camera");
+		camera.SetActive(false);
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		CameraFollow follow = camera.AddComponent<CameraFollow>();
+		follow.target = car.transform;
+		DriveIntroCamera intro = camera.AddComponent<DriveIntroCamera>();
+		intro.startNode = startNode;
+		intro.lookAtTarget = look;
+		camera.SetActive(true);
+		float countdown = 0;
+		int timers = 0;
+		Callback<float> onCountdown = c => countdown = c;
+		Callback onTimer = () => timers++;
+		Messenger<float>.AddListener("StartCountdown", onCountdown);
+		Messenger.AddListener("StartTimer", onTimer);
+
+		Engine.Run(100, 0.02f);
+		Assert.Equal(0, countdown);
+		Assert.False(follow.enabled);
+
+		Engine.Run(250, 0.02f);
+		Messenger<float>.RemoveListener("StartCountdown", onCountdown);
+		Messenger.RemoveListener("StartTimer", onTimer);
+
+		Assert.Equal(3f, countdown);
+		Assert.Equal(1, timers);
+		Assert.True(arrow.update);
+		Assert.True(follow.enabled);
+		Assert.True(intro == null);
+	}
 }
