@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Lorrorio.Gameplay.CameraSystem;
+using Lorrorio.Gameplay.CameraSystem.Components;
 using Xunit;
 
 public class TrackTests : IDisposable
@@ -313,13 +315,18 @@ public class TrackTests : IDisposable
 		Assert.Equal(20f, standings.Distance, 1);
 	}
 
+	static GameObject CarDrivingAlongZ(float speed)
+	{
+		GameObject car = new GameObject("car");
+		car.AddComponent<Movement>().maxSpeed = speed;
+		car.GetComponent<Runner>().track = MakeTrack("road", Vector3.zero, Vector3.forward, 0, 1000);
+		return car;
+	}
+
 	[Fact]
 	public void TheDriveIntroCameraWaitsForTheCarThenHandsItToTheFollowCameraWithCountdownAndTimer()
 	{
-		ArcTrack road = MakeTrack("road", Vector3.zero, Vector3.forward, 0, 1000);
-		GameObject car = new GameObject("car");
-		car.AddComponent<Movement>().maxSpeed = 30;
-		car.GetComponent<Runner>().track = road;
+		GameObject car = CarDrivingAlongZ(30);
 		Transform startNode = new GameObject("start node").transform;
 		startNode.parent = car.transform;
 		startNode.localPosition = new Vector3(0, 2, -6);
@@ -357,5 +364,25 @@ public class TrackTests : IDisposable
 		Assert.True(arrow.update);
 		Assert.True(follow.enabled);
 		Assert.True(intro == null);
+	}
+
+	[Fact]
+	public void TheCameraSystemPitchesDownBehindACarDrivingAwayByTheTrailOfItsStep()
+	{
+		GameObject car = CarDrivingAlongZ(10);
+		GameObject camera = new GameObject("camera");
+		camera.SetActive(false);
+		CameraSystemController system = camera.AddComponent<CameraSystemController>();
+		system.target = car.transform;
+		camera.AddComponent<PitchTrailBehind>();
+		GrabCameraValuesSnapshot grab = camera.AddComponent<GrabCameraValuesSnapshot>();
+		camera.SetActive(true);
+
+		Engine.Run(100, 0.02f);
+
+		// 0.2 a frame along the camera's view: 20 - 10 x 0.2
+		Assert.Equal(18f, system.Pitch.currentValue, 1);
+		Assert.Equal(18f, grab.Snapshot.Pitch, 1);
+		Assert.Equal(10f, Vector3.Distance(camera.transform.position, car.transform.position), 2);
 	}
 }
