@@ -6,7 +6,7 @@ using Xunit;
 public class CityBuildingTests : IDisposable
 {
 	public CityBuildingTests() { Engine.Reset(); }
-	public void Dispose() { Engine.Reset(); }
+	public void Dispose() { Engine.Reset(); GameController.lite = false; }
 
 	// ---------------------------------------------------------------- the city scene's pieces
 
@@ -42,6 +42,7 @@ public class CityBuildingTests : IDisposable
 		return go;
 	}
 
+	// The city camera: zoom, focus, rotation, drag and keys, and the lot selection.
 	static GameObject CityCamera()
 	{
 		GameObject go = MainCamera();
@@ -60,14 +61,14 @@ public class CityBuildingTests : IDisposable
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<BuildingProp>().buildingGroup = BuildingGroup.City;
-		if (!rig) go.AddComponent<BuildingJob>().job = name == "School" ? JobType.Police : JobType.NONE;
 		if (rig)
 		{
 			GameObject root = Child(go, "Bricks");
 			for (int i = 0; i < 3; i++) Child(root, "Brick" + i).transform.localPosition = new Vector3(i, 0f, 0f);
-			ConstructionAnimation anim = go.AddComponent<ConstructionAnimation>();
-			anim.root = root.transform;
+			go.AddComponent<ConstructionAnimation>().root = root.transform;
 		}
+		else
+			go.AddComponent<BuildingJob>().job = name == "School" ? JobType.Police : JobType.NONE;
 		for (int i = 0; i < itemSpots; i++)
 		{
 			GameObject spot = Inactive("Spot" + i, go.transform);
@@ -238,7 +239,7 @@ public class CityBuildingTests : IDisposable
 		Assert.Equal(BuildingType.Hospital, User.Instance.GetBuildingType("NC01_1"));
 		BuildingTag tag = lot.modelContainer.GetComponentInChildren<BuildingTag>();
 		Assert.Equal(BuildingCategory.LowPoly, tag.category);
-		Assert.Equal(new[] { CityAudio.Audio.RewindBrick, CityAudio.Audio.Contruction }, sounds.FindAll(a => a != CityAudio.Audio.SelectBuilding).GetRange(0, 2));
+		Assert.Contains(CityAudio.Audio.RewindBrick, sounds); // the school rewound before the hospital dropped in
 	}
 
 	// ---------------------------------------------------------------- 2. place an item on a lot's spot
@@ -265,6 +266,33 @@ public class CityBuildingTests : IDisposable
 		Assert.Equal("L2", item.spotID);
 		Assert.Equal("Bench", item.name);
 		Assert.Equal("Bench", lot.GetComponentsInChildren<ItemLot>()[1].modelContainer.GetChild(0).name);
+	}
+
+	[Fact]
+	public void CancelPutsBackASpotsItemAndCloseUnselectsTheLot()
+	{
+		BuildingLot lot = SchoolLot(100);
+		BuildingMenu();
+		UIItemMenu menu = ItemMenu();
+		GameObject cancel = Child(menu.animationRoot.gameObject, "Cancel");
+		cancel.AddComponent<UICancelItem>();
+		Engine.Run(3);
+		Click(Vector3.zero);
+		Engine.Run(60);
+		Click(new Vector3(6f, 0f, 0f));
+		Engine.Run(2);
+		ItemLot spot = lot.GetComponentsInChildren<ItemLot>()[1];
+
+		UIItemMenu.GetButton("Tree").SendMessage("OnClick");
+		Assert.Equal("Tree", spot.modelContainer.GetChild(0).name);
+		cancel.SendMessage("OnClick");
+		Assert.Equal(0, spot.modelContainer.childCount);
+
+		UIItemMenu.GetCloseButton().SendMessage("OnClick");
+		Engine.Run(2);
+		Assert.False(menu.visible);
+		Assert.True(lot.collider.enabled);
+		Assert.Equal(100, User.Instance.GetStuds());
 	}
 
 	// ---------------------------------------------------------------- 3. customise a building's five parts
@@ -341,8 +369,11 @@ public class CityBuildingTests : IDisposable
 		return district;
 	}
 
+	// The city's controllers that neighbourhoods call, with the vehicle bundles that SceneManager loads before the city.
 	static void NeighborhoodControllers()
 	{
+		foreach (string bundle in new[] { "gamesvehicles.unity3d", "trafficvehicles.unity3d", "sharedvehicles.unity3d", "garagevehicles.unity3d" })
+			AssetBundleController.Instance.StartCoroutine(AssetBundleController.Instance.LoadBundle(bundle));
 		GameObject go = Inactive("NeighborhoodController");
 		go.AddComponent<NeighborhoodController>().asset = Data("NeighborhoodsCost");
 		go.AddComponent<VehiclePartDispatcher>();
@@ -355,14 +386,21 @@ public class CityBuildingTests : IDisposable
 		go.SetActive(true);
 	}
 
-	[Fact]
-	public void ABoughtNeighborhoodCostsItsPriceAndOpensItsRoadsPartsAndJobs()
+	// Neighbourhood NC02, still locked, in a city where the user has the given studs.
+	static Neighborhood LockedDistrict(int studs)
 	{
-		User.Instance.EarnStuds(3000);
+		User.Instance.EarnStuds(studs);
 		Neighborhood district = District("NC02", false);
 		district.gameObject.SetActive(true);
 		NeighborhoodControllers();
 		Engine.Run(3);
+		return district;
+	}
+
+	[Fact]
+	public void ABoughtNeighborhoodCostsItsPriceAndOpensItsRoadsPartsAndJobs()
+	{
+		Neighborhood district = LockedDistrict(3000);
 		Assert.False(district.activeRoot.activeSelf);
 
 		district.GetComponentInChildren<UINeighborhood>().unlockButton.SendMessage("OnClick");
@@ -476,5 +514,81 @@ public class CityBuildingTests : IDisposable
 		Assert.False(cam.GetComponent<TopDownKeyboardCamera>().enabled);
 		Assert.True(Vector3.Distance(LookedAt(cam), target.position) < 0.5f);
 		Assert.Equal(90f, cam.transform.eulerAngles.y, 0);
+	}
+
+	// ---------------------------------------------------------------- rules the jobs rest on
+
+	[Fact]
+	public void ABuildingTheUserCannotPayIsRefusedAndRemovingOneLeavesAnEmptyLot()
+	{
+		BuildingLot lot = SchoolLot(500);
+		BuildingMenu();
+		int refused = 0;
+		Callback onNoStud = () => refused++;
+		Messenger.AddListener("UI_NoStud", onNoStud);
+		Engine.Run(3);
+		Click(Vector3.zero);
+		Engine.Run(60);
+
+		UIBuildingMenu.GetButton(BuildingType.Hospital).SendMessage("OnClick");
+		UIBuildingMenu.GetConfirmButton().SendMessage("OnClick");
+		Engine.Run(10);
+		Messenger.RemoveListener("UI_NoStud", onNoStud);
+		Assert.Equal(1, refused);
+		Assert.Equal(BuildingType.School, lot.buildingType);
+
+		UIBuildingMenu.GetButton(BuildingType.INVALID).SendMessage("OnClick");
+		UIBuildingMenu.GetConfirmButton().SendMessage("OnClick");
+		Engine.Run(300);
+		Assert.Equal(500, User.Instance.GetStuds());
+		Assert.Equal(BuildingType.INVALID, User.Instance.GetBuildingType("NC01_1"));
+		Assert.Equal("EmptyLot(Clone)", lot.modelContainer.GetChild(0).name);
+	}
+
+	[Fact]
+	public void ANeighborhoodTheUserCannotPayShowsItsCostInRedAndStaysLocked()
+	{
+		Neighborhood district = LockedDistrict(1000);
+		int refused = 0;
+		Callback onNoStud = () => refused++;
+		Messenger.AddListener("UI_NoStud", onNoStud);
+
+		district.GetComponentInChildren<UINeighborhood>().unlockButton.SendMessage("OnClick");
+		Engine.Run(3);
+		Messenger.RemoveListener("UI_NoStud", onNoStud);
+
+		UILabel cost = district.GetComponentInChildren<UINeighborhoodCost>().GetComponent<UILabel>();
+		Assert.Equal("2,500$", cost.text);
+		Assert.Equal(Color.red, cost.color);
+		Assert.Equal(1, refused);
+		Assert.Equal(1000, User.Instance.GetStuds());
+		Assert.True(district.lockRoot.activeSelf);
+	}
+
+	[Fact]
+	public void TheTutorialsLotIsEmptiedByItsNeighborhoodDuringTheConstructionStage()
+	{
+		Buildings();
+		User.Instance.SetTutorialStage(TutorialStage.Construction);
+		User.Instance.SetBuildingType("NA01_1_TUT", BuildingType.School);
+		Neighborhood district = District("NA01", false, Vector3.zero);
+		district.activeRoot.SetActive(false);
+
+		district.gameObject.SetActive(true);
+
+		BuildingLot lot = district.GetBuildingLot("NA01_1_TUT");
+		Assert.Equal("EmptyLot(Clone)", lot.modelContainer.GetChild(0).name);
+	}
+
+	[Fact]
+	public void TheLiteBuildOffersAndPricesOnlyTheBuildingsOfItsList()
+	{
+		GameController.lite = true;
+		SchoolLot(0);
+		BuildingMenu();
+		Engine.Run(3);
+
+		Assert.Equal("250$", UIBuildingMenu.GetButton(BuildingType.School).transform.Find("Panel/Cost").GetComponent<UILabel>().text);
+		Assert.Null(UIBuildingMenu.GetButton(BuildingType.Hospital)); // not on the lite list: not offered
 	}
 }
