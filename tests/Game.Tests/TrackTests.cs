@@ -385,4 +385,54 @@ public class TrackTests : IDisposable
 		Assert.Equal(18f, grab.Snapshot.Pitch, 1);
 		Assert.Equal(10f, Vector3.Distance(camera.transform.position, car.transform.position), 2);
 	}
+
+	[Fact]
+	public void ARampCarriesTheCarAlongItsJumpTrackThenBoostsIt()
+	{
+		PhysicsVehicle vehicle = CarOnARoad();
+		vehicle.tag = "Player";
+		vehicle.gameObject.AddComponent<PhysicsVehicleBoost>();
+		Collider body = vehicle.gameObject.AddComponent<BoxCollider>();
+		CameraFollow follow = Camera.main.GetComponent<CameraFollow>();
+
+		// the ramp: its jump track, the centring trigger before it and the trigger that starts the jump
+		GameObject ramp = new GameObject("ramp");
+		ramp.SetActive(false);
+		ArcTrack jump = MakeTrack("jump", new Vector3(0, 0, 50), Vector3.forward, 0, 20);
+		jump.transform.parent = ramp.transform;
+		GameObject center = new GameObject("center");
+		center.transform.parent = ramp.transform;
+		center.AddComponent<MeshRenderer>();
+		center.AddComponent<BoxCollider>();
+		center.AddComponent<RampCenter>();
+		GameObject start = new GameObject("start");
+		start.transform.parent = ramp.transform;
+		start.AddComponent<MeshRenderer>();
+		start.AddComponent<BoxCollider>();
+		TrackRamp trackRamp = start.AddComponent<TrackRamp>();
+		trackRamp.boostAfterJump = true;
+		trackRamp.prefab = Engine.MakePrefab(new GameObject("stunt"));
+		trackRamp.prefab.AddComponent<Movement>();
+		ramp.SetActive(true);
+		List<bool> jumps = new List<bool>();
+		Callback<bool> onJump = j => jumps.Add(j);
+		Messenger<bool>.AddListener("RampJump", onJump);
+
+		center.SendMessage("OnTriggerEnter", body);
+		Engine.Step(0.02f);
+		start.SendMessage("OnTriggerEnter", body);
+		Engine.Run(30, 0.02f);
+
+		Assert.Equal("stunt(Clone)", vehicle.transform.parent.name);
+		Assert.Same(vehicle.transform.parent, follow.target);
+
+		Engine.Run(60, 0.02f);
+		Messenger<bool>.RemoveListener("RampJump", onJump);
+
+		Assert.Equal(new[] { true, false }, jumps);
+		Assert.Null(vehicle.transform.parent);
+		Assert.Same(vehicle.transform, follow.target);
+		Assert.Equal(jump.endPoint.z, vehicle.transform.position.z, 1);
+		Assert.Equal(2f, vehicle.forceMultiplier);
+	}
 }
