@@ -261,4 +261,83 @@ public class MinigameTests : IDisposable
 		Engine.Run(4, 0.25f);
 		Assert.True(underwater.enabled);
 	}
+
+	// ---------------------------------------------------------------- 3. fire helicopter
+
+	static GameObject FirePrefab(int studs)
+	{
+		GameObject fire = new GameObject("Fire");
+		Fire component = fire.AddComponent<Fire>();
+		Set(component, "m_smokePrefab", Engine.MakePrefab(new GameObject("Smoke")));
+		Set(component, "m_outPrefab", Engine.MakePrefab(new GameObject("FireOut")));
+		Set(component, "m_studValue", studs);
+		Child(fire, "Glow").AddComponent<Light>().intensity = 2f;
+		GameObject flames = Child(fire, "Flames");
+		flames.AddComponent<ParticleSystem>().emissionRate = 40f;
+		flames.AddComponent<ScaleParticleSystem>();
+		return Engine.MakePrefab(fire);
+	}
+
+	[Fact]
+	public void TheHelicopterFillsItsTankAndPutsOutEveryFireForScoreAndStuds()
+	{
+		List<string> heard = Record("CompleteIntro", "CompleteOutro");
+		GameObject game = BuildFireHelicopter(60f);
+		Hud hud = BuildHud();
+		GameObject heli = GameObject.FindWithTag("Player");
+		heli.AddComponent<BoxCollider>();
+		heli.AddComponent<OnReleaseWaterChangeSpeed>();
+		GameObject water = Child(heli, "Water");
+		ParticleSystem spray = water.AddComponent<ParticleSystem>();
+		spray.enableEmission = false;
+		water.AddComponent<OnParticleCollisionDealDamageToFire>();
+		Set(heli.AddComponent<OnReleaseWaterEmitParticles>(), "m_particles", new[] { spray });
+		Set(heli.GetComponent<WaterInput>(), "m_drain", 10f);
+
+		GameObject fires = new GameObject("Fires");
+		fires.SetActive(false);
+		FireController fireController = fires.AddComponent<FireController>();
+		Set(fireController, "m_firePrefab", new[] { FirePrefab(3) });
+		Set(fireController, "m_numFiresToSpawn", new[] { 2 });
+		GameObject stud = new GameObject("Stud") { tag = "Stud" };
+		stud.AddComponent<Collectable>();
+		Set(fireController, "m_studPrefab", Engine.MakePrefab(stud));
+		Child(fires, "Spawn1").transform.position = new Vector3(10, 0, 10);
+		Child(fires, "Spawn2").transform.position = new Vector3(-10, 0, 10);
+		fires.SetActive(true);
+
+		Engine.Run(5, 0.25f);
+		Assert.Equal(2, fireController.TotalSpawnedFires);
+
+		// Fly toward the refill zone and fill up there.
+		Engine.SetAxis("Vertical", 1f);
+		Engine.Run(4, 0.25f);
+		Engine.SetAxis("Vertical", 0f);
+		Assert.True(heli.transform.position.z > 10f);
+		GameObject.Find("RefillZone").SendMessage("OnTriggerEnter", heli.GetComponent<Collider>());
+		Engine.Run(4, 0.25f);
+		Assert.True(heli.GetComponent<WaterTank>().IsFull());
+
+		// Hold the release key over each fire: the spray hits the fire while it flows.
+		foreach (Fire fire in fires.GetComponentsInChildren<Fire>())
+		{
+			Engine.SetKey(KeyCode.Space, true);
+			for (int i = 0; i < 40 && fire; i++)
+			{
+				Engine.Step(0.1f);
+				if (spray.enableEmission) water.SendMessage("OnParticleCollision", fire.gameObject);
+			}
+			Engine.SetKey(KeyCode.Space, false);
+			Engine.Step(0.1f);
+		}
+		Engine.Run(20, 0.1f);
+
+		Assert.Equal(2, fireController.TotalExtinguishedFires);
+		Assert.Equal(new[] { "CompleteIntro", "CompleteOutro", "CompleteMinigame FireHelicopter True" }, heard);
+		// 53.8 s left: 100 x 53.8 / 2 + 53,800 ms x 0.2; 53 studs for the time and 3 for each fire.
+		Assert.Equal(13450, game.GetComponent<Scoring>().score);
+		Assert.Equal(59, game.GetComponent<StudCounter>().studs);
+		Assert.Equal("13,450", hud.score.text);
+		Assert.Equal(game.GetComponent<StudCounter>().studs, SingletonBehaviour<User>.Instance.GetUntrackStuds());
+	}
 }
