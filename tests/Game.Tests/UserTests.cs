@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using UnityEngine;
@@ -8,7 +9,7 @@ using Xunit;
 public class UserTests : IDisposable
 {
 	public UserTests() { Engine.Reset(); }
-	public void Dispose() { Engine.Reset(); }
+	public void Dispose() { Engine.Reset(); GameController.lite = false; }
 
 	// A new session of the game: the User of the last one is gone, a new one loads the save in Awake.
 	static User NewSession(UserSaveFormat format = UserSaveFormat.Prefs)
@@ -300,5 +301,114 @@ public class UserTests : IDisposable
 
 			Assert.False(heard);
 		}
+	}
+
+	// What the game logs while an action runs.
+	static string Logged(Action action)
+	{
+		System.Text.StringBuilder log = new System.Text.StringBuilder();
+		Application.LogCallback onLog = (message, stack, type) => log.AppendLine(message);
+		Application.logMessageReceived += onLog;
+		try { action(); }
+		finally { Application.logMessageReceived -= onLog; }
+		return log.ToString();
+	}
+
+	// Job 5: crooks caught for the web rewards: at lifetime-stud thresholds, after a won job, and on a click.
+	[Fact]
+	public void CrooksAreCaughtForStudsWinsAndClicks()
+	{
+		User user = NewSession();
+		CTCController.Instance.SetData("<crooks><stud1>11</stud1><stud3>13</stud3><policegamemedium>21</policegamemedium><bank>31</bank></crooks>");
+		GameObject crook = new GameObject("Crook", typeof(CatchCrookOnClick));
+		crook.GetComponent<CatchCrookOnClick>().key = "bank";
+		user.SetCurrentDifficulty(1);
+
+		string log = Logged(() =>
+		{
+			user.EarnStuds(999);
+			user.EarnStuds(1);
+			Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, false);
+			Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+			crook.SendMessage("OnClick");
+		});
+
+		Assert.Equal(new[] { "13", "21", "31" }, System.Text.RegularExpressions.Regex.Matches(log, @"crook (\d+)").Select(m => m.Groups[1].Value));
+	}
+
+	// Job 6: what the lite build hides and locks in the city once the tutorial is done.
+	[Fact]
+	public void TheLiteCityHidesTheRedeemCodeAndLocksAllButItsVehicles()
+	{
+		GameController.lite = true;
+		Application.LoadLevel("City");
+		Engine.Step();
+		User user = NewSession();
+		user.SetTutorialStage(TutorialStage.Completed);
+		GameObject hud = new GameObject("UI Root");
+		hud.tag = "UIRoot";
+		Transform path = hud.transform;
+		foreach (string part in "Camera/Anchor - Left/Buttons/Redeem Code Button".Split('/'))
+		{
+			GameObject child = new GameObject(part);
+			child.transform.parent = path;
+			path = child.transform;
+		}
+		GameObject redeem = path.gameObject;
+		new GameObject("LiteVersionController", typeof(LiteVersionController));
+		Engine.Run(3);
+
+		Assert.False(redeem);
+		Assert.True(VehiclePartController.Instance.IsUnlocked("police_car"));
+		Assert.False(VehiclePartController.Instance.IsUnlocked("police_truck"));
+		Assert.False(VehiclePartController.Instance.IsUnlocked("car_generic"));
+	}
+
+	[Fact]
+	public void TheLitePlazaLeavesOneMinifigToCustomize()
+	{
+		GameController.lite = true;
+		Application.LoadLevel("Plaza");
+		Engine.Step();
+		NewSession();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject go = new GameObject("Minifig" + i, typeof(BoxCollider));
+			go.SetActive(false);
+			CustomMinifig minifig = go.AddComponent<CustomMinifig>();
+			minifig.head = minifig.body = minifig.legs = new SkinnedMeshRenderer[0];
+			go.SetActive(true);
+		}
+		new GameObject("LiteVersionController", typeof(LiteVersionController));
+		Engine.Run(3);
+
+		CustomMinifig[] minifigs = UnityEngine.Object.FindObjectsOfType(typeof(CustomMinifig)) as CustomMinifig[];
+		Assert.Equal(new[] { false, false, true, false }, minifigs.Select(m => m.collider.enabled));
+	}
+
+	// Job 7: a click on a mission button is tracked as a Google Analytics event, pushed to the web page's _gaq.
+	[Fact]
+	public void AMissionClickIsTrackedAsAnAnalyticsEvent()
+	{
+		GameObject button = new GameObject("Mission", typeof(ShowMissionProgressOnClick));
+		button.GetComponent<ShowMissionProgressOnClick>().id = "M12";
+		Engine.Step();
+
+		string log = Logged(() => button.SendMessage("OnClick"));
+
+		Assert.Contains("ExternalCall _gaq.push([\"_trackEvent\",\"Neighborhoods\",\"MissionClicked\",\"M12\",0])", log);
+	}
+
+	[Fact]
+	public void AnEventWithoutALabelIsSentWithAnEmptyOneAndItsValueAsANumber()
+	{
+		Dictionary<string, string> props = new Dictionary<string, string>();
+		props["category"] = "Minigame";
+		props["action"] = "Score";
+		props["value"] = "1500";
+
+		string log = Logged(() => AnalyticsManager.Instance.LogEvent(props));
+
+		Assert.Contains("_gaq.push([\"_trackEvent\",\"Minigame\",\"Score\",\"\",1500])", log);
 	}
 }
