@@ -340,4 +340,57 @@ public class MinigameTests : IDisposable
 		Assert.Equal("13,450", hud.score.text);
 		Assert.Equal(game.GetComponent<StudCounter>().studs, SingletonBehaviour<User>.Instance.GetUntrackStuds());
 	}
+
+	// ---------------------------------------------------------------- 4. firefighter
+
+	[Fact]
+	public void TheFiremanAimsTheHoseAtTheMouseAndPutsOutTheBuildingsFires()
+	{
+		Engine.SetScreenSize(800, 600);
+		GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 2, -10);
+		new GameObject("Factory").AddComponent<FireBuildingFactory>().firePrefab = FirePrefab(3);
+
+		GameObject building = new GameObject("Building");
+		building.SetActive(false);
+		building.transform.position = new Vector3(0, 0, 20);
+		building.AddComponent<BoxCollider>().size = new Vector3(10, 12, 2);
+		building.GetComponent<BoxCollider>().center = new Vector3(0, 6, 0);
+		building.AddComponent<FireBuilding>().height = 3;
+		building.SetActive(true);
+		Fire[] fires = building.GetComponentsInChildren<Fire>();
+		Assert.Equal(6, fires.Length);
+		Assert.Equal(7.5f, fires[5].transform.position.y, 3);
+
+		GameObject fireman = new GameObject("Fireman");
+		fireman.SetActive(false);
+		Animator animator = fireman.AddComponent<Animator>();
+		fireman.AddComponent<FirefighterAnimator>();
+		GameObject hose = Child(fireman, "Hose");
+		hose.transform.localPosition = new Vector3(0, 1, 0);
+		hose.AddComponent<HoseSimple>();
+		hose.AddComponent<AngleToMouse>().mask = -1;
+		GameObject water = Child(hose, "Water");
+		ParticleSystem spray = water.AddComponent<ParticleSystem>();
+		water.AddComponent<OnParticleCollisionDealDamageToFire>();
+		fireman.SetActive(true);
+
+		Engine.SetMousePosition(new Vector3(400, 400, 0));
+		Engine.Run(50, 0.1f);
+		Assert.True(animator.GetBool("Hose"));
+		Assert.False(spray.enableEmission);
+		Assert.InRange(hose.transform.localEulerAngles.x, 340f, 342f);
+
+		Engine.SetMouseButton(0, true);
+		for (int i = 0; i < 200 && building.GetComponentsInChildren<Fire>().Length > 0; i++)
+		{
+			Engine.Step(0.1f);
+			Assert.True(spray.enableEmission);
+			foreach (Fire fire in building.GetComponentsInChildren<Fire>())
+				water.SendMessage("OnParticleCollision", fire.gameObject);
+		}
+		Engine.Step(0.1f);
+		Assert.Empty(building.GetComponentsInChildren<Fire>());
+	}
 }
