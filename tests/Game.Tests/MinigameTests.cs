@@ -74,13 +74,13 @@ public class MinigameTests : IDisposable
 		return hud;
 	}
 
-	// What every minigame scene holds besides its controller: the timer, the scoring and the stud counter.
+	// What every minigame scene holds besides its controller: the timer (counting down from time, or up when time is 0), the scoring and the stud counter.
 	static GameObject BuildGame(float time)
 	{
 		GameObject game = new GameObject("Game");
 		game.SetActive(false);
 		GameTimer timer = game.AddComponent<GameTimer>();
-		timer.countDown = true;
+		timer.countDown = time > 0;
 		timer.startTime = time;
 		timer.startAutomatically = false;
 		game.AddComponent<Scoring>();
@@ -392,5 +392,73 @@ public class MinigameTests : IDisposable
 		}
 		Engine.Step(0.1f);
 		Assert.Empty(building.GetComponentsInChildren<Fire>());
+	}
+
+	// ---------------------------------------------------------------- 5. drag race
+
+	static T Bike<T>(string tag, ArcTrack strip, float offset) where T : DragRaceBikeController
+	{
+		GameObject bike = new GameObject(tag) { tag = tag };
+		bike.SetActive(false);
+		Runner runner = bike.AddComponent<Runner>();
+		runner.track = strip;
+		runner.offset = offset;
+		T controller = bike.AddComponent<T>();
+		GameObject model = Child(bike, "Model");
+		model.SetActive(false);
+		Wheelie wheelie = model.AddComponent<Wheelie>();
+		wheelie.flame_A = Child(model, "FlameA");
+		wheelie.flame_B = Child(model, "FlameB");
+		wheelie.particles = model.AddComponent<ParticleSystem>();
+		model.SetActive(true);
+		bike.SetActive(true);
+		return controller;
+	}
+
+	[Fact]
+	public void TheDragRaceCountsDownAndAPlayerWhoShiftsOnTheGreenLightWins()
+	{
+		List<string> heard = Record("CompleteCountdown", "CompleteOutro");
+		List<bool> shifts = new List<bool>();
+		Listen<bool, int>("ShiftingComplete", (perfect, index) => shifts.Add(perfect));
+		ArcTrack strip = new GameObject("Strip").AddComponent<ArcTrack>();
+		strip.AddArc(0, 400);
+		DragRaceBikeController player = Bike<DragRaceBikeController>("Player", strip, -2);
+		Bike<DragRaceBikeOpponentController>("Enemy", strip, 2);
+		GameObject game = BuildGame(0f);
+		game.AddComponent<DragRaceGameController>();
+		game.SetActive(true);
+		Hud hud = BuildHud();
+		UISprite green = new GameObject("Light").AddComponent<UISprite>();
+		green.gameObject.AddComponent<UIDragRaceLight>().index = 2;
+		UILabel gear = new GameObject("Gear").AddComponent<UILabel>();
+		gear.gameObject.AddComponent<GearNumberDisplay>();
+		UIButtonShiftMessage button = new GameObject("ShiftButton").AddComponent<UIButtonShiftMessage>();
+		button.target = player.gameObject;
+		button.functionName = "Shift";
+
+		List<string> countdown = new List<string>();
+		for (int i = 0; i < 30; i++)
+		{
+			Engine.Step(0.2f);
+			if (hud.countdown.enabled && !countdown.Contains(hud.countdown.text)) countdown.Add(hud.countdown.text);
+		}
+		Assert.Equal(new[] { "3", "2", "1" }, countdown);
+		Assert.Equal(new[] { "CompleteCountdown" }, heard);
+		Assert.Equal("1/4", gear.text);
+
+		for (int i = 0; i < 600 && !heard.Contains("CompleteOutro"); i++)
+		{
+			Engine.Step(0.1f);
+			if (green.spriteName == "gearLightGreen") button.SendMessage("OnClick");
+		}
+
+		Assert.Equal(new[] { true, true, true }, shifts);
+		Assert.Equal("4/4", gear.text);
+		Assert.Equal(new[] { "CompleteCountdown", "CompleteOutro", "CompleteMinigame DragRace True" }, heard);
+		// 14.1 s: (45,000 - 14,100 ms) x 11; (30 - 14.1) x 2 studs and 40 for the win.
+		Assert.Equal(14.1f, game.GetComponent<GameTimer>().elapsed, 3);
+		Assert.Equal("339,900", hud.score.text);
+		Assert.Equal(71, game.GetComponent<StudCounter>().studs);
 	}
 }

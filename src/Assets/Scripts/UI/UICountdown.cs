@@ -31,7 +31,7 @@ public class UICountdown : MonoBehaviour
         if (null != m_label && m_time > 0f)
         {
             m_label.enabled = true;
-            m_label.text = ((int)m_time + 1).ToString();
+            m_label.text = Mathf.CeilToInt(m_time).ToString();
             m_time -= Time.deltaTime;
             m_time = Mathf.Max(m_time, 0f);
 
