@@ -461,4 +461,50 @@ public class MinigameTests : IDisposable
 		Assert.Equal("339,900", hud.score.text);
 		Assert.Equal(71, game.GetComponent<StudCounter>().studs);
 	}
+
+	// ---------------------------------------------------------------- 6. emergency call
+
+	// A driving minigame's car as its scene holds it: the rigidbody vehicle, its keyboard input and its crash handling.
+	static GameObject Car()
+	{
+		GameObject car = new GameObject("Car") { tag = "Player" };
+		car.SetActive(false);
+		car.AddComponent<BoxCollider>();
+		car.AddComponent<PhysicsVehicle>();
+		car.AddComponent<PhysicsVehicleKeyboardInput>().throttle = true;
+		car.AddComponent<SpeedDownOnTurns>();
+		car.AddComponent<PhysicsVehicleCrash>();
+		return car;
+	}
+
+	[Fact]
+	public void TheEmergencyCarReachesTheEmergencyInTimeForScoreAndStuds()
+	{
+		List<string> heard = Record("CompleteIntro", "CompleteOutro");
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		GameObject car = Car();
+		car.AddComponent<EmergencyCarController>();
+		car.SetActive(true);
+		GameObject emergency = new GameObject("Emergency");
+		emergency.AddComponent<BoxCollider>().isTrigger = true;
+		emergency.AddComponent<CompleteLevelOnTriggerEnter>();
+		GameObject game = BuildGame(60f);
+		game.GetComponent<GameTimer>().startAutomatically = true;
+		game.AddComponent<EmergencyGameController>();
+		game.SetActive(true);
+		Hud hud = BuildHud();
+
+		Engine.SetAxis("Vertical", 1f);
+		Engine.Run(80, 0.25f);
+		Assert.True(car.rigidbody.velocity.z > 10f);
+		emergency.SendMessage("OnTriggerEnter", car.collider);
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "CompleteIntro", "CompleteOutro", "CompleteMinigame Emergency True" }, heard);
+		// 20 s on the way: (60,000 - 20,000 ms) x 11; (60 - 20) x 2 studs.
+		Assert.Equal("440,000", hud.score.text);
+		Assert.Equal(80, game.GetComponent<StudCounter>().studs);
+		Assert.Equal(0f, car.GetComponent<PhysicsVehicle>().enginePower);
+		Assert.False(car.GetComponent<PhysicsVehicleKeyboardInput>().enabled);
+	}
 }
