@@ -472,7 +472,6 @@ public class MinigameTests : IDisposable
 		car.AddComponent<BoxCollider>();
 		car.AddComponent<PhysicsVehicle>();
 		car.AddComponent<PhysicsVehicleKeyboardInput>().throttle = true;
-		car.AddComponent<SpeedDownOnTurns>();
 		car.AddComponent<PhysicsVehicleCrash>();
 		return car;
 	}
@@ -483,6 +482,7 @@ public class MinigameTests : IDisposable
 		List<string> heard = Record("CompleteIntro", "CompleteOutro");
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		GameObject car = Car();
+		car.AddComponent<SpeedDownOnTurns>();
 		car.AddComponent<EmergencyCarController>();
 		car.SetActive(true);
 		GameObject emergency = new GameObject("Emergency");
@@ -506,5 +506,55 @@ public class MinigameTests : IDisposable
 		Assert.Equal(80, game.GetComponent<StudCounter>().studs);
 		Assert.Equal(0f, car.GetComponent<PhysicsVehicle>().enginePower);
 		Assert.False(car.GetComponent<PhysicsVehicleKeyboardInput>().enabled);
+	}
+
+	// ---------------------------------------------------------------- 7. police chase
+
+	[Fact]
+	public void ThePoliceCatchTheCrookBeforeTheTimeEndsForScoreAndStuds()
+	{
+		List<string> heard = Record("CompleteIntro", "CompleteOutro");
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		GameObject police = Car();
+		police.AddComponent<CaptureBehaviour>();
+		police.AddComponent<PoliceCarController>();
+		police.SetActive(true);
+
+		ArcTrack road = new GameObject("Road").AddComponent<ArcTrack>();
+		road.AddArc(0, 2000);
+		GameObject crook = new GameObject("Crook") { tag = "Enemy" };
+		crook.SetActive(false);
+		crook.AddComponent<BoxCollider>();
+		crook.AddComponent<Runner>().track = road;
+		crook.GetComponent<Runner>().startDistance = 100;
+		crook.AddComponent<Movement>().maxSpeed = 20;
+		AdjustSpeedMovement adjust = crook.AddComponent<AdjustSpeedMovement>();
+		adjust.target = police.transform;
+		adjust.decay = 0.2f;
+		adjust.decayTime = 60f;
+		crook.AddComponent<TrackBot>();
+
+		GameObject game = BuildGame(90f);
+		game.GetComponent<GameTimer>().startAutomatically = true;
+		game.AddComponent<ChaseGameController>();
+		game.SetActive(true);
+		crook.SetActive(true);
+		Hud hud = BuildHud();
+
+		Engine.Run(40, 0.25f);
+		// 10 s in, the crook has kept ahead, slowing down the further it got from the police.
+		Assert.InRange(crook.transform.position.z, 140f, 150f);
+		Assert.True(crook.GetComponent<Movement>().maxSpeed < 20f);
+
+		police.transform.position = crook.transform.position - new Vector3(0, 0, 2);
+		police.SendMessage("OnTriggerEnter", crook.collider);
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "CompleteIntro", "CompleteOutro", "CompleteMinigame Police True" }, heard);
+		// 80 s left: 1,000 x 80 / 2 + 80,000 ms x 4; 80 studs.
+		Assert.Equal("360,000", hud.score.text);
+		Assert.Equal(80, game.GetComponent<StudCounter>().studs);
+		Assert.Null(police.GetComponent<CaptureBehaviour>());
+		Assert.Equal(0f, police.GetComponent<PhysicsVehicle>().enginePower);
 	}
 }
