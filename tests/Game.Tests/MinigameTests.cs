@@ -464,9 +464,10 @@ public class MinigameTests : IDisposable
 
 	// ---------------------------------------------------------------- 6. emergency call
 
-	// A driving minigame's car as its scene holds it: the rigidbody vehicle, its keyboard input and its crash handling.
+	// A driving minigame's car as its scene holds it (the rigidbody vehicle, its keyboard input and its crash handling), and the main camera.
 	static GameObject Car()
 	{
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		GameObject car = new GameObject("Car") { tag = "Player" };
 		car.SetActive(false);
 		car.AddComponent<BoxCollider>();
@@ -480,7 +481,6 @@ public class MinigameTests : IDisposable
 	public void TheEmergencyCarReachesTheEmergencyInTimeForScoreAndStuds()
 	{
 		List<string> heard = Record("CompleteIntro", "CompleteOutro");
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		GameObject car = Car();
 		car.AddComponent<SpeedDownOnTurns>();
 		car.AddComponent<EmergencyCarController>();
@@ -514,7 +514,6 @@ public class MinigameTests : IDisposable
 	public void ThePoliceCatchTheCrookBeforeTheTimeEndsForScoreAndStuds()
 	{
 		List<string> heard = Record("CompleteIntro", "CompleteOutro");
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		GameObject police = Car();
 		police.AddComponent<CaptureBehaviour>();
 		police.AddComponent<PoliceCarController>();
