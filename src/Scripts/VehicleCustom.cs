@@ -5,10 +5,10 @@ public class VehicleCustom
 	[XmlAttribute("name")]
 	public string name { get; set; }
 
-	[XmlAttribute("cost", typeof(int))]
+	[XmlAttribute("cost")]
 	public int cost { get; set; }
 
-	[XmlAttribute("unlocked", typeof(bool))]
+	[XmlAttribute("unlocked")]
 	public bool unlocked { get; set; }
 
 	public void CopyFrom (VehicleCustom other) {

@@ -7,13 +7,13 @@ public class VehicleData
 	[XmlAttribute("name")]
 	public string name { get; set; }
 
-	[XmlAttribute("unlocked", typeof(bool))]
+	[XmlAttribute("unlocked")]
 	public bool unlocked { get; set; }
 
-	[XmlAttribute("cost", typeof(int))]
+	[XmlAttribute("cost")]
 	public int cost { get; set; }
 
-	[XmlAttribute("reward", typeof(bool))]
+	[XmlAttribute("reward")]
 	public bool reward { get; set; }
 
 	[XmlAttribute("type")]

@@ -61,7 +61,13 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> all = Engine.FindAll(type);
+			Object[] result = (Object[])Array.CreateInstance(type, all.Count); // typed as Unity's, so that "as X[]" holds
+			all.CopyTo(result);
+			return result;
+		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 

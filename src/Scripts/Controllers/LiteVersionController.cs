@@ -54,7 +54,7 @@ public class LiteVehicle
 	[XmlAttribute("name")]
 	public string name{ get; set; }
 	
-	[XmlAttribute("unlocked", typeof(bool))]
+	[XmlAttribute("unlocked")]
 	public bool unlocked{ get; set; }
 }
 

@@ -338,7 +338,7 @@ public class Neighborhood : MonoBehaviour
 
     public static Neighborhood GetById(string id)
     {
-        if (s_neighborhoods == null || s_neighborhoods.ContainsValue(null) || s_neighborhoods.Count == 0) // destroyed object contained within dictionary
+        if (s_neighborhoods == null || System.Linq.Enumerable.Any(s_neighborhoods.Values, n => n == null) || s_neighborhoods.Count == 0) // destroyed object contained within dictionary
         {
             s_neighborhoods = new Dictionary<string, Neighborhood>();
             Object[] allN = FindObjectsOfType(typeof(Neighborhood));

@@ -419,7 +419,7 @@ public class TutorialController : SingletonBehaviour<TutorialController>
 			
 			// Remove buildings from lot for tutorial.
 			UIBuildingMenu.SetConfirmButtonEnabled(false);
-			User.Instance.SetBuildingType( TUT_BUILDINGLOT_ID, (BuildingType)(-1));
+			User.Instance.SetBuildingType( TUT_BUILDINGLOT_ID, BuildingType.INVALID);
 			ItemController.Instance.RemoveAllItemsFromLot(TUT_BUILDINGLOT_ID);
 			
 			// Give the player enough studs to build only one building
