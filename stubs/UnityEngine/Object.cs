@@ -61,10 +61,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		// As Unity's, the array is of the type asked for, so that callers may cast it (FindObjectsOfType(typeof(T)) as T[]).
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> all = Engine.FindAll(type);
-			Object[] result = (Object[])Array.CreateInstance(type, all.Count); // typed as Unity's, so that "as X[]" holds
+			Object[] result = (Object[])Array.CreateInstance(type, all.Count);
 			all.CopyTo(result);
 			return result;
 		}

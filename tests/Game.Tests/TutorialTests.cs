@@ -65,6 +65,15 @@ public class TutorialTests : IDisposable
 		custom.SetActive(true);
 		minifigs.minifigCustomizable = Engine.MakePrefab(custom);
 		Node("Agents", scene).AddComponent<AgentFactory>();
+		JobController jobs = Node("Jobs", scene).AddComponent<JobController>();
+		jobs.signPrefabs = new GameObject[Enum.GetValues(typeof(JobType)).Length];
+		foreach (JobType type in new[] { JobType.Police, JobType.Fire })
+		{
+			GameObject sign = new GameObject(type + " Sign");
+			sign.AddComponent<BoxCollider>();
+			sign.AddComponent<LaunchMinigameOnClick>().type = type;
+			jobs.signPrefabs[type.ToIndex()] = Engine.MakePrefab(sign);
+		}
 		BuildingController buildings = Node("Buildings", scene).AddComponent<BuildingController>();
 		buildings.asset = new TextAsset("<Buildings><Building name=\"School\">100</Building><Building name=\"TvStudio\">200</Building></Buildings>");
 		buildings.emptyLot = Engine.MakePrefab(new GameObject("EmptyLot"));
