@@ -283,17 +283,24 @@ public class TutorialTests : IDisposable
 		TutorialLevel("Plaza Scene").SetActive(true);
 	}
 
-	// A minigame level of the tutorial: its results popups (City and Restart buttons) and the tutorial piece it holds.
-	static void BuildMinigame<TTutorial>() where TTutorial : Component
+	// A minigame's results popups (and pause menu).
+	static UIPopupController Popups(GameObject ui)
 	{
-		GameObject ui = Node("UI", null);
-		ui.SetActive(false);
 		UIPopupController popups = ui.AddComponent<UIPopupController>();
 		popups.pauseMenu = Node("Pause", ui);
 		popups.pauseButton = Node("Pause Button", ui);
 		popups.blur = Node("Blur", ui);
 		popups.resultsWinMenu = Node("Win", ui);
 		popups.resultsLoseMenu = Node("Lose", ui);
+		return popups;
+	}
+
+	// A minigame level of the tutorial: its results popups (City and Restart buttons) and the tutorial piece it holds.
+	static void BuildMinigame<TTutorial>() where TTutorial : Component
+	{
+		GameObject ui = Node("UI", null);
+		ui.SetActive(false);
+		UIPopupController popups = Popups(ui);
 		UIPopupButtonGroup group = Node("Buttons", popups.resultsWinMenu).AddComponent<UIPopupButtonGroup>();
 		GameObject city = Node("City", group.gameObject);
 		city.AddComponent<LoadLevelOnClick>().levelName = "City";
@@ -481,5 +488,133 @@ public class TutorialTests : IDisposable
 		UISkipTutorial skip = UnityEngine.Object.FindObjectOfType<UISkipTutorial>();
 		Assert.False(skip.skipTutorial.activeSelf);
 		Assert.True(skip.playTutorial.activeSelf);
+	}
+
+	// ---------------------------------------------------------------- the minigame tutorials
+
+	// The tutorial chase: its timer, score and studs, the countdown label, the police car, the results popups,
+	// and the police tutorial with its popups (each up for maxDuration seconds).
+	static PoliceChaseTutorial BuildChase(params float[] durations)
+	{
+		GameObject scene = Node("Chase Scene", null);
+		scene.SetActive(false);
+		Popups(Node("UI", scene));
+		Node("Timer", scene).AddComponent<GameTimer>();
+		Node("Score", scene).AddComponent<Scoring>().gameObject.AddComponent<StudCounter>();
+		Node("Countdown", scene).AddComponent<UILabel>().gameObject.AddComponent<UICountdown>();
+		GameObject car = Node("Police Car", scene);
+		car.AddComponent<Rigidbody>();
+		car.AddComponent<PhysicsVehicle>();
+		car.AddComponent<PhysicsVehicleCrash>();
+		car.AddComponent<PhysicsVehicleKeyboardInput>();
+		car.AddComponent<PoliceCarController>();
+		Node("Game", scene).AddComponent<ChaseGameController>();
+
+		GameObject tutorialRoot = Node("Tutorial", scene);
+		PoliceChaseTutorial tutorial = tutorialRoot.AddComponent<PoliceChaseTutorial>();
+		tutorial.job = JobType.Police;
+		tutorial.popups = new TutorialPopup[durations.Length];
+		for (int i = 0; i < durations.Length; i++)
+		{
+			tutorial.popups[i] = Node("Popup " + i, tutorialRoot).AddComponent<TutorialPopup>();
+			tutorial.popups[i].attachObjects = new GameObject[0];
+			tutorial.popups[i].minDuration = 0f;
+			tutorial.popups[i].maxDuration = durations[i];
+		}
+		scene.SetActive(true);
+		return tutorial;
+	}
+
+	[Fact]
+	public void TheChaseTutorialShowsItsPopupsInTurnAfterTheCountdownAndAWinMarksItDone()
+	{
+		PoliceChaseTutorial tutorial = BuildChase(1f, 2f);
+		TutorialPopup first = tutorial.popups[0], second = tutorial.popups[1];
+		Run(30); // the intro, as the drive intro camera ends it
+		Messenger<float>.Broadcast("StartCountdown", 3f);
+		Run(50);
+		Assert.False(first.gameObject.activeSelf);
+
+		Run(15); // the countdown is over: the first popup, for its second
+		Assert.True(first.gameObject.activeSelf);
+		Assert.False(second.gameObject.activeSelf);
+		Run(40);
+		Assert.True(first == null);
+		Assert.True(second.gameObject.activeSelf);
+		Run(60);
+		Assert.True(second == null);
+
+		Messenger<bool>.Broadcast("CompleteLevel", true); // the thief is caught
+		Run(2);
+		Assert.True(User.Instance.GetMinigameTutorialCompleted(JobType.Police));
+		UserEncapsulateData data = Lego.Serializer.DeserializeStringToObject<UserEncapsulateData>(PlayerPrefs.GetString(User.DEFAULT_ID));
+		Assert.True(Lego.Serializer.DeserializeStringToObject<UserData>(Lego.Serializer.Decompress(data.Data)).minigameTutorial[JobType.Police.ToIndex()]);
+	}
+
+	// A minigame's tutorial of the given kind with popups of a second each; the airplane's also has its two lane
+	// popups and the track piece (on the left lane) whose lanes choose between them.
+	static TutorialSequence BuildTutorial(Type kind, int count)
+	{
+		GameObject root = Node("Tutorial", null);
+		root.SetActive(false);
+		TutorialSequence tutorial = (TutorialSequence)root.AddComponent(kind);
+		List<TutorialPopup> popups = new List<TutorialPopup>();
+		for (int i = 0; i < count + (kind == typeof(AirplaneTutorial) ? 2 : 0); i++)
+		{
+			TutorialPopup popup = Node("Popup " + i, root).AddComponent<TutorialPopup>();
+			popup.attachObjects = new GameObject[0];
+			popup.minDuration = 0f;
+			popup.maxDuration = 1f;
+			popups.Add(popup);
+		}
+		tutorial.popups = popups.GetRange(0, count).ToArray();
+		if (tutorial is AirplaneTutorial)
+		{
+			((AirplaneTutorial)tutorial).popupsLanes = popups.GetRange(count, 2).ToArray();
+			popups[count].gameObject.SetActive(false);
+			popups[count + 1].gameObject.SetActive(false);
+			Node("Track", null).AddComponent<TutorialObject>().gameObject.AddComponent<TrackLane>().lanes = TrackLane.Lane.Left;
+		}
+		root.SetActive(true);
+		return tutorial;
+	}
+
+	[Theory]
+	[InlineData(typeof(PoliceChaseTutorial), "CompleteCountdown")]
+	[InlineData(typeof(TutorialSequenceTutorialAfterCountdown), "CompleteCountdown")]
+	[InlineData(typeof(CoastGuardTutorial), "CompleteIntro")]
+	[InlineData(typeof(AirplaneTutorial), "CompleteIntro")]
+	public void APopupThatLeavesTheTurnToTheSequenceEndsAfterItsLength(Type kind, string start)
+	{
+		TutorialSequence tutorial = BuildTutorial(kind, 4);
+		tutorial.popups[0].autoNext = false;
+		tutorial.popups[1].autoNext = false;
+		TutorialPopup second = tutorial.popups[1], third = tutorial.popups[2];
+		Run(1);
+		Messenger.Broadcast(start);
+		Run(35); // the first popup's second and the sequence's delay
+		Assert.True(second.gameObject.activeSelf);
+		Run(20); // the second one is still up for its second
+		Assert.False(third.gameObject.activeSelf);
+		Run(20);
+		Assert.True(third.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AStepByStepPopupWaitsForTheNextStepWhateverItsLength()
+	{
+		TutorialSequence tutorial = BuildTutorial(typeof(TutorialStepByStep), 2);
+		TutorialPopup first = tutorial.popups[0], second = tutorial.popups[1];
+		first.useStepByStep = true;
+		Run(1);
+		Messenger.Broadcast("CompleteIntro");
+		Run(100);
+		Assert.True(first.gameObject.activeSelf);
+		Assert.False(second.gameObject.activeSelf);
+
+		Messenger.Broadcast("NextStepTutorial"); // the step is done
+		Run(20);
+		Assert.True(first == null);
+		Assert.True(second.gameObject.activeSelf);
 	}
 }

@@ -42,6 +42,7 @@ public class AirplaneTutorial : TutorialSequence
         for (int i = 0; i < m_popups.Count; i++)
         {
             float length = m_popups[i].maxDuration;
+            time = 0.0f;
             if ((i - 1) > 0 && (i - 1) < m_popups.Count)
             {
                 if(m_popups[i - 1] != null)
@@ -54,6 +55,7 @@ public class AirplaneTutorial : TutorialSequence
             while (time < length && !m_next)
             {
                 yield return 0;
+                time += Time.deltaTime;
             }
             yield return new WaitForSeconds(delay);
         }

@@ -29,6 +29,7 @@ public class CoastGuardTutorial : TutorialSequence
         for (int i = 0; i < popups.Length; i++)
         {
             float length = popups[i].maxDuration;
+            time = 0.0f;
             if ((i - 1) > 0 && (i - 1) < popups.Length)
             {
                 if (popups[i - 1] != null)
@@ -41,6 +42,7 @@ public class CoastGuardTutorial : TutorialSequence
             while (time < length && !m_next)
             {
                 yield return 0;
+                time += Time.deltaTime;
             }
             yield return new WaitForSeconds(delay);
         }

@@ -113,6 +113,7 @@ public class TutorialSequence : MinigameTutorial
 				while(time < length && m_next == false)
 				{
 					yield return 0;
+					time += Time.deltaTime;
 				}
 				
                 yield return new WaitForSeconds(delay);

@@ -61,6 +61,7 @@ public class TutorialSequenceTutorialAfterCountdown : TutorialSequence
 				while(time < length && m_next == false)
 				{
 					yield return 0;
+					time += Time.deltaTime;
 				}
 				
 				yield return new WaitForSeconds(delay);
