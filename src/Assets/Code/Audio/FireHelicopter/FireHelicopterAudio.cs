@@ -33,6 +33,7 @@ namespace Minigame.FireHelicopter
             Messenger.AddListener("BeginIntro", OnBeginIntro);
             Messenger.AddListener("CompleteIntro", OnCompleteIntro);
             Messenger.AddListener("BeginOutro", OnBeginOutro);
+            Messenger.AddListener("CompleteOutro", OnCompleteOutro);
 
             AudioManager.Instance.AddAudioSource(gameObject, "Cinematics", false);  //Audio cutscenes
             AudioManager.Instance.AddAudioSource(gameObject, "Music_in_Game", false);   //Audio música fondo
@@ -53,6 +54,7 @@ namespace Minigame.FireHelicopter
             Messenger.RemoveListener("BeginIntro", OnBeginIntro);
             Messenger.RemoveListener("CompleteIntro", OnCompleteIntro);
             Messenger.RemoveListener("BeginOutro", OnBeginOutro);
+            Messenger.RemoveListener("CompleteOutro", OnCompleteOutro);
         }
 
         void OnAudio(AudioData data)
