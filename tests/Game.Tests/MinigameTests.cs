@@ -27,7 +27,7 @@ public class MinigameTests : IDisposable
 		f.SetValue(target, value);
 	}
 
-	static GameObject Child(GameObject parent, string name)
+	internal static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
@@ -75,7 +75,7 @@ public class MinigameTests : IDisposable
 	}
 
 	// What every minigame scene holds besides its controller: the timer, the scoring and the stud counter.
-	static GameObject BuildGame(float time)
+	internal static GameObject BuildGame(float time)
 	{
 		GameObject game = new GameObject("Game");
 		game.SetActive(false);
