@@ -130,4 +130,120 @@ public class GroundMinigameTests : IDisposable
 		Assert.True(intact.activeSelf);
 		Assert.False(demolition.meter.Stop);
 	}
+
+	// ---------------------------------------------------------------- thief raid
+
+	// The raid's scene: the policeman (player) with his catch, the thieves, the radar, the "count/total" label and the catch button.
+	static GameObject BuildRaid(params Vector3[] thieves)
+	{
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("Input").AddComponent<InputManager>();
+
+		GameObject player = new GameObject("Policeman") { tag = "Player" };
+		player.SetActive(false);
+		player.AddComponent<CharacterController>();
+		Child(player, "Model").AddComponent<Animator>();
+		player.AddComponent<CharacterMovement>();
+		player.AddComponent<Menace>();
+		player.AddComponent<CatchBehaviour>();
+		player.SetActive(true);
+
+		foreach (Vector3 position in thieves)
+		{
+			GameObject thief = new GameObject("Thief") { tag = "Enemy" };
+			thief.SetActive(false);
+			thief.transform.position = position;
+			thief.AddComponent<NavMeshAgent>().speed = 0;
+			Child(thief, "Model").AddComponent<Animator>();
+			thief.AddComponent<NavAgentFlee>().homes = new Transform[0];
+			thief.AddComponent<Catchable>();
+			thief.SetActive(true);
+		}
+
+		GameObject radar = new GameObject("Radar");
+		GameObject arrow = new GameObject("Arrow");
+		arrow.AddComponent<OffScreenIndicator>();
+		radar.AddComponent<Indicators>().indicatorPrefab = Engine.MakePrefab(arrow);
+		GameObject capture = new GameObject("Capture");
+		Child(capture, "Label").AddComponent<UILabel>();
+		capture.AddComponent<UICapture>();
+		new GameObject("CatchButton").AddComponent<JumpTrigger>();
+
+		GameObject game = MinigameTests.BuildGame(60f);
+		game.AddComponent<RaidGameController>();
+		game.SetActive(true);
+		return player;
+	}
+
+	[Fact]
+	public void ThiefRaidCatchingEveryThiefWinsAndTheLabelCountsThem()
+	{
+		List<string> completed = RecordCompleted();
+		GameObject player = BuildRaid(new Vector3(0, 0, 2), new Vector3(1, 0, -2));
+		UILabel label = GameObject.Find("Capture/Label").GetComponent<UILabel>();
+		GameObject button = GameObject.Find("CatchButton");
+
+		Engine.Run(12, 0.1f);
+		Assert.Equal("0/2", label.text);
+		Assert.Equal(2, GameObject.Find("Radar").transform.childCount);
+		button.SendMessage("OnClick");
+		Engine.Run(12, 0.1f);
+		Assert.Equal("1/2", label.text);
+		Assert.Empty(completed);
+
+		player.transform.position = new Vector3(1, 0, 0);      // runs up to the other thief and turns to it
+		player.transform.rotation = Quaternion.Euler(0, 180, 0);
+		button.SendMessage("OnClick");
+		Engine.Run(12, 0.1f);
+
+		Assert.Equal("2/2", label.text);
+		Assert.Equal(new[] { "Raid True" }, completed);
+	}
+
+	[Fact]
+	public void ThiefRaidAVaultTakesTheMovesAndTheCatchAwayUntilTheLanding()
+	{
+		GameObject player = BuildRaid(new Vector3(0, 0, 2));
+		GameObject obstacle = new GameObject("Fence");
+		ObstacleBridge bridge = obstacle.AddComponent<ObstacleBridge>();
+		bridge.animationType = TweenAnimationType.Frontflip;
+		bridge.destination = Child(obstacle, "Landing").transform;
+		bridge.destination.position = new Vector3(0, 0, 5);
+		Engine.Run(12, 0.1f);
+
+		obstacle.SendMessage("OnTriggerStay", player.GetComponent<CharacterController>());
+		Engine.Step(0.1f);
+		GameObject.Find("CatchButton").SendMessage("OnClick");
+		Engine.Step(0.1f);
+		Assert.False(player.GetComponent<CharacterMovement>().inputEnabled);
+		Assert.Equal("0/1", GameObject.Find("Capture/Label").GetComponent<UILabel>().text);
+
+		Engine.Run(6, 0.1f);
+		Assert.True(player.GetComponent<CharacterMovement>().inputEnabled);
+		Assert.Null(player.GetComponent<TweenObstacleBridge>());
+		Assert.Equal(5f, player.transform.position.z, 2);
+	}
+
+	[Fact]
+	public void ThiefRaidAThiefDropsAgainOnlyOnceTheLastDropIsGone()
+	{
+		GameObject banana = new GameObject("Banana");
+		GameObject thief = new GameObject("Thief");
+		thief.AddComponent<SphereCollider>();
+		ObjectDropper dropper = thief.AddComponent<ObjectDropper>();
+		dropper.prefab = Engine.MakePrefab(banana);
+		Engine.Step(0.1f);
+		Assert.Equal(49, dropper.DropperLeft);
+
+		GameObject blocker = GameObject.Find("Banana(Clone)/Blocker");
+		thief.SendMessage("OnTriggerEnter", blocker.GetComponent<Collider>());
+		blocker.SendMessage("OnTriggerEnter", thief.GetComponent<Collider>());
+		thief.transform.position = new Vector3(0, 0, 20);
+		Engine.Run(3, 0.1f);
+		Assert.Equal(49, dropper.DropperLeft);
+
+		UnityEngine.Object.Destroy(blocker.transform.parent.gameObject);
+		Engine.Run(2, 0.1f);
+		Assert.Equal(48, dropper.DropperLeft);
+	}
 }

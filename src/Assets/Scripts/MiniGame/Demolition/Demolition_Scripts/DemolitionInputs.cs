@@ -1,9 +1,3 @@
-using UnityEngine;
-
-public class DemolitionInputs : MonoBehaviour
+public class DemolitionInputs : InputManager
 {
-	public bool GetKeyDown( KeyCode key )
-	{
-		return enabled && Input.GetKeyDown( key );
-	}
 }
