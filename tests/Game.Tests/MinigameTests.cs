@@ -75,7 +75,7 @@ public class MinigameTests : IDisposable
 	}
 
 	// What every minigame scene holds besides its controller: the timer (counting down from time, or up when time is 0), the scoring and the stud counter.
-	static GameObject BuildGame(float time)
+	internal static GameObject BuildGame(float time)
 	{
 		GameObject game = new GameObject("Game");
 		game.SetActive(false);
