@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +36,10 @@ public class CityMissionTests : IDisposable
 		go.AddComponent<JobDispatcher>();
 		go.AddComponent<MissionSpawn>();
 		Child(n.activeRoot, "Job").AddComponent<Job>().availableJobs = jobs;
+		GameObject lot = Child(n.activeRoot, "Lot");
+		Child(lot, "Model");
+		lot.AddComponent<BoxCollider>();
+		lot.AddComponent<BuildingLot>();
 		go.SetActive(true);
 		return n;
 	}
@@ -84,6 +91,7 @@ public class CityMissionTests : IDisposable
 	static void MakeCityControllers(params GameObject[] eventPrefabs)
 	{
 		new GameObject("Neighborhoods").AddComponent<NeighborhoodController>();
+		new GameObject("Jobs").AddComponent<JobController>().signPrefabs = new GameObject[0];
 		GameObject events = new GameObject("CityEvents");
 		events.SetActive(false);
 		CityEventController cityEvents = events.AddComponent<CityEventController>();
@@ -94,8 +102,10 @@ public class CityMissionTests : IDisposable
 		buildings.SetActive(false);
 		BuildingController bc = buildings.AddComponent<BuildingController>();
 		bc.asset = new TextAsset("<Buildings><Building name=\"School\">100</Building></Buildings>");
-		bc.buildingPrefabs = new GameObject[0];
-		bc.constructionPrefabs = new GameObject[0];
+		bc.buildingPrefabs = new GameObject[EnumExtensions.GetLength<BuildingType>()];
+		bc.buildingPrefabs[(int)BuildingType.School] = Prefab(new GameObject("School"));
+		bc.constructionPrefabs = new GameObject[bc.buildingPrefabs.Length];
+		bc.emptyLot = Prefab(new GameObject("EmptyLot"));
 		buildings.SetActive(true);
 	}
 
@@ -218,6 +228,87 @@ public class CityMissionTests : IDisposable
 		return blur;
 	}
 
+	static CityEventSpawn MakeEventSpawn(Neighborhood n, CityEventType type, Vector3 at, Road road)
+	{
+		CityEventSpawn spawn = Child(n.gameObject, "EventSpawn").AddComponent<CityEventSpawn>();
+		spawn.availableEvent = type;
+		spawn.transform.position = at;
+		spawn.shutdownRoads = new[] { road.gameObject };
+		n.events = new[] { spawn };
+		return spawn;
+	}
+
+	static GameObject MakeEventPrefab(CityEventType type)
+	{
+		GameObject go = new GameObject(type + "Event");
+		CityEvent ev = go.AddComponent<CityEvent>();
+		ev.cityEventType = type;
+		ev.traffic_A = false;
+		ev.pedestrians_B = false;
+		GameObject race = Child(go, "Race");
+		race.SetActive(false);
+		SwitchRaceAnimations anims = race.AddComponent<SwitchRaceAnimations>();
+		anims.bikeAnimation = Child(race, "Bike");
+		anims.carAnimation = Child(race, "Car");
+		race.SetActive(true);
+		return Prefab(go);
+	}
+
+	// A small web server on 127.0.0.1 that answers each path with its bytes (404 for others), as a service would.
+	sealed class LocalServer : IDisposable
+	{
+		readonly HttpListener m_listener = new HttpListener();
+		public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		public readonly string url;
+		public int delayMs;
+
+		public LocalServer()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			url = "http://127.0.0.1:" + port + "/";
+			m_listener.Prefixes.Add(url);
+			m_listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		void Serve()
+		{
+			while (m_listener.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = m_listener.GetContext(); } catch { return; }
+				ThreadPool.QueueUserWorkItem(_ => Answer(context));
+			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
+			byte[] body;
+			lock (files) files.TryGetValue(context.Request.Url.AbsolutePath, out body);
+			Thread.Sleep(delayMs);
+			context.Response.KeepAlive = false;
+			context.Response.StatusCode = body != null ? 200 : 404;
+			context.Response.ContentLength64 = body != null ? body.Length : 0;
+			if (body != null) context.Response.OutputStream.Write(body, 0, body.Length);
+			context.Response.Close();
+		}
+
+		public void Dispose() { m_listener.Close(); }
+	}
+
+	// Steps the engine, in real time, until the condition holds (a download over the network) or 5 seconds pass.
+	static void StepUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			Engine.Step();
+			Thread.Sleep(10);
+		}
+	}
+
 	static void LoadCity(Action build)
 	{
 		Engine.Levels["City"] = build;
@@ -232,9 +323,12 @@ public class CityMissionTests : IDisposable
 		List<string> completed = new List<string>();
 		UIMission popup = MakeMissionPopupPrefab();
 		MakeLauncher();
+		DepthOfFieldScatter blur = null;
 		LoadCity(() =>
 		{
 			MakeMinigameScore();
+			blur = MakeMainCamera();
+			blur.gameObject.AddComponent<EnableBlurMainCamera>();
 			MakeNeighborhood("NC01", JobType.Police | JobType.Racer);
 			MakeCityControllers();
 			new GameObject("Missions").AddComponent<MissionController>();
@@ -262,6 +356,10 @@ public class CityMissionTests : IDisposable
 		Engine.Step();
 		UIMission shown = GameObject.FindObjectOfType<UIMission>();
 		Assert.Equal("1/2", shown.progressMission.text);
+		Assert.True(blur.enabled);
+		shown.exitButton.SendMessage("OnClick");
+		Engine.Step();
+		Assert.False(blur.enabled);
 	}
 
 	[Fact]
@@ -321,7 +419,7 @@ public class CityMissionTests : IDisposable
 		input.Submit();
 		Engine.Run(150);
 		Assert.Equal(1000, User.Instance.GetStuds());
-		Assert.True(Saved().studs == 1000);
+		Assert.Equal(1000, Saved().studs);
 		Assert.Equal("STUDS1000", screen.transform.Find("Grid/STUDS1000/Unlocked/Title").GetComponent<UILabel>().text);
 		Assert.Equal("", input.value);
 	}
@@ -412,32 +510,6 @@ public class CityMissionTests : IDisposable
 		Assert.True(Camera.main.GetComponent<DepthOfFieldScatter>().enabled);
 	}
 
-	static CityEventSpawn MakeEventSpawn(Neighborhood n, CityEventType type, Vector3 at, Road road)
-	{
-		CityEventSpawn spawn = Child(n.gameObject, "EventSpawn").AddComponent<CityEventSpawn>();
-		spawn.availableEvent = type;
-		spawn.transform.position = at;
-		spawn.shutdownRoads = new[] { road.gameObject };
-		n.events = new[] { spawn };
-		return spawn;
-	}
-
-	static GameObject MakeEventPrefab(CityEventType type)
-	{
-		GameObject go = new GameObject(type + "Event");
-		CityEvent ev = go.AddComponent<CityEvent>();
-		ev.cityEventType = type;
-		ev.traffic_A = false;
-		ev.pedestrians_B = false;
-		GameObject race = Child(go, "Race");
-		race.SetActive(false);
-		SwitchRaceAnimations anims = race.AddComponent<SwitchRaceAnimations>();
-		anims.bikeAnimation = Child(race, "Bike");
-		anims.carAnimation = Child(race, "Car");
-		race.SetActive(true);
-		return Prefab(go);
-	}
-
 	[Fact]
 	public void CityEventsAreDispatchedOnceEveryNeighborhoodHasRegistered()
 	{
@@ -470,5 +542,239 @@ public class CityMissionTests : IDisposable
 		// the race on show is either the bikes or the cars
 		SwitchRaceAnimations race = spawned[0].GetComponentInChildren<SwitchRaceAnimations>();
 		Assert.NotEqual(race.bikeAnimation.activeSelf, race.carAnimation.activeSelf);
+	}
+
+	[Fact]
+	public void TheDownloadedMovieOfTheVideoListPlaysOnItsBillboard()
+	{
+		using (LocalServer server = new LocalServer())
+		{
+			server.files["/trailer.mp4"] = new byte[] { 1, 2, 3 };
+			server.files["/race.mp4"] = new byte[] { 4, 5, 6 };
+			LegoAPI.Instance.BillboardVideos = "<videos><minigame><video>" + server.url + "race.mp4</video></minigame>"
+				+ "<trailer><video>" + server.url + "trailer.mp4</video></trailer></videos>";
+			new GameObject("MovieManager").AddComponent<MovieManager>();
+			GameObject go = new GameObject("Billboard");
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+			MovieBillboard billboard = go.AddComponent<MovieBillboard>();
+
+			StepUntil(billboard.IsReady);
+			Engine.Step();
+
+			MovieTexture movie = (MovieTexture)go.renderer.material.mainTexture;
+			Assert.Same(MovieManager.Instance.GetMovie(server.url + "trailer.mp4"), movie);
+			Assert.Equal("trailer", movie.name);
+			Assert.True(movie.isPlaying && movie.loop);
+			Assert.Same(movie.audioClip, go.audio.clip);
+		}
+	}
+
+	[Fact]
+	public void TheTrailerLaunchesByItselfOnlyTheFirstTime()
+	{
+		List<string> launched = new List<string>();
+		Callback<string> onInit = launched.Add;
+		Messenger<string>.AddListener("InitVideo", onInit);
+		new GameObject("Trailer").AddComponent<LaunchVideo>().videoName = "trailer";
+		Engine.Step();
+		Application.LoadLevel("City");
+		Engine.Step();
+		new GameObject("Trailer").AddComponent<LaunchVideo>().videoName = "trailer";
+		Engine.Step();
+		Messenger<string>.RemoveListener("InitVideo", onInit);
+		Assert.Equal(new[] { "trailer" }, launched.ToArray());
+	}
+
+	[Fact]
+	public void PauseStopsTimeOrTheAudioAndTheControlChoiceIsSavedForTheJob()
+	{
+		GameObject pause = new GameObject("PauseMenu");
+		pause.AddComponent<UICheckboxControllerTimeScale>();
+		pause.AddComponent<UICheckboxControllerAudioPause>();
+		pause.SendMessage("OnActivate", true);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(AudioManager.Instance.IsPause);
+		pause.SendMessage("OnActivate", false);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(AudioManager.Instance.IsPause);
+		GameObject button = new GameObject("PauseButton");
+		button.AddComponent<UIControllerTimeScale>();
+		button.SendMessage("OnClick");
+		Assert.Equal(0f, Time.timeScale);
+		GameObject.Destroy(button);
+		Engine.Step();
+		Assert.Equal(1f, Time.timeScale);
+
+		new GameObject("Chase").AddComponent<ChaseGameController>();
+		GameObject controls = new GameObject("Controls");
+		controls.AddComponent<ControlSettings>();
+		List<ControlState> shown = new List<ControlState>();
+		int applied = 0;
+		Callback<ControlState> onView = shown.Add;
+		Callback onApply = () => applied++;
+		Messenger<ControlState>.AddListener("UpdateTutorialView", onView);
+		Messenger.AddListener("ApplyControlChanges", onApply);
+		Engine.Step();
+		controls.SendMessage("OnClick");
+		string key = PlayerPrefSaveKeys.ACCELEROMETER_POLICE.ToString();
+		Assert.Equal(0, PlayerPrefs.GetInt(key, -1));
+		controls.SendMessage("OnClick");
+		Messenger<ControlState>.RemoveListener("UpdateTutorialView", onView);
+		Messenger.RemoveListener("ApplyControlChanges", onApply);
+		Assert.Equal(1, PlayerPrefs.GetInt(key, -1));
+		Assert.Equal(new[] { ControlState.Accelerometer, ControlState.TouchControl, ControlState.Accelerometer }, shown.ToArray());
+		Assert.Equal(2, applied);
+	}
+
+	[Fact]
+	public void TheHubsGridLoadsTheChosenLevelAndBackReturnsToTheHub()
+	{
+		Engine.Levels["HubTMP"] = () => new GameObject("Hub").AddComponent<Camera>().gameObject.AddComponent<HubTMPController>();
+		Application.LoadLevel("HubTMP");
+		Engine.Run(3);
+		Engine.SetGUIClick("Police Chase");
+		Engine.Run(3);
+		Assert.Equal("Chase_01_M", Application.loadedLevelName);
+		HubTMPController hub = GameObject.FindObjectOfType<HubTMPController>();
+		Assert.False(hub.GetComponent<Camera>().enabled);
+
+		Engine.SetGUIClick("Back");
+		Engine.Run(3);
+		Assert.Equal("HubTMP", Application.loadedLevelName);
+		HubTMPController[] hubs = GameObject.FindObjectsOfType<HubTMPController>();
+		Assert.Single(hubs);
+		Assert.NotSame(hub, hubs[0]);
+		Assert.True(hubs[0].GetComponent<Camera>().enabled);
+	}
+
+	[Fact]
+	public void ASceneTransitionFadesInFromBlackAndFaderFadesOut()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		TransitionScene transition = new GameObject("Transition").AddComponent<TransitionScene>();
+		Engine.Step(0.02f);
+		Assert.True(cam.GetComponent<CameraFader>().fade > 0.9f);
+		Engine.Run(30, 0.02f);
+		Assert.InRange(cam.GetComponent<CameraFader>().fade, 0.35f, 0.45f);
+		Engine.Run(40, 0.02f);
+		Assert.Null(cam.GetComponent<CameraFader>());
+
+		transition.Fader();
+		Engine.Run(30, 0.02f);
+		CameraFader fader = cam.GetComponent<CameraFader>();
+		Assert.InRange(fader.fade, 0.55f, 0.65f);
+		Engine.Run(30, 0.02f);
+		Assert.Equal(1f, fader.fade);
+	}
+
+	[Fact]
+	public void WithBundlesALevelLoadsOnceItsBundleIsDownloadedFromTheManifest()
+	{
+		using (LocalServer server = new LocalServer())
+		{
+			server.files["/manifest.json.txt"] = System.Text.Encoding.UTF8.GetBytes(
+				"{\"version\":\"1.0.0\",\"content\":{\"chase_01_m.unity3d\":{\"name\":\"chase_01_m.unity3d\",\"url\":\"" + server.url + "chase.unity3d\"}}}");
+			server.files["/chase.unity3d"] = new byte[] { 1, 2, 3, 4 };
+			server.delayMs = 100;
+			Lorrorio.Unity.BuildTools.BuildInfo.UpdateData(new Dictionary<string, object> { { "client.unity.app.default.NeedsBundles", true } });
+			try
+			{
+				Boot.RegisterLevels();
+				GameObject go = new GameObject("AssetBundleController");
+				go.SetActive(false);
+				go.AddComponent<AssetBundleController>().manifestUrl = server.url + "manifest.json.txt";
+				go.SetActive(true);
+				List<string> status = new List<string>();
+				List<float> progress = new List<float>();
+				// a button of the city, clicked during a frame as NGUI's camera would
+				LoadLevelOnClick button = new GameObject("ChaseButton").AddComponent<LoadLevelOnClick>();
+				button.levelName = "Chase_01_M";
+				button.Invoke("OnClick", 0f);
+				StepUntil(() =>
+				{
+					UILoading loading = GameObject.FindObjectOfType<UILoading>();
+					if (loading != null && (status.Count == 0 || status[status.Count - 1] != loading.statusLabel.text)) status.Add(loading.statusLabel.text);
+					UISlider slider = GameObject.FindObjectOfType<UISlider>();
+					if (slider != null && (progress.Count == 0 || progress[progress.Count - 1] != slider.value)) progress.Add(slider.value);
+					return Application.loadedLevelName == "Chase_01_M" && loading == null;
+				});
+
+				Assert.Equal("Chase_01_M", Application.loadedLevelName);
+				Assert.Equal(BundleDownloadState.LOADED, AssetBundleController.Instance.bundles["chase_01_m.unity3d"].state);
+				Assert.Contains("downloading chase_01_m.unity3d", status);
+				Assert.Equal("loading chase_01_m.unity3d", status[status.Count - 1]);
+				Assert.Contains(0.9f, progress);
+				Assert.Equal(1f, progress[progress.Count - 1]);
+			}
+			finally
+			{
+				Lorrorio.Unity.BuildTools.BuildInfo.UpdateData(new Dictionary<string, object> { { "client.unity.app.default.NeedsBundles", false } });
+			}
+		}
+	}
+
+	[Fact]
+	public void AMissionsBuildingCountsOnceItStandsInItsNeighborhood()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MakeLauncher();
+		List<string> completed = new List<string>();
+		Callback<string> onComplete = completed.Add;
+		Messenger<string>.AddListener("CompleteMission", onComplete);
+		LoadCity(() =>
+		{
+			MakeMinigameScore();
+			MakeNeighborhood("NC01", JobType.Police);
+			MakeCityControllers();
+			new GameObject("Missions").AddComponent<MissionController>();
+		});
+		MissionData school = MissionController.Instance.GetActiveMission("M1");
+		Assert.Equal(1, school.buildings[(int)BuildingType.School]);
+
+		// the user's saved school stands on the neighborhood's lot once the city is loaded again
+		User.Instance.SetBuildingType("NC01_1", BuildingType.School);
+		User.Instance.Save();
+		LoadCity(() =>
+		{
+			MakeMinigameScore();
+			MakeNeighborhood("NC01", JobType.Police);
+			MakeCityControllers();
+		});
+		school = MissionController.Instance.GetActiveMission("M1");
+		Assert.Equal(0, school.buildings[(int)BuildingType.School]);
+		Assert.Empty(completed);
+		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Messenger<string>.RemoveListener("CompleteMission", onComplete);
+		completed.Sort();
+		Assert.Equal(new[] { "M1", "M2" }, completed.ToArray());
+	}
+
+	[Theory]
+	[InlineData(0, 0, "0", "2")]
+	[InlineData(2, 1, "0", "3")]
+	[InlineData(4, 1, "2", "3")]
+	[InlineData(5, 2, "2", "5")]
+	public void WinsGiveTheDifficultyAndThePopupsProgressTowardTheNext(int wins, int difficulty, string scored, string required)
+	{
+		User.Instance.SetTutorialStage(TutorialStage.Completed);
+		MinigameLauncher launcher = MakeLauncher();
+		MakeMinigameScore();
+		for (int i = 0; i < wins; i++)
+			Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Assert.Equal(difficulty, launcher.GetDifficultyLevel(JobType.Police));
+
+		InitLaunchMinigame init = MakeMinigamePopup();
+		init.tag = "MobileInitializer";
+		init.GetCurrentJobType = JobType.Police;
+		GameObject indicator = new GameObject("ProgressIndicator");
+		indicator.SetActive(false);
+		UILabel scoredLabel = Child(indicator, "rewardScored").AddComponent<UILabel>();
+		UILabel requiredLabel = Child(indicator, "rewardRequired").AddComponent<UILabel>();
+		indicator.AddComponent<UIProgressIndicatorMobile>();
+		indicator.SetActive(true);
+		Assert.Equal(scored, scoredLabel.text);
+		Assert.Equal(required, requiredLabel.text);
 	}
 }

@@ -74,13 +74,13 @@ public class MinigameTests : IDisposable
 		return hud;
 	}
 
-	// What every minigame scene holds besides its controller: the timer, the scoring and the stud counter.
-	static GameObject BuildGame(float time)
+	// What every minigame scene holds besides its controller: the timer (counting down from time, or up when time is 0), the scoring and the stud counter.
+	internal static GameObject BuildGame(float time)
 	{
 		GameObject game = new GameObject("Game");
 		game.SetActive(false);
 		GameTimer timer = game.AddComponent<GameTimer>();
-		timer.countDown = true;
+		timer.countDown = time > 0;
 		timer.startTime = time;
 		timer.startAutomatically = false;
 		game.AddComponent<Scoring>();
@@ -260,5 +260,300 @@ public class MinigameTests : IDisposable
 		Assert.False(underwater.enabled);
 		Engine.Run(4, 0.25f);
 		Assert.True(underwater.enabled);
+	}
+
+	// ---------------------------------------------------------------- 3. fire helicopter
+
+	static GameObject FirePrefab(int studs)
+	{
+		GameObject fire = new GameObject("Fire");
+		Fire component = fire.AddComponent<Fire>();
+		Set(component, "m_smokePrefab", Engine.MakePrefab(new GameObject("Smoke")));
+		Set(component, "m_outPrefab", Engine.MakePrefab(new GameObject("FireOut")));
+		Set(component, "m_studValue", studs);
+		Child(fire, "Glow").AddComponent<Light>().intensity = 2f;
+		GameObject flames = Child(fire, "Flames");
+		flames.AddComponent<ParticleSystem>().emissionRate = 40f;
+		flames.AddComponent<ScaleParticleSystem>();
+		return Engine.MakePrefab(fire);
+	}
+
+	[Fact]
+	public void TheHelicopterFillsItsTankAndPutsOutEveryFireForScoreAndStuds()
+	{
+		List<string> heard = Record("CompleteIntro", "CompleteOutro");
+		GameObject game = BuildFireHelicopter(60f);
+		Hud hud = BuildHud();
+		GameObject heli = GameObject.FindWithTag("Player");
+		heli.AddComponent<BoxCollider>();
+		heli.AddComponent<OnReleaseWaterChangeSpeed>();
+		GameObject water = Child(heli, "Water");
+		ParticleSystem spray = water.AddComponent<ParticleSystem>();
+		spray.enableEmission = false;
+		water.AddComponent<OnParticleCollisionDealDamageToFire>();
+		Set(heli.AddComponent<OnReleaseWaterEmitParticles>(), "m_particles", new[] { spray });
+		Set(heli.GetComponent<WaterInput>(), "m_drain", 10f);
+
+		GameObject fires = new GameObject("Fires");
+		fires.SetActive(false);
+		FireController fireController = fires.AddComponent<FireController>();
+		Set(fireController, "m_firePrefab", new[] { FirePrefab(3) });
+		Set(fireController, "m_numFiresToSpawn", new[] { 2 });
+		GameObject stud = new GameObject("Stud") { tag = "Stud" };
+		stud.AddComponent<Collectable>();
+		Set(fireController, "m_studPrefab", Engine.MakePrefab(stud));
+		Child(fires, "Spawn1").transform.position = new Vector3(10, 0, 10);
+		Child(fires, "Spawn2").transform.position = new Vector3(-10, 0, 10);
+		fires.SetActive(true);
+
+		Engine.Run(5, 0.25f);
+		Assert.Equal(2, fireController.TotalSpawnedFires);
+
+		// Fly toward the refill zone and fill up there.
+		Engine.SetAxis("Vertical", 1f);
+		Engine.Run(4, 0.25f);
+		Engine.SetAxis("Vertical", 0f);
+		Assert.True(heli.transform.position.z > 10f);
+		GameObject.Find("RefillZone").SendMessage("OnTriggerEnter", heli.GetComponent<Collider>());
+		Engine.Run(4, 0.25f);
+		Assert.True(heli.GetComponent<WaterTank>().IsFull());
+
+		// Hold the release key over each fire: the spray hits the fire while it flows.
+		foreach (Fire fire in fires.GetComponentsInChildren<Fire>())
+		{
+			Engine.SetKey(KeyCode.Space, true);
+			for (int i = 0; i < 40 && fire; i++)
+			{
+				Engine.Step(0.1f);
+				if (spray.enableEmission) water.SendMessage("OnParticleCollision", fire.gameObject);
+			}
+			Engine.SetKey(KeyCode.Space, false);
+			Engine.Step(0.1f);
+		}
+		Engine.Run(20, 0.1f);
+
+		Assert.Equal(2, fireController.TotalExtinguishedFires);
+		Assert.Equal(new[] { "CompleteIntro", "CompleteOutro", "CompleteMinigame FireHelicopter True" }, heard);
+		// 53.8 s left: 100 x 53.8 / 2 + 53,800 ms x 0.2; 53 studs for the time and 3 for each fire.
+		Assert.Equal(13450, game.GetComponent<Scoring>().score);
+		Assert.Equal(59, game.GetComponent<StudCounter>().studs);
+		Assert.Equal("13,450", hud.score.text);
+		Assert.Equal(game.GetComponent<StudCounter>().studs, SingletonBehaviour<User>.Instance.GetUntrackStuds());
+	}
+
+	// ---------------------------------------------------------------- 4. firefighter
+
+	[Fact]
+	public void TheFiremanAimsTheHoseAtTheMouseAndPutsOutTheBuildingsFires()
+	{
+		Engine.SetScreenSize(800, 600);
+		GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 2, -10);
+		new GameObject("Factory").AddComponent<FireBuildingFactory>().firePrefab = FirePrefab(3);
+
+		GameObject building = new GameObject("Building");
+		building.SetActive(false);
+		building.transform.position = new Vector3(0, 0, 20);
+		building.AddComponent<BoxCollider>().size = new Vector3(10, 12, 2);
+		building.GetComponent<BoxCollider>().center = new Vector3(0, 6, 0);
+		building.AddComponent<FireBuilding>().height = 3;
+		building.SetActive(true);
+		Fire[] fires = building.GetComponentsInChildren<Fire>();
+		Assert.Equal(6, fires.Length);
+		Assert.Equal(7.5f, fires[5].transform.position.y, 3);
+
+		GameObject fireman = new GameObject("Fireman");
+		fireman.SetActive(false);
+		Animator animator = fireman.AddComponent<Animator>();
+		fireman.AddComponent<FirefighterAnimator>();
+		GameObject hose = Child(fireman, "Hose");
+		hose.transform.localPosition = new Vector3(0, 1, 0);
+		hose.AddComponent<HoseSimple>();
+		hose.AddComponent<AngleToMouse>().mask = -1;
+		GameObject water = Child(hose, "Water");
+		ParticleSystem spray = water.AddComponent<ParticleSystem>();
+		water.AddComponent<OnParticleCollisionDealDamageToFire>();
+		fireman.SetActive(true);
+
+		Engine.SetMousePosition(new Vector3(400, 400, 0));
+		Engine.Run(50, 0.1f);
+		Assert.True(animator.GetBool("Hose"));
+		Assert.False(spray.enableEmission);
+		Assert.InRange(hose.transform.localEulerAngles.x, 340f, 342f);
+
+		Engine.SetMouseButton(0, true);
+		for (int i = 0; i < 200 && building.GetComponentsInChildren<Fire>().Length > 0; i++)
+		{
+			Engine.Step(0.1f);
+			Assert.True(spray.enableEmission);
+			foreach (Fire fire in building.GetComponentsInChildren<Fire>())
+				water.SendMessage("OnParticleCollision", fire.gameObject);
+		}
+		Engine.Step(0.1f);
+		Assert.Empty(building.GetComponentsInChildren<Fire>());
+	}
+
+	// ---------------------------------------------------------------- 5. drag race
+
+	static T Bike<T>(string tag, ArcTrack strip, float offset) where T : DragRaceBikeController
+	{
+		GameObject bike = new GameObject(tag) { tag = tag };
+		bike.SetActive(false);
+		Runner runner = bike.AddComponent<Runner>();
+		runner.track = strip;
+		runner.offset = offset;
+		T controller = bike.AddComponent<T>();
+		GameObject model = Child(bike, "Model");
+		model.SetActive(false);
+		Wheelie wheelie = model.AddComponent<Wheelie>();
+		wheelie.flame_A = Child(model, "FlameA");
+		wheelie.flame_B = Child(model, "FlameB");
+		wheelie.particles = model.AddComponent<ParticleSystem>();
+		model.SetActive(true);
+		bike.SetActive(true);
+		return controller;
+	}
+
+	[Fact]
+	public void TheDragRaceCountsDownAndAPlayerWhoShiftsOnTheGreenLightWins()
+	{
+		List<string> heard = Record("CompleteCountdown", "CompleteOutro");
+		List<bool> shifts = new List<bool>();
+		Listen<bool, int>("ShiftingComplete", (perfect, index) => shifts.Add(perfect));
+		ArcTrack strip = new GameObject("Strip").AddComponent<ArcTrack>();
+		strip.AddArc(0, 400);
+		DragRaceBikeController player = Bike<DragRaceBikeController>("Player", strip, -2);
+		Bike<DragRaceBikeOpponentController>("Enemy", strip, 2);
+		GameObject game = BuildGame(0f);
+		game.AddComponent<DragRaceGameController>();
+		game.SetActive(true);
+		Hud hud = BuildHud();
+		UISprite green = new GameObject("Light").AddComponent<UISprite>();
+		green.gameObject.AddComponent<UIDragRaceLight>().index = 2;
+		UILabel gear = new GameObject("Gear").AddComponent<UILabel>();
+		gear.gameObject.AddComponent<GearNumberDisplay>();
+		UIButtonShiftMessage button = new GameObject("ShiftButton").AddComponent<UIButtonShiftMessage>();
+		button.target = player.gameObject;
+		button.functionName = "Shift";
+
+		List<string> countdown = new List<string>();
+		for (int i = 0; i < 30; i++)
+		{
+			Engine.Step(0.2f);
+			if (hud.countdown.enabled && !countdown.Contains(hud.countdown.text)) countdown.Add(hud.countdown.text);
+		}
+		Assert.Equal(new[] { "3", "2", "1" }, countdown);
+		Assert.Equal(new[] { "CompleteCountdown" }, heard);
+		Assert.Equal("1/4", gear.text);
+
+		for (int i = 0; i < 600 && !heard.Contains("CompleteOutro"); i++)
+		{
+			Engine.Step(0.1f);
+			if (green.spriteName == "gearLightGreen") button.SendMessage("OnClick");
+		}
+
+		Assert.Equal(new[] { true, true, true }, shifts);
+		Assert.Equal("4/4", gear.text);
+		Assert.Equal(new[] { "CompleteCountdown", "CompleteOutro", "CompleteMinigame DragRace True" }, heard);
+		// 14.1 s: (45,000 - 14,100 ms) x 11; (30 - 14.1) x 2 studs and 40 for the win.
+		Assert.Equal(14.1f, game.GetComponent<GameTimer>().elapsed, 3);
+		Assert.Equal("339,900", hud.score.text);
+		Assert.Equal(71, game.GetComponent<StudCounter>().studs);
+	}
+
+	// ---------------------------------------------------------------- 6. emergency call
+
+	// A driving minigame's car as its scene holds it (the rigidbody vehicle, its keyboard input and its crash handling), and the main camera.
+	static GameObject Car()
+	{
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		GameObject car = new GameObject("Car") { tag = "Player" };
+		car.SetActive(false);
+		car.AddComponent<BoxCollider>();
+		car.AddComponent<PhysicsVehicle>();
+		car.AddComponent<PhysicsVehicleKeyboardInput>().throttle = true;
+		car.AddComponent<PhysicsVehicleCrash>();
+		return car;
+	}
+
+	[Fact]
+	public void TheEmergencyCarReachesTheEmergencyInTimeForScoreAndStuds()
+	{
+		List<string> heard = Record("CompleteIntro", "CompleteOutro");
+		GameObject car = Car();
+		car.AddComponent<SpeedDownOnTurns>();
+		car.AddComponent<EmergencyCarController>();
+		car.SetActive(true);
+		GameObject emergency = new GameObject("Emergency");
+		emergency.AddComponent<BoxCollider>().isTrigger = true;
+		emergency.AddComponent<CompleteLevelOnTriggerEnter>();
+		GameObject game = BuildGame(60f);
+		game.GetComponent<GameTimer>().startAutomatically = true;
+		game.AddComponent<EmergencyGameController>();
+		game.SetActive(true);
+		Hud hud = BuildHud();
+
+		Engine.SetAxis("Vertical", 1f);
+		Engine.Run(80, 0.25f);
+		Assert.True(car.rigidbody.velocity.z > 10f);
+		emergency.SendMessage("OnTriggerEnter", car.collider);
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "CompleteIntro", "CompleteOutro", "CompleteMinigame Emergency True" }, heard);
+		// 20 s on the way: (60,000 - 20,000 ms) x 11; (60 - 20) x 2 studs.
+		Assert.Equal("440,000", hud.score.text);
+		Assert.Equal(80, game.GetComponent<StudCounter>().studs);
+		Assert.Equal(0f, car.GetComponent<PhysicsVehicle>().enginePower);
+		Assert.False(car.GetComponent<PhysicsVehicleKeyboardInput>().enabled);
+	}
+
+	// ---------------------------------------------------------------- 7. police chase
+
+	[Fact]
+	public void ThePoliceCatchTheCrookBeforeTheTimeEndsForScoreAndStuds()
+	{
+		List<string> heard = Record("CompleteIntro", "CompleteOutro");
+		GameObject police = Car();
+		police.AddComponent<CaptureBehaviour>();
+		police.AddComponent<PoliceCarController>();
+		police.SetActive(true);
+
+		ArcTrack road = new GameObject("Road").AddComponent<ArcTrack>();
+		road.AddArc(0, 2000);
+		GameObject crook = new GameObject("Crook") { tag = "Enemy" };
+		crook.SetActive(false);
+		crook.AddComponent<BoxCollider>();
+		crook.AddComponent<Runner>().track = road;
+		crook.GetComponent<Runner>().startDistance = 100;
+		crook.AddComponent<Movement>().maxSpeed = 20;
+		AdjustSpeedMovement adjust = crook.AddComponent<AdjustSpeedMovement>();
+		adjust.target = police.transform;
+		adjust.decay = 0.2f;
+		adjust.decayTime = 60f;
+		crook.AddComponent<TrackBot>();
+
+		GameObject game = BuildGame(90f);
+		game.GetComponent<GameTimer>().startAutomatically = true;
+		game.AddComponent<ChaseGameController>();
+		game.SetActive(true);
+		crook.SetActive(true);
+		Hud hud = BuildHud();
+
+		Engine.Run(40, 0.25f);
+		// 10 s in, the crook has kept ahead, slowing down the further it got from the police.
+		Assert.InRange(crook.transform.position.z, 140f, 150f);
+		Assert.True(crook.GetComponent<Movement>().maxSpeed < 20f);
+
+		police.transform.position = crook.transform.position - new Vector3(0, 0, 2);
+		police.SendMessage("OnTriggerEnter", crook.collider);
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "CompleteIntro", "CompleteOutro", "CompleteMinigame Police True" }, heard);
+		// 80 s left: 1,000 x 80 / 2 + 80,000 ms x 4; 80 studs.
+		Assert.Equal("360,000", hud.score.text);
+		Assert.Equal(80, game.GetComponent<StudCounter>().studs);
+		Assert.Null(police.GetComponent<CaptureBehaviour>());
+		Assert.Equal(0f, police.GetComponent<PhysicsVehicle>().enginePower);
 	}
 }
