@@ -233,6 +233,29 @@ public class SeaMinigameTests : IDisposable
 		Assert.Equal("0/2", scene.counter.text);
 	}
 
+	[Fact]
+	public void CoastGuardAStormPushesTheHelicopterAwayOutOfControlThenGivesControlBack()
+	{
+		Rescue scene = BuildRescue(1f);
+		HelicopterControls controls = scene.helicopter.GetComponent<HelicopterControls>();
+		scene.helicopter.AddComponent<Rigidbody>();
+		scene.helicopter.AddComponent<RotateYDuration>();
+		Camera.main.gameObject.AddComponent<CameraFollow>().target = scene.helicopter.transform;
+		Camera.main.gameObject.AddComponent<ThirdCameraFocus>().target = scene.helicopter.transform;
+		GameObject storm = new GameObject("Storm") { transform = { position = new Vector3(10, 0, 0) } };
+		storm.AddComponent<StormAction>();
+		Engine.Run(2, 0.25f);
+
+		storm.SendMessage("OnTriggerEnter", scene.collider);
+		Engine.Run(50, 0.25f);
+		Assert.False(controls.controlEnabled);
+		Assert.True(scene.helicopter.transform.position.x < -30f);
+		Assert.True(Camera.main.GetComponent<ThirdCameraFocus>().enabled);
+		Engine.Run(60, 0.25f);
+		Assert.True(controls.controlEnabled);
+		Assert.False(Camera.main.GetComponent<ThirdCameraFocus>().enabled);
+	}
+
 	// ---------------------------------------------------------------- 4. diver rescue
 
 	// The diver rescue scene: the boat with its cage, a shark, a hiding spot and two divers exploring around their spots below the cage.

@@ -24,6 +24,7 @@ public class Patrol : MonoBehaviour
 				transform.position = Vector3.MoveTowards(transform.position, points[i].position, speed * Time.deltaTime);
 				yield return 0;
 			}
+			yield return 0;
 		}
 	}
 }
