@@ -11,6 +11,7 @@ public class GroundMinigameTests : IDisposable
 	public GroundMinigameTests() { Engine.Reset(); }
 	public void Dispose() { Engine.Reset(); m_removals.ForEach(r => r()); }
 
+	void Listen(string name, Callback callback) { Messenger.AddListener(name, callback); m_removals.Add(() => Messenger.RemoveListener(name, callback)); }
 	void Listen<T, U>(string name, Callback<T, U> callback) { Messenger<T, U>.AddListener(name, callback); m_removals.Add(() => Messenger<T, U>.RemoveListener(name, callback)); }
 
 	List<string> RecordCompleted()
@@ -245,5 +246,109 @@ public class GroundMinigameTests : IDisposable
 		UnityEngine.Object.Destroy(blocker.transform.parent.gameObject);
 		Engine.Run(2, 0.1f);
 		Assert.Equal(48, dropper.DropperLeft);
+	}
+
+	// ---------------------------------------------------------------- train cargo
+
+	static CargoLot Lot(string name, Vector3 position, CargoTransportType transport)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = position;
+		go.AddComponent<BoxCollider>();
+		Child(go, "Model");
+		Child(go, "Spot");
+		Child(go, "Pulse").AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		CargoLot lot = go.AddComponent<CargoLot>();
+		lot.type = CargoType.Green;
+		lot.transport = transport;
+		go.SetActive(true);
+		return lot;
+	}
+
+	// The cargo yard seen from above: a green truck lot and a green wagon lot, the crane that moves green cargo, the click input.
+	static CargoLot[] BuildCargoYard()
+	{
+		Camera camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 30, 0);
+		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+		Engine.SetScreenSize(1024, 768);
+
+		GameObject factory = new GameObject("CargoFactory");
+		factory.SetActive(false);
+		CargoFactory cargoFactory = factory.AddComponent<CargoFactory>();
+		cargoFactory.colors = new Color[0];
+		GameObject crate = new GameObject("Crate");
+		crate.AddComponent<CargoTemplate>().type = CargoType.Green;
+		cargoFactory.prefabs = new[] { Engine.MakePrefab(crate) };
+		factory.SetActive(true);
+		new GameObject("CargoController").AddComponent<CargoController>();
+
+		GameObject crane = new GameObject("Crane");
+		crane.SetActive(false);
+		CraneTransport transport = crane.AddComponent<CraneTransport>();
+		transport.type = CargoLoadingType.Crane;
+		transport.platform = Child(crane, "Platform").transform;
+		transport.loader = Child(crane, "Loader").transform;
+		transport.hook = Child(transport.loader.gameObject, "Hook").transform;
+		transport.spot = Child(transport.hook.gameObject, "Spot").transform;
+		transport.parkTransform = Child(crane, "Park").transform;
+		crane.SetActive(true);
+
+		new GameObject("Input").AddComponent<InputCargoTrain>().layer = -1;
+		CargoLot[] lots = { Lot("TruckLot", new Vector3(-5, 0, 0), CargoTransportType.Truck), Lot("WagonLot", new Vector3(5, 0, 0), CargoTransportType.Trailer) };
+
+		GameObject game = MinigameTests.BuildGame(60f);
+		game.AddComponent<TrainCargoGameController>().startCountdown = 60;
+		game.SetActive(true);
+		Engine.Run(12, 0.1f);
+		lots[0].CreateCargo(true);
+		lots[1].CreateCargo(false);
+		Messenger.Broadcast("Play");   // the train has stopped at the platform
+		return lots;
+	}
+
+	static void Click(CargoLot lot)
+	{
+		Engine.SetMousePosition(Camera.main.WorldToScreenPoint(lot.transform.position));
+		Engine.SetMouseButton(0, true);
+		Engine.Step(0.1f);
+		Engine.SetMouseButton(0, false);
+		Engine.Step(0.1f);
+	}
+
+	[Fact]
+	public void TrainCargoAMatchedPairIsCarriedOverByTheCraneAndScores()
+	{
+		List<string> heard = new List<string>();
+		Listen("NextTrain", () => heard.Add("NextTrain"));
+		CargoLot[] lots = BuildCargoYard();
+
+		Click(lots[0]);
+		Click(lots[1]);
+		Engine.Run(40, 0.1f);
+
+		Assert.False(lots[0].IsEmpty);
+		Assert.True(lots[1].IsEmpty);
+		Assert.Equal(100, (UnityEngine.Object.FindObjectOfType(typeof(Scoring)) as Scoring).score);
+		Assert.Equal(new[] { "NextTrain" }, heard);
+	}
+
+	[Fact]
+	public void TrainCargoThreeMismatchesLoseTheGame()
+	{
+		List<string> completed = RecordCompleted();
+		CargoLot[] lots = BuildCargoYard();
+		lots[0].CreateCargo(false);     // both full: a full truck cannot take a full wagon's cargo
+
+		for (int i = 0; i < 3; i++)
+		{
+			Click(lots[0]);
+			Click(lots[1]);
+		}
+		Engine.Step(0.1f);
+
+		Assert.Equal(new[] { "Train False" }, completed);
+		Assert.Equal(0, (UnityEngine.Object.FindObjectOfType(typeof(Scoring)) as Scoring).score);
 	}
 }
