@@ -351,4 +351,72 @@ public class GroundMinigameTests : IDisposable
 		Assert.Equal(new[] { "Train False" }, completed);
 		Assert.Equal(0, (UnityEngine.Object.FindObjectOfType(typeof(Scoring)) as Scoring).score);
 	}
+
+	// ---------------------------------------------------------------- arctic
+
+	[Fact]
+	public void ArcticTheStormSetsOffAfterTheIntroLightsTheSkiDooWhenCloseAndCatchesItFromBehind()
+	{
+		List<bool> levels = new List<bool>();
+		Messenger<bool>.AddListener("CompleteLevel", levels.Add);
+		m_removals.Add(() => Messenger<bool>.RemoveListener("CompleteLevel", levels.Add));
+		GameObject skiDoo = new GameObject("SkiDoo") { tag = "Player" };
+		skiDoo.transform.position = new Vector3(0, 0, 30);
+		Light light = Child(skiDoo, "Headlight").AddComponent<Light>();
+		skiDoo.AddComponent<VehicleLight>();
+		GameObject storm = new GameObject("SnowStorm");
+		storm.SetActive(false);
+		storm.AddComponent<Movement>();
+		storm.AddComponent<SnowStorm>().player = skiDoo.transform;
+		storm.SetActive(true);
+		GameObject meter = new GameObject("StormMeter");
+		meter.SetActive(false);
+		UISlider slider = meter.AddComponent<UISlider>();
+		meter.AddComponent<StormMeter>().sprites = Child(meter, "Bar").AddComponent<UISprite>();
+		meter.SetActive(true);
+
+		Engine.Run(30, 0.1f);
+		Assert.False(light.enabled);    // the storm waits for the intro's end
+		Messenger.Broadcast("CompleteIntro");
+		Engine.Run(25, 0.1f);
+		Assert.True(light.enabled);
+		Assert.Equal(0.7f, slider.sliderValue, 2);
+
+		skiDoo.transform.position = new Vector3(0, 0, 60);
+		Engine.Step(0.1f);
+		Assert.False(light.enabled);
+		Assert.Empty(levels);
+		skiDoo.transform.position = new Vector3(0, 0, -5);
+		Engine.Step(0.1f);
+		Assert.Equal(new[] { false }, levels);
+	}
+
+	[Fact]
+	public void ArcticStalactitesFallOneByOneOnceTheSkiDooEntersTheirZone()
+	{
+		GameObject zone = new GameObject("StalactiteZone");
+		zone.SetActive(false);
+		zone.AddComponent<MeshRenderer>();
+		Rigidbody[] ice = new Rigidbody[3];
+		GameObject[] prefabs = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			prefabs[i] = new GameObject("Stalactite" + i);
+			prefabs[i].AddComponent<BoxCollider>();
+			ice[i] = prefabs[i].AddComponent<Rigidbody>();
+			ice[i].isKinematic = true;
+		}
+		zone.AddComponent<Stalactite>().prefabs = prefabs;
+		zone.SetActive(true);
+		GameObject skiDoo = new GameObject("SkiDoo") { tag = "Player" };
+		skiDoo.AddComponent<BoxCollider>();
+
+		zone.SendMessage("OnTriggerEnter", new GameObject("Wolf").AddComponent<BoxCollider>());
+		Engine.Run(20, 0.1f);
+		Assert.All(ice, r => Assert.True(r.isKinematic));
+
+		zone.SendMessage("OnTriggerEnter", skiDoo.GetComponent<Collider>());
+		Engine.Run(40, 0.1f);
+		Assert.All(ice, r => Assert.False(r.isKinematic || !r.useGravity));
+	}
 }

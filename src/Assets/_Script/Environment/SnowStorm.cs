@@ -46,6 +46,13 @@ public class SnowStorm : MonoBehaviour
 		m_distance = maxDistanceFromStorm;
 		
 		StopStorm();
+		
+		Messenger.AddListener("CompleteIntro", StartStorm);
+	}
+	
+	void OnDestroy()
+	{
+		Messenger.RemoveListener("CompleteIntro", StartStorm);
 	}
 	
 	void StartStorm()
@@ -103,7 +110,7 @@ public class SnowStorm : MonoBehaviour
 			{
 				if(m_turnLight)
 				{
-					Messenger.Broadcast("TurnLightOff", MessengerMode.DONT_REQUIRE_LISTENER);
+					Messenger<bool>.Broadcast("TurnLight", false, MessengerMode.DONT_REQUIRE_LISTENER);
 					
 					m_turnLight = false;
 				}
@@ -124,7 +131,7 @@ public class SnowStorm : MonoBehaviour
 				
 				if(!m_turnLight)
 				{
-					Messenger.Broadcast("TurnLightOn", MessengerMode.DONT_REQUIRE_LISTENER);
+					Messenger<bool>.Broadcast("TurnLight", true, MessengerMode.DONT_REQUIRE_LISTENER);
 					
 					m_turnLight = true;
 				}
