@@ -228,6 +228,7 @@ public class CityMissionTests : IDisposable
 		return blur;
 	}
 
+	// A neighborhood's spot for events of a type, with the road that such an event shuts.
 	static CityEventSpawn MakeEventSpawn(Neighborhood n, CityEventType type, Vector3 at, Road road)
 	{
 		CityEventSpawn spawn = Child(n.gameObject, "EventSpawn").AddComponent<CityEventSpawn>();
@@ -238,6 +239,7 @@ public class CityMissionTests : IDisposable
 		return spawn;
 	}
 
+	// An event prefab that shuts its road's A side and shows a race of bikes or cars.
 	static GameObject MakeEventPrefab(CityEventType type)
 	{
 		GameObject go = new GameObject(type + "Event");
