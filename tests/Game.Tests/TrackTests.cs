@@ -435,4 +435,18 @@ public class TrackTests : IDisposable
 		Assert.Equal(jump.endPoint.z, vehicle.transform.position.z, 1);
 		Assert.Equal(2f, vehicle.forceMultiplier);
 	}
+
+	[Fact]
+	public void TiltingTheDeviceSteersTheCarAndReleasingTheTiltControlCentresIt()
+	{
+		PhysicsVehicle vehicle = CarOnARoad();
+		Accelerometer tilt = vehicle.gameObject.AddComponent<PhysicsVehicleAccelerometerInput>();
+		Engine.SetAcceleration(new Vector3(-0.3f, 0, 0));
+
+		Engine.Step(0.02f);
+		Assert.Equal(-0.6f, vehicle.steering, 3);
+
+		tilt.enabled = false;
+		Assert.Equal(0f, vehicle.steering);
+	}
 }
