@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static MinigameTests;
+
+// The minigames of issue 14, jobs 1-5: space, swamp, coast guard rescue, diver rescue, treasure hunter.
+public class SeaMinigameTests : IDisposable
+{
+	readonly List<Action> m_removals = new List<Action>();
+	readonly List<string> m_heard = new List<string>();
+
+	public SeaMinigameTests()
+	{
+		Engine.Reset();
+		Callback<JobType, bool> complete = (job, win) => m_heard.Add(job + " " + win);
+		Messenger<JobType, bool>.AddListener("CompleteMinigame", complete);
+		m_removals.Add(() => Messenger<JobType, bool>.RemoveListener("CompleteMinigame", complete));
+	}
+
+	public void Dispose() { Engine.Reset(); m_removals.ForEach(r => r()); }
+
+	// A prefab: a root and, when given, a child holding the component (as the space parts are built).
+	static GameObject Prefab<T>(string name, bool onChild = false) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		(onChild ? Child(go, "Model") : go).AddComponent<T>();
+		return Engine.MakePrefab(go);
+	}
+
+	// What a minigame scene holds besides its controller: the timer, the scoring and the stud counter; the controller's Awake runs on activation.
+	static GameObject BuildGame<T>(float time, Action<GameObject> before = null) where T : MinigameController
+	{
+		GameObject game = new GameObject("Game");
+		game.SetActive(false);
+		GameTimer timer = game.AddComponent<GameTimer>();
+		timer.countDown = time > 0;
+		timer.startTime = time;
+		timer.startAutomatically = false;
+		game.AddComponent<Scoring>();
+		game.AddComponent<StudCounter>();
+		if (before != null)
+			before(game);
+		game.AddComponent<T>();
+		game.SetActive(true);
+		return game;
+	}
+
+	static Collider Player(Vector3 position)
+	{
+		GameObject player = new GameObject("Player") { tag = "Player" };
+		player.transform.position = position;
+		player.AddComponent<Rigidbody>();
+		return player.AddComponent<BoxCollider>();
+	}
+
+	static int Score() { return (UnityEngine.Object.FindObjectOfType(typeof(Scoring)) as Scoring).score; }
+	static int Studs() { return (UnityEngine.Object.FindObjectOfType(typeof(StudCounter)) as StudCounter).studs; }
+
+	// ---------------------------------------------------------------- 1. space
+
+	[Fact]
+	public void SpaceCollectingEveryPartBeforeTheAirRunsOutWinsWithTheAirLeft()
+	{
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -30);
+		new GameObject("Input").AddComponent<InputManager>();
+		Collider player = Player(Vector3.zero);
+		SpacePartsSpawner parts = new GameObject("Parts").AddComponent<SpacePartsSpawner>();
+		parts.partsList = new[] { Prefab<SpacePart>("Wing", true), Prefab<SpacePart>("Engine", true) };
+		StudsDispatcher studs = new GameObject("Studs").AddComponent<StudsDispatcher>();
+		studs.prefab = Prefab<Rigidbody>("Stud");
+		studs.numStuds = 4;
+		AsteroidSpawner asteroids = new GameObject("Asteroids").AddComponent<AsteroidSpawner>();
+		asteroids.asteroidsList = new[] { Prefab<Rigidbody>("Asteroid") };
+		new GameObject("AirUI").AddComponent<AirMeterUI>().bar = new GameObject("Bar").AddComponent<UISprite>();
+		BuildGame<SpaceGameController>(0, g => g.AddComponent<SpacePartController>().numParts = 3);
+		new GameObject("Air").AddComponent<AirMeter>().airTime = 60;
+		new GameObject("Audio").AddComponent<SpaceAudio>();
+
+		Engine.Run(4, 0.25f);
+		Assert.Equal(0, asteroids.transform.childCount);
+		Engine.Run(41, 0.25f);
+		Assert.Equal(6, asteroids.transform.childCount);
+		Assert.Equal(4, studs.transform.childCount);
+		foreach (SpacePart part in parts.GetComponentsInChildren<SpacePart>())
+			part.SendMessage("OnTriggerEnter", player);
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "SPACE True" }, m_heard);
+		Assert.Equal(3 * 100 + 5, Score());
+		Assert.Equal(175, Studs());
+	}
+
+	// ---------------------------------------------------------------- 2. swamp police boat
+
+	[Fact]
+	public void SwampThePoliceBoatSteersAfterTheIntroAndCatchingTheCrookWinsWithTheTimeLeft()
+	{
+		GameObject police = new GameObject("PoliceBoat") { tag = "Player" };
+		police.SetActive(false);
+		police.AddComponent<Rigidbody>();
+		Child(police, "CenterOfMass");
+		police.AddComponent<InputManager>();
+		PhysicsBoat boat = police.AddComponent<PhysicsBoat>();
+		boat.boat = Child(police, "Model").transform;
+		boat.engines = new Transform[0];
+		boat.particles = new ParticleSystem[0];
+		police.AddComponent<CaptureBehaviour>();
+		police.SetActive(true);
+		GameObject crook = Child(new GameObject("CrookBoat"), "Crook");
+		crook.tag = "Enemy";
+		crook.AddComponent<Movement>();
+		crook.AddComponent<RunnerAIBoat>().boat = crook.transform.parent;
+		Collider crookCollider = crook.AddComponent<BoxCollider>();
+		GameObject alligator = new GameObject("Alligator");
+		alligator.transform.position = new Vector3(0, 0, 100);
+		alligator.AddComponent<AlligatorDive>();
+		BuildGame<SwampGameController>(60);
+		Engine.SetAxis("Horizontal", 1f);
+
+		Engine.Run(3, 0.25f);
+		Assert.Equal(0f, boat.m_turn);
+		Engine.Run(6, 0.25f);
+		Assert.True(boat.m_turn > 0f);
+		crook.transform.position = new Vector3(0, 0, 90);
+		Engine.Run(8, 0.25f);
+		Assert.True(alligator.transform.position.y < -0.5f);
+		police.SendMessage("OnTriggerEnter", crookCollider);
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "Swamp True" }, m_heard);
+		Assert.False(boat.InputEnable);
+		Assert.Equal(1000 + 57 * 4000, Score());
+		Assert.Equal(57, Studs());
+	}
+
+	// ---------------------------------------------------------------- 3. coast guard rescue
+
+	class Rescue
+	{
+		public GameObject helicopter, dropZone, patrol;
+		public Collider collider;
+		public Rescuable[] boats;
+		public UILabel counter;
+	}
+
+	// The rescue scene: the sea, the helicopter with its fuel, counter and controls, the rescue boat (drop zone) on its track, two boats in distress and a patrol.
+	static Rescue BuildRescue(float consumption)
+	{
+		Rescue scene = new Rescue();
+		new GameObject("Input").AddComponent<InputManager>();
+		new GameObject("Ocean") { tag = "Ocean" }.AddComponent<Ocean>().gameObject.AddComponent<Wind>();
+		scene.helicopter = new GameObject("Helicopter") { tag = "Player" };
+		scene.collider = scene.helicopter.AddComponent<BoxCollider>();
+		scene.helicopter.AddComponent<AboveWaterObject>().height = 15f;
+		scene.helicopter.AddComponent<ChangeHeightOnRescue>();
+		scene.helicopter.AddComponent<HelicopterControls>();
+		FuelGauge fuel = scene.helicopter.AddComponent<FuelGauge>();
+		fuel.consumption = consumption;
+		Child(Child(scene.helicopter, "ui"), "Base");
+		scene.helicopter.AddComponent<RescueCounter>().required = 2;
+		GameObject rescueBoat = new GameObject("RescueBoat");
+		scene.dropZone = Child(rescueBoat, "Boat");
+		scene.dropZone.AddComponent<Movement>();
+		scene.dropZone.AddComponent<DropZone>();
+		Child(rescueBoat, "Hull").AddComponent<Boyancy>();
+		scene.helicopter.AddComponent<ShowDropZonesOnRescue>().zones = new Renderer[] { scene.dropZone.AddComponent<MeshRenderer>() };
+		scene.helicopter.GetComponent<ShowDropZonesOnRescue>().icon = new GameObject[0];
+		scene.boats = new[] { new GameObject("Boat1").AddComponent<Rescuable>(), new GameObject("Boat2").AddComponent<Rescuable>() };
+		scene.patrol = new GameObject("Patrol");
+		scene.patrol.SetActive(false);
+		Patrol patrol = scene.patrol.AddComponent<Patrol>();
+		patrol.points = new[] { new GameObject("A") { transform = { position = new Vector3(0, 0, 50) } }.transform };
+		patrol.enabled = false;
+		scene.patrol.SetActive(true);
+		scene.counter = new GameObject("Counter").AddComponent<UILabel>();
+		scene.counter.gameObject.AddComponent<UIRescueCounter>();
+		BuildGame<CoastGuardGameController>(0).GetComponent<CoastGuardGameController>().baseTimeLevelInMilliseconds = 100000;
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("Cinematics").AddComponent<DefaultCinematicControllerMobile>();
+		return scene;
+	}
+
+	[Fact]
+	public void CoastGuardRescuingAndDroppingTheRequiredPeopleWinsWithTheTimeLeft()
+	{
+		Rescue scene = BuildRescue(1f);
+		GameObject ui = scene.helicopter.transform.Find("ui/Base").gameObject;
+		Engine.Step(0.25f);
+		Assert.False(ui.activeSelf);
+		Engine.Step(0.25f);
+		Assert.True(ui.activeSelf);
+		Engine.SetAxis("Horizontal", 1f);
+		Engine.Run(4, 0.25f);
+		Assert.Equal(20f, scene.helicopter.transform.position.x, 3);
+		Assert.Equal(new Vector3(0, 0, 5 * 5 * 0.25f), scene.patrol.transform.position);
+
+		foreach (Rescuable boat in scene.boats)
+		{
+			boat.SendMessage("OnTriggerEnter", scene.collider);
+			Engine.Step(0.25f);
+			Assert.Equal(10f, scene.helicopter.GetComponent<AboveWaterObject>().height);
+			Engine.Run(12, 0.25f);
+			Assert.True(scene.dropZone.GetComponent<Renderer>().enabled);
+			scene.dropZone.SendMessage("OnTriggerEnter", scene.collider);
+			Engine.Step(0.25f);
+		}
+
+		Assert.Equal("2/2", scene.counter.text);
+		Engine.Run(2, 0.25f);
+		Assert.Equal(new[] { "CoastGuard True" }, m_heard);
+		Assert.False(scene.dropZone.activeSelf);
+		Assert.False(scene.helicopter.GetComponent<HelicopterControls>().controlEnabled);
+		Assert.Equal(2 * 92000 * 13, Score());
+		Assert.Equal(92 * 2 * 5, Studs());
+	}
+
+	[Fact]
+	public void CoastGuardRunningOutOfFuelLoses()
+	{
+		Rescue scene = BuildRescue(50f);
+		Engine.Run(9, 0.25f);
+		Assert.Empty(m_heard);
+		Engine.Run(2, 0.25f);
+		Assert.Equal(new[] { "CoastGuard False" }, m_heard);
+		Assert.Equal("0/2", scene.counter.text);
+	}
+}
