@@ -556,4 +556,53 @@ public class MinigameTests : IDisposable
 		Assert.Null(police.GetComponent<CaptureBehaviour>());
 		Assert.Equal(0f, police.GetComponent<PhysicsVehicle>().enginePower);
 	}
+
+	// ---------------------------------------------------------------- 8. racer
+
+	static T Racer<T>(string tag, ArcTrack track, float offset) where T : Racer
+	{
+		GameObject go = new GameObject(tag) { tag = tag };
+		go.SetActive(false);
+		go.AddComponent<BoxCollider>();
+		Runner runner = go.AddComponent<Runner>();
+		runner.track = track;
+		runner.offset = offset;
+		go.AddComponent<Derailer>();
+		T racer = go.AddComponent<T>();
+		go.SetActive(true);
+		return racer;
+	}
+
+	[Fact]
+	public void TheRacersSpeedUpAndOneBumpedOffTheTrackIsPutBackBehind()
+	{
+		List<RacerAudio.Audio> audio = new List<RacerAudio.Audio>();
+		Listen<RacerAudio.Audio, string>("Audio", (a, id) => audio.Add(a));
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		ArcTrack track = new GameObject("Track").AddComponent<ArcTrack>();
+		track.AddArc(0, 1000);
+		Racer player = Racer<Racer>("Player", track, -2);
+		RacerBot bot = Racer<RacerBot>("Enemy", track, 2);
+
+		Engine.SetAxis("Vertical", 1f);
+		Engine.Run(25, 0.25f);
+		Assert.Equal(40f, player.speed);
+		Assert.Equal(40f, bot.speed);
+		Engine.SetAxis("Vertical", 0f);
+		Engine.Run(4, 0.25f);
+		Assert.Equal(20f, player.speed);
+
+		// The player touches the bot: the bot is thrown off, skids, and is put back 10 behind once its reset time is up.
+		float before = bot.GetComponent<Runner>().trackDistance;
+		bot.SendMessage("OnTriggerEnter", player.collider);
+		Engine.Step(0.25f);
+		Assert.Equal(0f, bot.speed);
+		Assert.Equal(1f, bot.skid);
+		Engine.Run(50, 0.02f);
+		Assert.Equal(before - 10f, bot.GetComponent<Runner>().trackDistance, 3);
+		Assert.Equal(0f, bot.skid);
+		Engine.Run(4, 0.25f);
+		Assert.True(bot.speed > 0f);
+		Assert.Equal(new[] { RacerAudio.Audio.OpponentSkidmark, RacerAudio.Audio.Skidmark }, audio);
+	}
 }
