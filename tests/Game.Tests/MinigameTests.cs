@@ -510,18 +510,17 @@ public class MinigameTests : IDisposable
 
 	// ---------------------------------------------------------------- 7. police chase
 
-	[Fact]
-	public void ThePoliceCatchTheCrookBeforeTheTimeEndsForScoreAndStuds()
+	// The police chase's scene: the police car that captures, the crook on its road, the game and the HUD.
+	static Hud BuildChase(out GameObject police, out GameObject crook, out GameObject game)
 	{
-		List<string> heard = Record("CompleteIntro", "CompleteOutro");
-		GameObject police = Car();
+		police = Car();
 		police.AddComponent<CaptureBehaviour>();
 		police.AddComponent<PoliceCarController>();
 		police.SetActive(true);
 
 		ArcTrack road = new GameObject("Road").AddComponent<ArcTrack>();
 		road.AddArc(0, 2000);
-		GameObject crook = new GameObject("Crook") { tag = "Enemy" };
+		crook = new GameObject("Crook") { tag = "Enemy" };
 		crook.SetActive(false);
 		crook.AddComponent<BoxCollider>();
 		crook.AddComponent<Runner>().track = road;
@@ -533,12 +532,20 @@ public class MinigameTests : IDisposable
 		adjust.decayTime = 60f;
 		crook.AddComponent<TrackBot>();
 
-		GameObject game = BuildGame(90f);
+		game = BuildGame(90f);
 		game.GetComponent<GameTimer>().startAutomatically = true;
 		game.AddComponent<ChaseGameController>();
 		game.SetActive(true);
 		crook.SetActive(true);
-		Hud hud = BuildHud();
+		return BuildHud();
+	}
+
+	[Fact]
+	public void ThePoliceCatchTheCrookBeforeTheTimeEndsForScoreAndStuds()
+	{
+		List<string> heard = Record("CompleteIntro", "CompleteOutro");
+		GameObject police, crook, game;
+		Hud hud = BuildChase(out police, out crook, out game);
 
 		Engine.Run(40, 0.25f);
 		// 10 s in, the crook has kept ahead, slowing down the further it got from the police.
@@ -604,5 +611,31 @@ public class MinigameTests : IDisposable
 		Engine.Run(4, 0.25f);
 		Assert.True(bot.speed > 0f);
 		Assert.Equal(new[] { RacerAudio.Audio.OpponentSkidmark, RacerAudio.Audio.Skidmark }, audio);
+	}
+
+	[Fact]
+	public void AnActiveMultiplierPromoMultipliesTheStudsOnTheWinPopup()
+	{
+		SingletonBehaviour<PromoController>.Instance.UnlockPromo("DOUBLECHASE");
+		GameObject police, crook, game;
+		Hud hud = BuildChase(out police, out crook, out game);
+		UILabel multiplier = Child(hud.win, "Multiplier").AddComponent<UILabel>();
+		multiplier.gameObject.AddComponent<UIMultiplier>();
+		UIPopupButtonGroup buttons = Child(hud.win, "Buttons").AddComponent<UIPopupButtonGroup>();
+		buttons.buttons = new[] { Child(buttons.gameObject, "City"), Child(buttons.gameObject, "Restart") };
+
+		Engine.Run(40, 0.25f);
+		police.SendMessage("OnTriggerEnter", crook.collider);
+		Engine.Step(0.25f);
+		Assert.Equal("X 2", multiplier.text);
+		Assert.False(buttons.buttons[0].activeSelf);
+		Assert.Equal(80, game.GetComponent<StudCounter>().studs);
+
+		Engine.Run(20, 0.25f);
+		Assert.Equal(160, game.GetComponent<StudCounter>().studs);
+		Assert.Equal("160$", hud.studs.text);
+		Assert.False(multiplier.gameObject.activeSelf);
+		Assert.True(buttons.buttons[0].activeSelf && buttons.buttons[1].activeSelf);
+		Assert.False(SingletonBehaviour<PromoController>.Instance.IsMultiplierPromoActive(JobType.Police));
 	}
 }
