@@ -415,20 +415,28 @@ public class MinigameTests : IDisposable
 		return controller;
 	}
 
+	// The drag race's scene: the arc track, the player's and the opponent's bikes, the game and the HUD.
+	static Hud BuildDragRace(out DragRaceBikeController player, out GameObject game)
+	{
+		ArcTrack strip = new GameObject("Strip").AddComponent<ArcTrack>();
+		strip.AddArc(0, 400);
+		player = Bike<DragRaceBikeController>("Player", strip, -2);
+		Bike<DragRaceBikeOpponentController>("Enemy", strip, 2);
+		game = BuildGame(0f);
+		game.AddComponent<DragRaceGameController>();
+		game.SetActive(true);
+		return BuildHud();
+	}
+
 	[Fact]
 	public void TheDragRaceCountsDownAndAPlayerWhoShiftsOnTheGreenLightWins()
 	{
 		List<string> heard = Record("CompleteCountdown", "CompleteOutro");
 		List<bool> shifts = new List<bool>();
 		Listen<bool, int>("ShiftingComplete", (perfect, index) => shifts.Add(perfect));
-		ArcTrack strip = new GameObject("Strip").AddComponent<ArcTrack>();
-		strip.AddArc(0, 400);
-		DragRaceBikeController player = Bike<DragRaceBikeController>("Player", strip, -2);
-		Bike<DragRaceBikeOpponentController>("Enemy", strip, 2);
-		GameObject game = BuildGame(0f);
-		game.AddComponent<DragRaceGameController>();
-		game.SetActive(true);
-		Hud hud = BuildHud();
+		DragRaceBikeController player;
+		GameObject game;
+		Hud hud = BuildDragRace(out player, out game);
 		UISprite green = new GameObject("Light").AddComponent<UISprite>();
 		green.gameObject.AddComponent<UIDragRaceLight>().index = 2;
 		UILabel gear = new GameObject("Gear").AddComponent<UILabel>();
@@ -460,6 +468,32 @@ public class MinigameTests : IDisposable
 		Assert.Equal(14.1f, game.GetComponent<GameTimer>().elapsed, 3);
 		Assert.Equal("339,900", hud.score.text);
 		Assert.Equal(71, game.GetComponent<StudCounter>().studs);
+	}
+
+	[Fact]
+	public void ABikeThatNeverShiftsShiftsLateOnTheRedLightAndLosesTheRace()
+	{
+		List<string> heard = Record("CompleteOutro");
+		List<bool> shifts = new List<bool>();
+		Listen<bool, int>("ShiftingComplete", (perfect, index) => shifts.Add(perfect));
+		List<string> lights = new List<string>();
+		DragRaceBikeController player;
+		GameObject game;
+		Hud hud = BuildDragRace(out player, out game);
+		UISprite green = new GameObject("Light").AddComponent<UISprite>();
+		green.gameObject.AddComponent<UIDragRaceLight>().index = 2;
+
+		for (int i = 0; i < 800 && !hud.lose.activeSelf; i++)
+		{
+			Engine.Step(0.1f);
+			if (green.spriteName != null && (lights.Count == 0 || lights[lights.Count - 1] != green.spriteName)) lights.Add(green.spriteName);
+		}
+
+		Assert.Equal(new[] { false, false, false }, shifts);
+		Assert.Equal(new[] { "gearLightGreen", "gearLightRed", "gearLightOff" }, lights.GetRange(0, 3));
+		Assert.Equal(4, player.CurrentGear);
+		Assert.True(hud.lose.activeSelf);
+		Assert.Equal(new[] { "CompleteMinigame DragRace False" }, heard);
 	}
 
 	// ---------------------------------------------------------------- 6. emergency call
