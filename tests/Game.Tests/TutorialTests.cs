@@ -257,10 +257,14 @@ public class TutorialTests : IDisposable
 	{
 		GameObject scene = Node(name, null);
 		scene.SetActive(false);
-		GameObject arrow = Node("Arrow", scene);
+		GameObject uiCamera = Node("UI Camera", scene);
+		uiCamera.AddComponent<Camera>();
+		GameObject arrow = Node("Arrow", uiCamera);
 		arrow.AddComponent<UITutorialArrow>();
 		Node("Sprite", arrow).AddComponent<UISprite>();
-		Node("City Button", scene).AddComponent<LoadLevelOnClick>().levelName = TutorialController.TUT_CITY_SCENE_NAME;
+		GameObject city = Node("City Button", scene);
+		city.AddComponent<BoxCollider>();
+		city.AddComponent<LoadLevelOnClick>().levelName = TutorialController.TUT_CITY_SCENE_NAME;
 		return scene;
 	}
 
@@ -277,10 +281,61 @@ public class TutorialTests : IDisposable
 		scene.SetActive(true);
 	}
 
-	// The minifig showroom.
+	static string Outfit(string name)
+	{
+		return "<Minifig name=\"" + name + "\"><Material>" + name + "_mat</Material><Customization><Head gender=\"M\">" + name
+			+ "_head</Head><Body gender=\"M\">" + name + "_body</Body><Legs gender=\"M\">" + name + "_legs</Legs></Customization><Accessories /><Unlocked>true</Unlocked></Minifig>";
+	}
+
+	// The minifig showroom: two customisable minifigs, the camera that picks one, the customisation panel (tagged
+	// "UI") with a Prev and Next button per part, each sending the middle minifig its change, and the confirm buttons.
 	static void BuildPlaza()
 	{
-		TutorialLevel("Plaza Scene").SetActive(true);
+		GameObject scene = TutorialLevel("Plaza Scene");
+		scene.tag = "UIRoot";
+		GameObject factory = Node("Minifigs", scene);
+		factory.AddComponent<MinifigFactory>().asset = new TextAsset("<Minifigs>" + Outfit("surfer") + Outfit("pilot") + "</Minifigs>");
+		GameObject eye = Node("Camera", scene);
+		eye.tag = "MainCamera";
+		eye.AddComponent<Camera>();
+		eye.transform.position = new Vector3(0f, 1f, -10f);
+		eye.AddComponent<KeyboardCamera>();
+		eye.AddComponent<InputCustomisation>().layer = 1 << LayerMask.NameToLayer("Customization");
+		GameObject row = Node("Row", scene);
+		row.AddComponent<CustomMinifigController>();
+		GameObject[] minifigs = new GameObject[2];
+		for (int i = 0; i < minifigs.Length; i++)
+		{
+			minifigs[i] = Node("Minifig " + i, row);
+			minifigs[i].transform.position = new Vector3(3f * i, 0f, 0f);
+			minifigs[i].layer = LayerMask.NameToLayer("Customization");
+			minifigs[i].AddComponent<Animator>();
+			minifigs[i].AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
+			CustomMinifig custom = minifigs[i].AddComponent<CustomMinifig>();
+			custom.head = new[] { Node("Head", minifigs[i]).AddComponent<SkinnedMeshRenderer>() };
+			custom.body = new[] { Node("Body", minifigs[i]).AddComponent<SkinnedMeshRenderer>() };
+			custom.legs = new[] { Node("Legs", minifigs[i]).AddComponent<SkinnedMeshRenderer>() };
+		}
+
+		GameObject panel = Node("UI Customization", scene);
+		panel.tag = "UI";
+		panel.AddComponent<UICustomMinifig>();
+		string[] parts = { "HeadAccessory", "Head", "Body", "Legs" };
+		for (int i = 0; i < parts.Length; i++)
+		{
+			GameObject part = Node(parts[i], panel);
+			part.AddComponent<UICustomButton>().minifigParts = (UICustomButton.MinifigParts)i;
+			foreach (string way in new[] { "Prev", "Next" })
+			{
+				GameObject button = Button(way, part, minifigs[1], way + parts[i]);
+				button.AddComponent<UIButton>();
+			}
+		}
+		UIConfirm confirm = Node("Confirm", scene).AddComponent<UIConfirm>();
+		confirm.valid = Button("Valid", confirm.gameObject, confirm.gameObject, "Valid");
+		confirm.cancel = Button("Cancel", confirm.gameObject, confirm.gameObject, "Cancel");
+		Node("Tutorial", scene).AddComponent<ShowroomTutorial>();
+		scene.SetActive(true);
 	}
 
 	// A minigame's results popups (and pause menu).
@@ -332,9 +387,11 @@ public class TutorialTests : IDisposable
 		}
 	}
 
+	// A click, as NGUI gives it: only to a widget whose collider is on.
 	static void Click(GameObject go)
 	{
-		go.SendMessage("OnClick");
+		if (go.collider == null || go.collider.enabled)
+			go.SendMessage("OnClick");
 		Run(1);
 	}
 
@@ -405,10 +462,10 @@ public class TutorialTests : IDisposable
 			Run(100);
 			Tap(new Vector3(0f, 0f, -30f));
 			break;
-		case TutorialStage.MinifigShowroom: // the showroom (what ShowroomTutorial does once the minifig is made), back to the city
+		case TutorialStage.MinifigShowroom: // the showroom: a minifig picked, made over and kept; back to the city
 			SceneManager.Instance.LoadLevel("Plaza");
 			Run(100);
-			TutorialController.Instance.CompleteMinifigShowroomTutorial();
+			MakeOver();
 			Click(UnityEngine.Object.FindObjectOfType<LoadLevelOnClick>().gameObject);
 			break;
 		case TutorialStage.VehiclePartCollection: // a tap on the part
@@ -424,6 +481,18 @@ public class TutorialTests : IDisposable
 		Run(300); // the stage's waits and the next level
 	}
 
+	// The showroom tutorial's part for the player: a tap on the minifig it points at, the button it points at for
+	// each part, then the valid button.
+	static void MakeOver()
+	{
+		Tap(GameObject.Find("Row/Minifig 1"));
+		Run(30);
+		foreach (string part in new[] { "HeadAccessory", "Head", "Body", "Legs" })
+			Click(GameObject.Find("UI Customization/" + part + "/Prev"));
+		Click(GameObject.Find("Confirm/Valid"));
+		Run(40);
+	}
+
 	static void StartCity()
 	{
 		Boot.RegisterLevels();
@@ -432,8 +501,9 @@ public class TutorialTests : IDisposable
 		Engine.Levels["Plaza"] = BuildPlaza;
 		Engine.Levels[TutorialController.TUT_MINIGAME] = BuildMinigame<JobsTutorial>;
 		Engine.Levels[TutorialController.TUT_MISSION_MINIGAME] = BuildMinigame<MissionJobsTutorial>;
-		AssetBundleController bundles = AssetBundleController.Instance; // the traffic's vehicles, which nothing in the build loads
+		AssetBundleController bundles = AssetBundleController.Instance; // the vehicles and minifigs, which nothing in the build loads
 		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
+		bundles.StartCoroutine(bundles.LoadBundle("characters.unity3d"));
 		Application.LoadLevel("City");
 		Run(60);
 	}
@@ -488,6 +558,29 @@ public class TutorialTests : IDisposable
 		UISkipTutorial skip = UnityEngine.Object.FindObjectOfType<UISkipTutorial>();
 		Assert.False(skip.skipTutorial.activeSelf);
 		Assert.True(skip.playTutorial.activeSelf);
+	}
+
+	[Fact]
+	public void TheShowroomTutorialLeadsAMakeOverOfTheMiddleMinifigThenBackToTheCity()
+	{
+		User.Instance.SetTutorialStage(TutorialStage.MinifigShowroom);
+		AssetBundleController bundles = AssetBundleController.Instance;
+		bundles.StartCoroutine(bundles.LoadBundle("characters.unity3d"));
+		Engine.Levels["Plaza"] = BuildPlaza;
+		Application.LoadLevel("Plaza");
+		Run(5);
+		UITutorialArrow arrow = UnityEngine.Object.FindObjectOfType<UITutorialArrow>();
+		Assert.Equal("Minifig 1", arrow.target.name);
+		Assert.False(GameObject.Find("City Button").collider.enabled);
+
+		MakeOver();
+
+		Assert.Equal(TutorialPlazaStage.Completed, UnityEngine.Object.FindObjectOfType<ShowroomTutorial>().stage);
+		Assert.Equal(TutorialStage.ShowCustomMinifig, SavedStage());
+		CustomMinifigData kept = User.Instance.GetCustomMinifigs()[1];
+		Assert.Equal(new[] { "pilot_mat", "pilot_mat", "pilot_mat" }, kept.parts);
+		Assert.True(GameObject.Find("City Button").collider.enabled);
+		Assert.Equal("City Button", arrow.target.name);
 	}
 
 	// ---------------------------------------------------------------- the minigame tutorials

@@ -15,6 +15,7 @@ public class UIConfirm : MonoBehaviour
 		{
 			m_customMinifig = FindObjectOfType(typeof(UICustomMinifig)) as UICustomMinifig;
 		}
+		m_showroomTutorial = FindObjectOfType(typeof(ShowroomTutorial)) as ShowroomTutorial;
 	}
 	
 	public void Cancel()
