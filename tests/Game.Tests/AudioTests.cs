@@ -421,4 +421,52 @@ public class AudioTests : IDisposable
 		Messenger<UIAudio.Audio>.Broadcast("UI_Audio", UIAudio.Audio.CountDown);
 		Assert.True(Source(audio, "UI").isPlaying);
 	}
+
+	[Fact]
+	public void ThePoliceChaseWarnsOfTheTimerUntilTheCrookIsCaught()
+	{
+		Manager("Sfx_other_vehicle's_engine_loop", "Sfx_sirene_loop_2", "Sfx_timer_warning_loop");
+		new GameObject("Timer").AddComponent<GameTimer>().startTime = 25f;
+		GameObject police = Player(typeof(CaptureBehaviour), typeof(PhysicsVehicleSkidmarks));
+		police.GetComponent<PhysicsVehicleSkidmarks>().enabled = false;
+		GameObject crook = new GameObject("Crook");
+		crook.tag = "Enemy";
+		crook.AddComponent<TrackBot>();
+		GameObject audio = Scene<PoliceChaseAudio>();
+
+		Messenger.Broadcast("BeginDriveIntro");
+		Assert.Equal("Sfx_other_vehicle's_engine_loop", Clip(crook, "AI"));
+		Assert.Equal("Sfx_sirene_loop_2", Clip(audio, "Sirene"));
+		Engine.Run(45, 0.1f);
+		Assert.Null(Clip(audio, "TimerWarnning"));
+		Engine.Run(20, 0.1f);
+		Assert.Equal("Sfx_timer_warning_loop", Clip(audio, "TimerWarnning"));
+
+		police.SendMessage("OnTriggerEnter", crook.AddComponent<BoxCollider>());
+		Assert.Null(Clip(audio, "TimerWarnning"));
+	}
+
+	[Fact]
+	public void TheDragBikesRevUpFromTheStartAndShiftOnTheirOwnSources()
+	{
+		Manager("Sfx_engine_loop", "Sfx_gear_change_1");
+		GameObject player = Player(typeof(DragRaceBikeController));
+		GameObject enemy = new GameObject("Enemy");
+		enemy.tag = "Enemy";
+		enemy.AddComponent<DragRaceBikeController>();
+		Scene<DragRaceAudio>();
+
+		Messenger.Broadcast("CompleteCountdown");
+		Engine.Run(10, 0.1f);
+		Assert.Equal("Sfx_engine_loop", Clip(player, "Engine"));
+		Assert.Equal("Sfx_engine_loop", Clip(enemy, "Engine"));
+		Assert.Equal(0.33f, Source(player, "Engine").pitch, 2);
+		Assert.Equal(0.52f, Source(enemy, "Engine").pitch, 2);
+
+		Messenger<DragRaceAudio.AudioDragRace, string>.Broadcast("Audio", DragRaceAudio.AudioDragRace.Shift, "Player");
+		Messenger<DragRaceAudio.AudioDragRace, string>.Broadcast("Audio", DragRaceAudio.AudioDragRace.ChangeGear, "Player");
+		Assert.True(Source(player, "Shift").isPlaying);
+		Assert.False(Source(enemy, "Shift").isPlaying);
+		Assert.Equal(1f, Source(player, "Engine").pitch);
+	}
 }
