@@ -469,4 +469,25 @@ public class AudioTests : IDisposable
 		Assert.False(Source(enemy, "Shift").isPlaying);
 		Assert.Equal(1f, Source(player, "Engine").pitch);
 	}
+
+	[Fact]
+	public void TheCoastGuardBoatAndStormsSoundWhereTheyAreAndFuelWarnsUntilStopped()
+	{
+		Manager("Sfx_Music_in_game_loop", "Sfx_rescue_boat_engine_loop", "Sfx_tornado_ambient_sound_loop", "Sfx_helicopter_running_out_of_fuel");
+		GameObject boat = new GameObject("Boat");
+		boat.AddComponent<DropZone>();
+		GameObject storm = new GameObject("Storm");
+		storm.AddComponent<StormAction>();
+		GameObject audio = Scene<CGRAudio>();
+
+		Messenger.Broadcast("CompleteIntro");
+		Assert.Equal("Sfx_Music_in_game_loop", Clip(audio, "Music_in_Game"));
+		Assert.Equal("Sfx_rescue_boat_engine_loop", Clip(boat, "Boat"));
+		Assert.Equal("Sfx_tornado_ambient_sound_loop", Clip(storm, "Storm"));
+
+		Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.FuelWarning, null);
+		Assert.Equal("Sfx_helicopter_running_out_of_fuel", Clip(audio, "Fuel"));
+		Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.FuelWarning, "Stop");
+		Assert.Null(Clip(audio, "Fuel"));
+	}
 }
