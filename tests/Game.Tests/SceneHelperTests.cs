@@ -272,6 +272,30 @@ public class SceneHelperTests : IDisposable
 		Assert.Equal("glass", worn[1].name);
 	}
 
+	// ---------------------------------------------------------------- an animal's track played by the player
+
+	[Fact]
+	public void OnlyThePlayerComingNearPlaysTheAnimalsTrack()
+	{
+		GameObject track = new GameObject("DeerTrack");
+		Animation run = track.AddComponent<Animation>();
+		run.clip = new AnimationClip { name = "DeerRun", length = 3f };
+		run.playAutomatically = false;
+		track.AddComponent<AnimalTrack>();
+		GameObject zone = Child(track, "Zone");
+		zone.AddComponent<BoxCollider>().isTrigger = true;
+		zone.AddComponent<TriggerAnimalTrack>();
+		Engine.Step();
+		GameObject other = new GameObject("Car");
+		GameObject player = new GameObject("Player");
+		player.tag = "Player";
+
+		zone.SendMessage("OnTriggerEnter", other.AddComponent<BoxCollider>());
+		Assert.False(run.isPlaying);
+		zone.SendMessage("OnTriggerEnter", player.AddComponent<BoxCollider>());
+		Assert.True(run.isPlaying);
+	}
+
 	// ---------------------------------------------------------------- asset-bundle manifests
 
 	[Fact]
