@@ -490,4 +490,25 @@ public class AudioTests : IDisposable
 		Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.FuelWarning, "Stop");
 		Assert.Null(Clip(audio, "Fuel"));
 	}
+
+	[Fact]
+	public void TheRaceEnginesRevWithSpeedAndTheOpponentSkidsOnItsOwnSource()
+	{
+		Manager("sfx_Player_vehicle_engine_loop", "Sfx_opponent_vehicle_engine_loop", "Sfx_Opponent_HardSkid");
+		Player(typeof(Racer));
+		GameObject enemy = new GameObject("Opponent");
+		enemy.AddComponent<RacerBot>();
+		enemy.AddComponent<Derailer>();
+		GameObject audio = Scene<RacerAudio>();
+
+		Messenger.Broadcast("CompleteCountdown");
+		Engine.SetAxis("Vertical", 1f);
+		Engine.Run(20, 0.1f);
+		Assert.Equal("sfx_Player_vehicle_engine_loop", Clip(audio, "EngineHigh"));
+		Assert.Equal("Sfx_opponent_vehicle_engine_loop", Clip(enemy, "AIEngine"));
+		Assert.InRange(Source(audio, "EngineHigh").pitch, 1.5f, 2f);
+
+		enemy.SendMessage("Derail", Vector3.forward);
+		Assert.Equal("Sfx_Opponent_HardSkid", Clip(enemy, "AICrashed"));
+	}
 }

@@ -94,7 +94,7 @@ public class RacerAudio : MonoBehaviour
                break;
 
            case Audio.OpponentSkidmark:
-               SingletonBehaviour<AudioManager>.Instance.Play(gameObject, "AICrashed", "Sfx_Opponent_HardSkid");
+               SingletonBehaviour<AudioManager>.Instance.Play(m_enemy, "AICrashed", "Sfx_Opponent_HardSkid");
                break;
 
            case Audio.Skidmark:
