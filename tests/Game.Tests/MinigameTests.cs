@@ -262,6 +262,24 @@ public class MinigameTests : IDisposable
 		Assert.True(underwater.enabled);
 	}
 
+	[Fact]
+	public void TheSceneTransitionHidesItsShotsAndOutlivesTheLevelItTakesTheGameTo()
+	{
+		GameObject go = new GameObject("SceneTransition");
+		go.SetActive(false);
+		SceneTransition transition = go.AddComponent<SceneTransition>();
+		transition.transitionIn = Child(go, "In");
+		transition.transitionOut = Child(go, "Out");
+		go.SetActive(true);
+		Assert.False(transition.transitionIn.activeSelf);
+		Assert.False(transition.transitionOut.activeSelf);
+
+		Application.LoadLevel("Chase_01_M");
+		Engine.Step(0.25f);
+		Assert.Equal("Chase_01_M", Application.loadedLevelName);
+		Assert.True(UnityEngine.Object.FindObjectOfType(typeof(SceneTransition)) == transition);
+	}
+
 	// ---------------------------------------------------------------- 3. fire helicopter
 
 	static GameObject FirePrefab(int studs)

@@ -17,7 +17,7 @@ public class SceneTransition : CinematicController {
 	
 	bool m_update;
 	
-	private void Awakw() {
+	private void Awake() {
 		DontDestroyOnLoad(gameObject);
 		
 		if (transitionIn)
