@@ -416,8 +416,9 @@ public class MinigameTests : IDisposable
 
 	static T Bike<T>(string tag, ArcTrack strip, float offset) where T : DragRaceBikeController
 	{
-		GameObject bike = new GameObject(tag) { tag = tag };
-		bike.SetActive(false);
+		GameObject root = new GameObject(tag) { tag = tag };
+		root.SetActive(false);
+		GameObject bike = Child(root, "Runner");
 		Runner runner = bike.AddComponent<Runner>();
 		runner.track = strip;
 		runner.offset = offset;
@@ -429,7 +430,7 @@ public class MinigameTests : IDisposable
 		wheelie.flame_B = Child(model, "FlameB");
 		wheelie.particles = model.AddComponent<ParticleSystem>();
 		model.SetActive(true);
-		bike.SetActive(true);
+		root.SetActive(true);
 		return controller;
 	}
 
@@ -446,6 +447,20 @@ public class MinigameTests : IDisposable
 		return BuildHud();
 	}
 
+	// The studs laid ahead of the player after a shift (the first shift's).
+	static Transform StudsAhead()
+	{
+		GameObject go = new GameObject("StudsAhead");
+		go.SetActive(false);
+		Transform container = Child(go, "Container").transform;
+		GameObject stud = new GameObject("Stud") { tag = "Stud" };
+		stud.AddComponent<Collectable>();
+		stud.AddComponent<CollectionScore>();
+		go.AddComponent<DragRaceStudsCollector>().studPrefab = Engine.MakePrefab(stud);
+		go.SetActive(true);
+		return container;
+	}
+
 	[Fact]
 	public void TheDragRaceCountsDownAndAPlayerWhoShiftsOnTheGreenLightWins()
 	{
@@ -459,6 +474,7 @@ public class MinigameTests : IDisposable
 		green.gameObject.AddComponent<UIDragRaceLight>().index = 2;
 		UILabel gear = new GameObject("Gear").AddComponent<UILabel>();
 		gear.gameObject.AddComponent<GearNumberDisplay>();
+		Transform studs = StudsAhead();
 		UIButtonShiftMessage button = new GameObject("ShiftButton").AddComponent<UIButtonShiftMessage>();
 		button.target = player.gameObject;
 		button.functionName = "Shift";
@@ -480,6 +496,8 @@ public class MinigameTests : IDisposable
 		}
 
 		Assert.Equal(new[] { true, true, true }, shifts);
+		Assert.Equal(10, studs.childCount);
+		Assert.True(studs.gameObject.activeSelf);
 		Assert.Equal("4/4", gear.text);
 		Assert.Equal(new[] { "CompleteCountdown", "CompleteOutro", "CompleteMinigame DragRace True" }, heard);
 		// 14.1 s: (45,000 - 14,100 ms) x 11; (30 - 14.1) x 2 studs and 40 for the win.
@@ -500,6 +518,7 @@ public class MinigameTests : IDisposable
 		Hud hud = BuildDragRace(out player, out game);
 		UISprite green = new GameObject("Light").AddComponent<UISprite>();
 		green.gameObject.AddComponent<UIDragRaceLight>().index = 2;
+		Transform studs = StudsAhead();
 
 		for (int i = 0; i < 800 && !hud.lose.activeSelf; i++)
 		{
@@ -508,6 +527,7 @@ public class MinigameTests : IDisposable
 		}
 
 		Assert.Equal(new[] { false, false, false }, shifts);
+		Assert.Equal(5, studs.childCount);
 		Assert.Equal(new[] { "gearLightGreen", "gearLightRed", "gearLightOff" }, lights.GetRange(0, 3));
 		Assert.Equal(4, player.CurrentGear);
 		Assert.True(hud.lose.activeSelf);
