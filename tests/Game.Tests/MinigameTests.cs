@@ -262,6 +262,24 @@ public class MinigameTests : IDisposable
 		Assert.True(underwater.enabled);
 	}
 
+	[Fact]
+	public void TheSceneTransitionHidesItsShotsAndOutlivesTheLevelItTakesTheGameTo()
+	{
+		GameObject go = new GameObject("SceneTransition");
+		go.SetActive(false);
+		SceneTransition transition = go.AddComponent<SceneTransition>();
+		transition.transitionIn = Child(go, "In");
+		transition.transitionOut = Child(go, "Out");
+		go.SetActive(true);
+		Assert.False(transition.transitionIn.activeSelf);
+		Assert.False(transition.transitionOut.activeSelf);
+
+		Application.LoadLevel("Chase_01_M");
+		Engine.Step(0.25f);
+		Assert.Equal("Chase_01_M", Application.loadedLevelName);
+		Assert.True(UnityEngine.Object.FindObjectOfType(typeof(SceneTransition)) == transition);
+	}
+
 	// ---------------------------------------------------------------- 3. fire helicopter
 
 	static GameObject FirePrefab(int studs)
@@ -398,8 +416,9 @@ public class MinigameTests : IDisposable
 
 	static T Bike<T>(string tag, ArcTrack strip, float offset) where T : DragRaceBikeController
 	{
-		GameObject bike = new GameObject(tag) { tag = tag };
-		bike.SetActive(false);
+		GameObject root = new GameObject(tag) { tag = tag };
+		root.SetActive(false);
+		GameObject bike = Child(root, "Runner");
 		Runner runner = bike.AddComponent<Runner>();
 		runner.track = strip;
 		runner.offset = offset;
@@ -411,8 +430,35 @@ public class MinigameTests : IDisposable
 		wheelie.flame_B = Child(model, "FlameB");
 		wheelie.particles = model.AddComponent<ParticleSystem>();
 		model.SetActive(true);
-		bike.SetActive(true);
+		root.SetActive(true);
 		return controller;
+	}
+
+	// The drag race's scene: the arc track, the player's and the opponent's bikes, the game and the HUD.
+	static Hud BuildDragRace(out DragRaceBikeController player, out GameObject game)
+	{
+		ArcTrack strip = new GameObject("Strip").AddComponent<ArcTrack>();
+		strip.AddArc(0, 400);
+		player = Bike<DragRaceBikeController>("Player", strip, -2);
+		Bike<DragRaceBikeOpponentController>("Enemy", strip, 2);
+		game = BuildGame(0f);
+		game.AddComponent<DragRaceGameController>();
+		game.SetActive(true);
+		return BuildHud();
+	}
+
+	// The studs laid ahead of the player after a shift (the first shift's).
+	static Transform StudsAhead()
+	{
+		GameObject go = new GameObject("StudsAhead");
+		go.SetActive(false);
+		Transform container = Child(go, "Container").transform;
+		GameObject stud = new GameObject("Stud") { tag = "Stud" };
+		stud.AddComponent<Collectable>();
+		stud.AddComponent<CollectionScore>();
+		go.AddComponent<DragRaceStudsCollector>().studPrefab = Engine.MakePrefab(stud);
+		go.SetActive(true);
+		return container;
 	}
 
 	[Fact]
@@ -421,18 +467,14 @@ public class MinigameTests : IDisposable
 		List<string> heard = Record("CompleteCountdown", "CompleteOutro");
 		List<bool> shifts = new List<bool>();
 		Listen<bool, int>("ShiftingComplete", (perfect, index) => shifts.Add(perfect));
-		ArcTrack strip = new GameObject("Strip").AddComponent<ArcTrack>();
-		strip.AddArc(0, 400);
-		DragRaceBikeController player = Bike<DragRaceBikeController>("Player", strip, -2);
-		Bike<DragRaceBikeOpponentController>("Enemy", strip, 2);
-		GameObject game = BuildGame(0f);
-		game.AddComponent<DragRaceGameController>();
-		game.SetActive(true);
-		Hud hud = BuildHud();
+		DragRaceBikeController player;
+		GameObject game;
+		Hud hud = BuildDragRace(out player, out game);
 		UISprite green = new GameObject("Light").AddComponent<UISprite>();
 		green.gameObject.AddComponent<UIDragRaceLight>().index = 2;
 		UILabel gear = new GameObject("Gear").AddComponent<UILabel>();
 		gear.gameObject.AddComponent<GearNumberDisplay>();
+		Transform studs = StudsAhead();
 		UIButtonShiftMessage button = new GameObject("ShiftButton").AddComponent<UIButtonShiftMessage>();
 		button.target = player.gameObject;
 		button.functionName = "Shift";
@@ -454,12 +496,42 @@ public class MinigameTests : IDisposable
 		}
 
 		Assert.Equal(new[] { true, true, true }, shifts);
+		Assert.Equal(10, studs.childCount);
+		Assert.True(studs.gameObject.activeSelf);
 		Assert.Equal("4/4", gear.text);
 		Assert.Equal(new[] { "CompleteCountdown", "CompleteOutro", "CompleteMinigame DragRace True" }, heard);
 		// 14.1 s: (45,000 - 14,100 ms) x 11; (30 - 14.1) x 2 studs and 40 for the win.
 		Assert.Equal(14.1f, game.GetComponent<GameTimer>().elapsed, 3);
 		Assert.Equal("339,900", hud.score.text);
 		Assert.Equal(71, game.GetComponent<StudCounter>().studs);
+	}
+
+	[Fact]
+	public void ABikeThatNeverShiftsShiftsLateOnTheRedLightAndLosesTheRace()
+	{
+		List<string> heard = Record("CompleteOutro");
+		List<bool> shifts = new List<bool>();
+		Listen<bool, int>("ShiftingComplete", (perfect, index) => shifts.Add(perfect));
+		List<string> lights = new List<string>();
+		DragRaceBikeController player;
+		GameObject game;
+		Hud hud = BuildDragRace(out player, out game);
+		UISprite green = new GameObject("Light").AddComponent<UISprite>();
+		green.gameObject.AddComponent<UIDragRaceLight>().index = 2;
+		Transform studs = StudsAhead();
+
+		for (int i = 0; i < 800 && !hud.lose.activeSelf; i++)
+		{
+			Engine.Step(0.1f);
+			if (green.spriteName != null && (lights.Count == 0 || lights[lights.Count - 1] != green.spriteName)) lights.Add(green.spriteName);
+		}
+
+		Assert.Equal(new[] { false, false, false }, shifts);
+		Assert.Equal(5, studs.childCount);
+		Assert.Equal(new[] { "gearLightGreen", "gearLightRed", "gearLightOff" }, lights.GetRange(0, 3));
+		Assert.Equal(4, player.CurrentGear);
+		Assert.True(hud.lose.activeSelf);
+		Assert.Equal(new[] { "CompleteMinigame DragRace False" }, heard);
 	}
 
 	// ---------------------------------------------------------------- 6. emergency call
@@ -510,18 +582,17 @@ public class MinigameTests : IDisposable
 
 	// ---------------------------------------------------------------- 7. police chase
 
-	[Fact]
-	public void ThePoliceCatchTheCrookBeforeTheTimeEndsForScoreAndStuds()
+	// The police chase's scene: the police car that captures, the crook on its road, the game and the HUD.
+	static Hud BuildChase(out GameObject police, out GameObject crook, out GameObject game)
 	{
-		List<string> heard = Record("CompleteIntro", "CompleteOutro");
-		GameObject police = Car();
+		police = Car();
 		police.AddComponent<CaptureBehaviour>();
 		police.AddComponent<PoliceCarController>();
 		police.SetActive(true);
 
 		ArcTrack road = new GameObject("Road").AddComponent<ArcTrack>();
 		road.AddArc(0, 2000);
-		GameObject crook = new GameObject("Crook") { tag = "Enemy" };
+		crook = new GameObject("Crook") { tag = "Enemy" };
 		crook.SetActive(false);
 		crook.AddComponent<BoxCollider>();
 		crook.AddComponent<Runner>().track = road;
@@ -533,12 +604,20 @@ public class MinigameTests : IDisposable
 		adjust.decayTime = 60f;
 		crook.AddComponent<TrackBot>();
 
-		GameObject game = BuildGame(90f);
+		game = BuildGame(90f);
 		game.GetComponent<GameTimer>().startAutomatically = true;
 		game.AddComponent<ChaseGameController>();
 		game.SetActive(true);
 		crook.SetActive(true);
-		Hud hud = BuildHud();
+		return BuildHud();
+	}
+
+	[Fact]
+	public void ThePoliceCatchTheCrookBeforeTheTimeEndsForScoreAndStuds()
+	{
+		List<string> heard = Record("CompleteIntro", "CompleteOutro");
+		GameObject police, crook, game;
+		Hud hud = BuildChase(out police, out crook, out game);
 
 		Engine.Run(40, 0.25f);
 		// 10 s in, the crook has kept ahead, slowing down the further it got from the police.
@@ -555,5 +634,80 @@ public class MinigameTests : IDisposable
 		Assert.Equal(80, game.GetComponent<StudCounter>().studs);
 		Assert.Null(police.GetComponent<CaptureBehaviour>());
 		Assert.Equal(0f, police.GetComponent<PhysicsVehicle>().enginePower);
+	}
+
+	// ---------------------------------------------------------------- 8. racer
+
+	static T Racer<T>(string tag, ArcTrack track, float offset) where T : Racer
+	{
+		GameObject go = new GameObject(tag) { tag = tag };
+		go.SetActive(false);
+		go.AddComponent<BoxCollider>();
+		Runner runner = go.AddComponent<Runner>();
+		runner.track = track;
+		runner.offset = offset;
+		go.AddComponent<Derailer>();
+		T racer = go.AddComponent<T>();
+		go.SetActive(true);
+		return racer;
+	}
+
+	[Fact]
+	public void TheRacersSpeedUpAndOneBumpedOffTheTrackIsPutBackBehind()
+	{
+		List<RacerAudio.Audio> audio = new List<RacerAudio.Audio>();
+		Listen<RacerAudio.Audio, string>("Audio", (a, id) => audio.Add(a));
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		ArcTrack track = new GameObject("Track").AddComponent<ArcTrack>();
+		track.AddArc(0, 1000);
+		Racer player = Racer<Racer>("Player", track, -2);
+		RacerBot bot = Racer<RacerBot>("Enemy", track, 2);
+
+		Engine.SetAxis("Vertical", 1f);
+		Engine.Run(25, 0.25f);
+		Assert.Equal(40f, player.speed);
+		Assert.Equal(40f, bot.speed);
+		Engine.SetAxis("Vertical", 0f);
+		Engine.Run(4, 0.25f);
+		Assert.Equal(20f, player.speed);
+
+		// The player touches the bot: the bot is thrown off, skids, and is put back 10 behind once its reset time is up.
+		float before = bot.GetComponent<Runner>().trackDistance;
+		bot.SendMessage("OnTriggerEnter", player.collider);
+		Engine.Step(0.25f);
+		Assert.Equal(0f, bot.speed);
+		Assert.Equal(1f, bot.skid);
+		Engine.Run(50, 0.02f);
+		Assert.Equal(before - 10f, bot.GetComponent<Runner>().trackDistance, 3);
+		Assert.Equal(0f, bot.skid);
+		Engine.Run(4, 0.25f);
+		Assert.True(bot.speed > 0f);
+		Assert.Equal(new[] { RacerAudio.Audio.OpponentSkidmark, RacerAudio.Audio.Skidmark }, audio);
+	}
+
+	[Fact]
+	public void AnActiveMultiplierPromoMultipliesTheStudsOnTheWinPopup()
+	{
+		SingletonBehaviour<PromoController>.Instance.UnlockPromo("DOUBLECHASE");
+		GameObject police, crook, game;
+		Hud hud = BuildChase(out police, out crook, out game);
+		UILabel multiplier = Child(hud.win, "Multiplier").AddComponent<UILabel>();
+		multiplier.gameObject.AddComponent<UIMultiplier>();
+		UIPopupButtonGroup buttons = Child(hud.win, "Buttons").AddComponent<UIPopupButtonGroup>();
+		buttons.buttons = new[] { Child(buttons.gameObject, "City"), Child(buttons.gameObject, "Restart") };
+
+		Engine.Run(40, 0.25f);
+		police.SendMessage("OnTriggerEnter", crook.collider);
+		Engine.Step(0.25f);
+		Assert.Equal("X 2", multiplier.text);
+		Assert.False(buttons.buttons[0].activeSelf);
+		Assert.Equal(80, game.GetComponent<StudCounter>().studs);
+
+		Engine.Run(20, 0.25f);
+		Assert.Equal(160, game.GetComponent<StudCounter>().studs);
+		Assert.Equal("160$", hud.studs.text);
+		Assert.False(multiplier.gameObject.activeSelf);
+		Assert.True(buttons.buttons[0].activeSelf && buttons.buttons[1].activeSelf);
+		Assert.False(SingletonBehaviour<PromoController>.Instance.IsMultiplierPromoActive(JobType.Police));
 	}
 }
