@@ -314,4 +314,77 @@ public class SeaMinigameTests : IDisposable
 		Assert.Equal(cage.transform, divers[1].transform.parent);
 		Assert.Empty(m_heard);
 	}
+
+	// ---------------------------------------------------------------- 5. treasure hunter
+
+	// The deep sea scene: the submarine, the sonar, the air meter and its gauge, and three places for the two chests (each with its studs).
+	List<TreasureHunterAudio.AudioTreasureHunter> BuildTreasureHunter(float airTime, out GameObject submarine, out RadarUI radar)
+	{
+		List<TreasureHunterAudio.AudioTreasureHunter> sounds = new List<TreasureHunterAudio.AudioTreasureHunter>();
+		Callback<TreasureHunterAudio.AudioTreasureHunter, string> play = (sound, extra) => sounds.Add(sound);
+		Messenger<TreasureHunterAudio.AudioTreasureHunter, string>.AddListener("Audio", play);
+		m_removals.Add(() => Messenger<TreasureHunterAudio.AudioTreasureHunter, string>.RemoveListener("Audio", play));
+		submarine = new GameObject("Submarine") { tag = "Player" };
+		GameObject sonar = new GameObject("Sonar");
+		sonar.SetActive(false);
+		Child(sonar, "bg").AddComponent<UISprite>().width = 100;
+		radar = sonar.AddComponent<RadarUI>();
+		radar.radarArrow = Child(sonar, "Arrow").AddComponent<UISprite>().transform;
+		sonar.SetActive(true);
+		GameObject gauge = new GameObject("AirGauge");
+		gauge.AddComponent<UIScale>().playOnStart = false;
+		gauge.AddComponent<AirMeterUI>().bar = Child(gauge, "Bar").AddComponent<UISprite>();
+		TreasureSpawnPoints points = new GameObject("TreasurePoints").AddComponent<TreasureSpawnPoints>();
+		points.numTreasures = 2;
+		foreach (Vector3 position in new[] { new Vector3(0, -20, 50), new Vector3(50, -20, 0), new Vector3(-50, -20, 0) })
+			Child(points.gameObject, "Point").transform.position = position;
+		GameObject chest = new GameObject("Chest");
+		GameObject stud = new GameObject("Stud");
+		stud.AddComponent<Rigidbody>();
+		stud.AddComponent<AutoCollect>();
+		Child(chest, "Studs").AddComponent<StudsSpawner>().studPrefab = Engine.MakePrefab(stud);
+		points.treasurePrefab = Engine.MakePrefab(chest);
+		BuildGame<TreasureHunterMinigameController>(0).GetComponent<TreasureHunterMinigameController>().numStudsTreasureReward = 4;
+		new GameObject("Air").AddComponent<AirMeter>().airTime = airTime;
+		return sounds;
+	}
+
+	[Fact]
+	public void TreasureHunterOpeningEveryChestOnTheSonarWinsWithTheAirLeft()
+	{
+		GameObject submarine;
+		RadarUI radar;
+		List<TreasureHunterAudio.AudioTreasureHunter> sounds = BuildTreasureHunter(60f, out submarine, out radar);
+		Engine.Run(5, 0.25f);
+		StudsSpawner[] chests = UnityEngine.Object.FindObjectsOfType(typeof(StudsSpawner)) as StudsSpawner[];
+		Assert.Equal(2, chests.Length);
+		Assert.Equal(2 + 2, radar.transform.childCount);
+
+		submarine.transform.position = chests[0].transform.position + Vector3.up;
+		Engine.Run(6, 0.25f);
+		Assert.Equal(4, chests[0].transform.childCount);
+		Assert.Equal(2 + 1, radar.transform.childCount);
+		Assert.Contains(TreasureHunterAudio.AudioTreasureHunter.OpenChest, sounds);
+		Assert.Empty(m_heard);
+		submarine.transform.position = chests[1].transform.position;
+		Engine.Step(0.25f);
+
+		Assert.Equal(new[] { "TreasureHunter True" }, m_heard);
+		Assert.Equal(2 * 1000 + 5, Score());
+		Assert.Equal(204, Studs());
+	}
+
+	[Fact]
+	public void TreasureHunterRunningOutOfAirLoses()
+	{
+		GameObject submarine;
+		RadarUI radar;
+		BuildTreasureHunter(2f, out submarine, out radar);
+		Engine.Run(10, 0.25f);
+		Assert.Empty(m_heard);
+		Engine.Run(4, 0.25f);
+
+		Assert.Equal(new[] { "TreasureHunter False" }, m_heard);
+		Assert.Equal(0, Studs());
+	}
 }
