@@ -410,10 +410,16 @@ public class TutorialTests : IDisposable
 		Run(1);
 	}
 
-	static TutorialStage SavedStage()
+	// What the save holds.
+	static UserData Saved()
 	{
 		UserEncapsulateData data = Lego.Serializer.DeserializeStringToObject<UserEncapsulateData>(PlayerPrefs.GetString(User.DEFAULT_ID));
-		return Lego.Serializer.DeserializeStringToObject<UserData>(Lego.Serializer.Decompress(data.Data)).tutorialStage;
+		return Lego.Serializer.DeserializeStringToObject<UserData>(Lego.Serializer.Decompress(data.Data));
+	}
+
+	static TutorialStage SavedStage()
+	{
+		return Saved().tutorialStage;
 	}
 
 	// The player's part in each stage, as the tutorial's arrow shows it.
@@ -640,8 +646,7 @@ public class TutorialTests : IDisposable
 		Messenger<bool>.Broadcast("CompleteLevel", true); // the thief is caught
 		Run(2);
 		Assert.True(User.Instance.GetMinigameTutorialCompleted(JobType.Police));
-		UserEncapsulateData data = Lego.Serializer.DeserializeStringToObject<UserEncapsulateData>(PlayerPrefs.GetString(User.DEFAULT_ID));
-		Assert.True(Lego.Serializer.DeserializeStringToObject<UserData>(Lego.Serializer.Decompress(data.Data)).minigameTutorial[JobType.Police.ToIndex()]);
+		Assert.True(Saved().minigameTutorial[JobType.Police.ToIndex()]);
 	}
 
 	// A minigame's tutorial of the given kind with popups of a second each; the airplane's also has its two lane
@@ -709,5 +714,35 @@ public class TutorialTests : IDisposable
 		Run(20);
 		Assert.True(first == null);
 		Assert.True(second.gameObject.activeSelf);
+	}
+
+	// The train game's tutorial and its popups' UI root.
+	static void BuildTrainTutorial()
+	{
+		GameObject ui = Node("UI Root", null);
+		ui.AddComponent<UIRoot>();
+		Node("Train Tutorial Popups", ui).AddComponent<UITrainTutorial>().popups = new GameObject[0];
+		GameObject tutorial = Node("Train Tutorial", null);
+		tutorial.SetActive(false);
+		tutorial.AddComponent<TrainTutorial>().job = JobType.Train;
+		tutorial.SetActive(true);
+	}
+
+	[Fact]
+	public void AWonTrainTutorialIsSavedAndSkippedTheNextTime()
+	{
+		Engine.Levels["Train"] = BuildTrainTutorial;
+		Application.LoadLevel("Train");
+		Run(1);
+		UnityEngine.Object.FindObjectOfType<TrainTutorial>().CompleteTutorial(); // as the game's controller does on a win
+		Assert.True(Saved().minigameTutorial[JobType.Train.ToIndex()]);
+
+		Application.LoadLevel("Train");
+		Run(1);
+		TrainTutorial again = UnityEngine.Object.FindObjectOfType<TrainTutorial>();
+		Assert.Equal(TrainTutorial.TrainTutorialstage.Complete, again.Stage);
+		again.OnBeginTutorial(); // the end of the intro
+		Run(2);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<UIRoot>());
 	}
 }
