@@ -88,17 +88,9 @@ public class TrackTests : IDisposable
 	// rail road of that kind: a straight track 100 long.
 	static ArcTrack CityWithARailRoad(TrainType roadType)
 	{
-		Application.LoadLevel("City");
-		Engine.Step();
-		TextAsset vehicles = new TextAsset("<Vehicles><Category name=\"Train\"><Vehicles>"
+		GameObject controllers = CityWithTraffic("<Category name=\"Train\"><Vehicles>"
 			+ "<Vehicle name=\"train_engine\" unlocked=\"true\" type=\"Rail\" />"
-			+ "<Vehicle name=\"train_wagon\" unlocked=\"true\" type=\"RailTrailer\" /></Vehicles></Category></Vehicles>");
-		GameObject controllers = new GameObject("controllers");
-		controllers.SetActive(false);
-		controllers.AddComponent<VehiclePartController>().asset = vehicles;
-		controllers.AddComponent<VehicleFactory>().asset = vehicles;
-		AssetBundleController bundles = AssetBundleController.Instance;
-		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
+			+ "<Vehicle name=\"train_wagon\" unlocked=\"true\" type=\"RailTrailer\" /></Vehicles></Category>");
 		foreach (string name in new[] { "train_engine", "train_wagon" })
 		{
 			GameObject model = Resources.Load<GameObject>(name);
@@ -118,13 +110,28 @@ public class TrackTests : IDisposable
 		road.AddComponent<TrainsTemplate>().type = roadType;
 		ArcTrack track = road.AddComponent<ArcTrack>();
 		track.AddArc(0, 100);
-
-		AgentFactory factory = new GameObject("AgentFactory").AddComponent<AgentFactory>();
-		factory.spawnVehicleAtStart = false;
-		factory.baseVehicle = Engine.MakePrefab(new GameObject("baseVehicle"));
-		factory.baseVehicle.AddComponent<Runner>();
 		controllers.SetActive(true);
 		return track;
+	}
+
+	// The City with its traffic bundle and agent factory, and the vehicle factory of the given vehicle list, not yet
+	// awake: the caller fills the bundle's models first, then activates the controllers.
+	static GameObject CityWithTraffic(string categories)
+	{
+		Application.LoadLevel("City");
+		Engine.Step();
+		TextAsset vehicles = new TextAsset("<Vehicles>" + categories + "</Vehicles>");
+		GameObject controllers = new GameObject("controllers");
+		controllers.SetActive(false);
+		controllers.AddComponent<VehiclePartController>().asset = vehicles;
+		controllers.AddComponent<VehicleFactory>().asset = vehicles;
+		AssetBundleController bundles = AssetBundleController.Instance;
+		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
+		AgentFactory factory = new GameObject("AgentFactory").AddComponent<AgentFactory>();
+		factory.spawnVehicleAtStart = false;
+		factory.baseVehicle = Engine.MakePrefab(new GameObject("agent"));
+		factory.baseVehicle.AddComponent<Runner>();
+		return controllers;
 	}
 
 	static TrafficSpawner TrainSpawner(TrainType trainType)
@@ -448,5 +455,41 @@ public class TrackTests : IDisposable
 
 		tilt.enabled = false;
 		Assert.Equal(0f, vehicle.steering);
+	}
+
+	[Fact]
+	public void ATrafficPlaneFliesItsRouteAndBanksIntoTheTurn()
+	{
+		GameObject controllers = CityWithTraffic("<Category name=\"Airport\"><Vehicles>"
+			+ "<Vehicle name=\"airport_plane\" unlocked=\"true\" type=\"Fly\" /></Vehicles></Category>");
+		Resources.Load<GameObject>("airport_plane").transform.parent = Engine.MakePrefab(new GameObject("model")).transform;
+		GameObject route = new GameObject("route");
+		route.AddComponent<Road>().type = Vehicle.Type.Fly;
+		ArcTrack track = route.AddComponent<ArcTrack>();
+		track.AddArc(0, 10);
+		track.AddArc(90, 100);
+		controllers.SetActive(true);
+
+		// the traffic plane: its runner, and the model that banks
+		GameObject plane = new GameObject("traffic plane");
+		plane.AddComponent<Movement>();
+		new GameObject("Model").AddComponent<AirplaneRotation>().transform.parent = plane.transform;
+		GameObject go = new GameObject("PlaneSpawner");
+		go.SetActive(false);
+		TrafficSpawner spawner = go.AddComponent<TrafficSpawner>();
+		spawner.type = Vehicle.Type.Fly;
+		spawner.baseVehicle = Engine.MakePrefab(plane);
+		spawner.rangeSpeed = new MinMax[] { new MinMax { min = 20, max = 21 } };
+		spawner.separateOffset = 0;
+		go.SetActive(true);
+
+		Engine.Run(10, 0.02f);
+		AirplaneRotation bank = (AirplaneRotation)UnityEngine.Object.FindObjectOfType(typeof(AirplaneRotation));
+		Assert.Same(track, bank.transform.parent.GetComponent<Runner>().track);
+		Assert.Equal(0f, bank.transform.localEulerAngles.z);
+
+		Engine.Run(100, 0.02f);
+		float roll = Mathf.DeltaAngle(0, bank.transform.localEulerAngles.z);
+		Assert.InRange(Mathf.Abs(roll), 10f, 30f);
 	}
 }
