@@ -492,4 +492,39 @@ public class TrackTests : IDisposable
 		float roll = Mathf.DeltaAngle(0, bank.transform.localEulerAngles.z);
 		Assert.InRange(Mathf.Abs(roll), 10f, 30f);
 	}
+
+	[Fact]
+	public void ARacerHitByARivalLeavesTheTrackSpinningAndIsSetBackOnIt()
+	{
+		ArcTrack a, b;
+		TwoTracks(out a, out b);
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		CameraFollow follow = camera.AddComponent<CameraFollow>();
+		GameObject racer = new GameObject("racer");
+		racer.tag = "Player";
+		Runner runner = racer.AddComponent<Runner>();
+		runner.startDistance = 30;
+		runner.track = a;
+		Derailer derailer = racer.AddComponent<Derailer>();
+		GameObject model = new GameObject("model");
+		model.transform.parent = racer.transform;
+		model.AddComponent<RotateYDuration>();
+		GameObject rival = new GameObject("rival");
+		rival.tag = "Enemy";
+		Engine.Step(0.02f);
+
+		racer.SendMessage("OnTriggerEnter", rival.AddComponent<BoxCollider>());
+		Engine.Run(10, 0.02f);
+		Assert.True(derailer.derailed);
+		Assert.False(follow.enabled);
+		Assert.NotEqual(0f, model.transform.eulerAngles.y);
+
+		Engine.Run(45, 0.02f);
+		Assert.False(derailer.derailed);
+		Assert.True(follow.enabled);
+		Assert.Same(b, runner.track);
+		Assert.True(Vector3.Distance(b.startPoint, racer.transform.position) < 0.01f);
+	}
 }
