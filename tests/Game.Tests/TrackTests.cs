@@ -527,4 +527,35 @@ public class TrackTests : IDisposable
 		Assert.Same(b, runner.track);
 		Assert.True(Vector3.Distance(b.startPoint, racer.transform.position) < 0.01f);
 	}
+
+	[Theory]
+	[InlineData(false, 50)]
+	[InlineData(true, 0)]
+	public void AnObstacleLaidBesideTheTrackScoresForACarThatPassesWithoutHittingIt(bool hit, int score)
+	{
+		ArcTrack road = MakeTrack("road", Vector3.zero, Vector3.forward, 0, 100);
+		GameObject decorations = new GameObject("decorations");
+		decorations.transform.parent = road.transform;
+		decorations.AddComponent<TrackDecorationContainer>();
+		TrackDecoration decoration = new GameObject("cone").AddComponent<TrackDecoration>();
+		decoration.transform.parent = decorations.transform;
+		decoration.distance = 40;
+		decoration.offset = 3;
+		decoration.prefab = Engine.MakePrefab(new GameObject("cone model"));
+		decoration.prefab.AddComponent<AvoidanceScore>().value = 50;
+		GameObject car = new GameObject("car");
+		car.tag = "Player";
+		Scoring scoring = car.AddComponent<Scoring>();
+		Collider body = car.AddComponent<BoxCollider>();
+		Engine.Step(0.02f);
+
+		AvoidanceScore cone = decoration.GetComponentInChildren<AvoidanceScore>();
+		Assert.Equal(new Vector3(3, 0, 40), cone.transform.position);
+		Assert.Equal(new Vector3(0, 0, 40), cone.transform.Find("Avoidance Detector").position);
+		if (hit)
+			cone.SendMessage("OnCollisionEnter", new Collision { collider = body });
+		cone.SendMessage("OnTriggerExit", body);
+
+		Assert.Equal(score, scoring.score);
+	}
 }
