@@ -88,17 +88,9 @@ public class TrackTests : IDisposable
 	// rail road of that kind: a straight track 100 long.
 	static ArcTrack CityWithARailRoad(TrainType roadType)
 	{
-		Application.LoadLevel("City");
-		Engine.Step();
-		TextAsset vehicles = new TextAsset("<Vehicles><Category name=\"Train\"><Vehicles>"
+		GameObject controllers = CityWithTraffic("<Category name=\"Train\"><Vehicles>"
 			+ "<Vehicle name=\"train_engine\" unlocked=\"true\" type=\"Rail\" />"
-			+ "<Vehicle name=\"train_wagon\" unlocked=\"true\" type=\"RailTrailer\" /></Vehicles></Category></Vehicles>");
-		GameObject controllers = new GameObject("controllers");
-		controllers.SetActive(false);
-		controllers.AddComponent<VehiclePartController>().asset = vehicles;
-		controllers.AddComponent<VehicleFactory>().asset = vehicles;
-		AssetBundleController bundles = AssetBundleController.Instance;
-		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
+			+ "<Vehicle name=\"train_wagon\" unlocked=\"true\" type=\"RailTrailer\" /></Vehicles></Category>");
 		foreach (string name in new[] { "train_engine", "train_wagon" })
 		{
 			GameObject model = Resources.Load<GameObject>(name);
@@ -118,13 +110,28 @@ public class TrackTests : IDisposable
 		road.AddComponent<TrainsTemplate>().type = roadType;
 		ArcTrack track = road.AddComponent<ArcTrack>();
 		track.AddArc(0, 100);
-
-		AgentFactory factory = new GameObject("AgentFactory").AddComponent<AgentFactory>();
-		factory.spawnVehicleAtStart = false;
-		factory.baseVehicle = Engine.MakePrefab(new GameObject("baseVehicle"));
-		factory.baseVehicle.AddComponent<Runner>();
 		controllers.SetActive(true);
 		return track;
+	}
+
+	// The City with its traffic bundle and agent factory, and the vehicle factory of the given vehicle list, not yet
+	// awake: the caller fills the bundle's models first, then activates the controllers.
+	static GameObject CityWithTraffic(string categories)
+	{
+		Application.LoadLevel("City");
+		Engine.Step();
+		TextAsset vehicles = new TextAsset("<Vehicles>" + categories + "</Vehicles>");
+		GameObject controllers = new GameObject("controllers");
+		controllers.SetActive(false);
+		controllers.AddComponent<VehiclePartController>().asset = vehicles;
+		controllers.AddComponent<VehicleFactory>().asset = vehicles;
+		AssetBundleController bundles = AssetBundleController.Instance;
+		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
+		AgentFactory factory = new GameObject("AgentFactory").AddComponent<AgentFactory>();
+		factory.spawnVehicleAtStart = false;
+		factory.baseVehicle = Engine.MakePrefab(new GameObject("agent"));
+		factory.baseVehicle.AddComponent<Runner>();
+		return controllers;
 	}
 
 	static TrafficSpawner TrainSpawner(TrainType trainType)
@@ -448,5 +455,107 @@ public class TrackTests : IDisposable
 
 		tilt.enabled = false;
 		Assert.Equal(0f, vehicle.steering);
+	}
+
+	[Fact]
+	public void ATrafficPlaneFliesItsRouteAndBanksIntoTheTurn()
+	{
+		GameObject controllers = CityWithTraffic("<Category name=\"Airport\"><Vehicles>"
+			+ "<Vehicle name=\"airport_plane\" unlocked=\"true\" type=\"Fly\" /></Vehicles></Category>");
+		Resources.Load<GameObject>("airport_plane").transform.parent = Engine.MakePrefab(new GameObject("model")).transform;
+		GameObject route = new GameObject("route");
+		route.AddComponent<Road>().type = Vehicle.Type.Fly;
+		ArcTrack track = route.AddComponent<ArcTrack>();
+		track.AddArc(0, 10);
+		track.AddArc(90, 100);
+		controllers.SetActive(true);
+
+		// the traffic plane: its runner, and the model that banks
+		GameObject plane = new GameObject("traffic plane");
+		plane.AddComponent<Movement>();
+		new GameObject("Model").AddComponent<AirplaneRotation>().transform.parent = plane.transform;
+		GameObject go = new GameObject("PlaneSpawner");
+		go.SetActive(false);
+		TrafficSpawner spawner = go.AddComponent<TrafficSpawner>();
+		spawner.type = Vehicle.Type.Fly;
+		spawner.baseVehicle = Engine.MakePrefab(plane);
+		spawner.rangeSpeed = new MinMax[] { new MinMax { min = 20, max = 21 } };
+		spawner.separateOffset = 0;
+		go.SetActive(true);
+
+		Engine.Run(10, 0.02f);
+		AirplaneRotation bank = (AirplaneRotation)UnityEngine.Object.FindObjectOfType(typeof(AirplaneRotation));
+		Assert.Same(track, bank.transform.parent.GetComponent<Runner>().track);
+		Assert.Equal(0f, bank.transform.localEulerAngles.z);
+
+		Engine.Run(100, 0.02f);
+		float roll = Mathf.DeltaAngle(0, bank.transform.localEulerAngles.z);
+		Assert.InRange(Mathf.Abs(roll), 10f, 30f);
+	}
+
+	[Fact]
+	public void ARacerHitByARivalLeavesTheTrackSpinningAndIsSetBackOnIt()
+	{
+		ArcTrack a, b;
+		TwoTracks(out a, out b);
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		CameraFollow follow = camera.AddComponent<CameraFollow>();
+		GameObject racer = new GameObject("racer");
+		racer.tag = "Player";
+		Runner runner = racer.AddComponent<Runner>();
+		runner.startDistance = 30;
+		runner.track = a;
+		Derailer derailer = racer.AddComponent<Derailer>();
+		GameObject model = new GameObject("model");
+		model.transform.parent = racer.transform;
+		model.AddComponent<RotateYDuration>();
+		GameObject rival = new GameObject("rival");
+		rival.tag = "Enemy";
+		Engine.Step(0.02f);
+
+		racer.SendMessage("OnTriggerEnter", rival.AddComponent<BoxCollider>());
+		Engine.Run(10, 0.02f);
+		Assert.True(derailer.derailed);
+		Assert.False(follow.enabled);
+		Assert.NotEqual(0f, model.transform.eulerAngles.y);
+
+		Engine.Run(45, 0.02f);
+		Assert.False(derailer.derailed);
+		Assert.True(follow.enabled);
+		Assert.Same(b, runner.track);
+		Assert.True(Vector3.Distance(b.startPoint, racer.transform.position) < 0.01f);
+	}
+
+	[Theory]
+	[InlineData(false, 50)]
+	[InlineData(true, 0)]
+	public void AnObstacleLaidBesideTheTrackScoresForACarThatPassesWithoutHittingIt(bool hit, int score)
+	{
+		ArcTrack road = MakeTrack("road", Vector3.zero, Vector3.forward, 0, 100);
+		GameObject decorations = new GameObject("decorations");
+		decorations.transform.parent = road.transform;
+		decorations.AddComponent<TrackDecorationContainer>();
+		TrackDecoration decoration = new GameObject("cone").AddComponent<TrackDecoration>();
+		decoration.transform.parent = decorations.transform;
+		decoration.distance = 40;
+		decoration.offset = 3;
+		decoration.prefab = Engine.MakePrefab(new GameObject("cone model"));
+		decoration.prefab.AddComponent<AvoidanceScore>().value = 50;
+		GameObject car = new GameObject("car");
+		car.tag = "Player";
+		Scoring scoring = car.AddComponent<Scoring>();
+		Collider body = car.AddComponent<BoxCollider>();
+		Engine.Step(0.02f);
+
+		AvoidanceScore cone = decoration.GetComponentInChildren<AvoidanceScore>();
+		Assert.Equal(new Vector3(3, 0, 40), cone.transform.position);
+		Assert.Equal(new Vector3(0, 0, 40), cone.transform.Find("Avoidance Detector").position);
+		if (hit)
+			cone.SendMessage("OnCollisionEnter", new Collision { collider = body });
+		cone.SendMessage("OnTriggerExit", body);
+
+		Assert.Equal(score, scoring.score);
 	}
 }
