@@ -83,6 +83,8 @@ public class SeaMinigameTests : IDisposable
 		BuildGame<SpaceGameController>(0, g => g.AddComponent<SpacePartController>().numParts = 3);
 		new GameObject("Air").AddComponent<AirMeter>().airTime = 60;
 		new GameObject("Audio").AddComponent<SpaceAudio>();
+		UILabel label = new GameObject("PartsLabel").AddComponent<UILabel>();
+		label.gameObject.AddComponent<SpacePartsUI>();
 
 		Engine.Run(4, 0.25f);
 		Assert.Equal(0, asteroids.transform.childCount);
@@ -94,6 +96,7 @@ public class SeaMinigameTests : IDisposable
 		Engine.Step(0.25f);
 
 		Assert.Equal(new[] { "SPACE True" }, m_heard);
+		Assert.Equal("3/3", label.text);
 		Assert.Equal(3 * 100 + 5, Score());
 		Assert.Equal(175, Studs());
 	}
