@@ -328,6 +328,16 @@ public class SeaMinigameTests : IDisposable
 		Messenger<TreasureHunterAudio.AudioTreasureHunter, string>.AddListener("Audio", play);
 		m_removals.Add(() => Messenger<TreasureHunterAudio.AudioTreasureHunter, string>.RemoveListener("Audio", play));
 		submarine = new GameObject("Submarine") { tag = "Player" };
+		submarine.SetActive(false);
+		submarine.AddComponent<Rigidbody>();
+		submarine.AddComponent<InputManager>();
+		Child(submarine, "CenterOfMass");
+		PhysicSubmarine physics = submarine.AddComponent<PhysicSubmarine>();
+		physics.submarineModel = Child(submarine, "Model").transform;
+		physics.minMaxAltitude = new Vector2(-100f, 0f);
+		physics.engines = new[] { Child(submarine, "EngineL").transform, Child(submarine, "EngineR").transform };
+		physics.particles = new[] { physics.engines[0].gameObject.AddComponent<ParticleSystem>(), physics.engines[1].gameObject.AddComponent<ParticleSystem>() };
+		submarine.SetActive(true);
 		GameObject sonar = new GameObject("Sonar");
 		sonar.SetActive(false);
 		Child(sonar, "bg").AddComponent<UISprite>().width = 100;
@@ -358,7 +368,9 @@ public class SeaMinigameTests : IDisposable
 		GameObject submarine;
 		RadarUI radar;
 		List<TreasureHunterAudio.AudioTreasureHunter> sounds = BuildTreasureHunter(60f, out submarine, out radar);
+		Assert.True(submarine.rigidbody.isKinematic);
 		Engine.Run(5, 0.25f);
+		Assert.False(submarine.rigidbody.isKinematic);
 		StudsSpawner[] chests = UnityEngine.Object.FindObjectsOfType(typeof(StudsSpawner)) as StudsSpawner[];
 		Assert.Equal(2, chests.Length);
 		Assert.Equal(2 + 2, radar.transform.childCount);
@@ -373,6 +385,7 @@ public class SeaMinigameTests : IDisposable
 		Engine.Step(0.25f);
 
 		Assert.Equal(new[] { "TreasureHunter True" }, m_heard);
+		Assert.False(submarine.GetComponent<PhysicSubmarine>().InputEnable);
 		Assert.Equal(2 * 1000 + 5, Score());
 		Assert.Equal(204, Studs());
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // Written for the build: the deep sea treasure hunter's controller, after SpaceGameController. When the intro ends the
-// chests are laid at their spawn points, shown on the sonar and the air starts running out; the submarine opens a chest
+// chests are laid at their spawn points, shown on the sonar, the submarine set going and the air starts running out; the submarine opens a chest
 // by coming near it (its studs burst out); every chest found wins, no air left loses.
 public class TreasureHunterMinigameController : MinigameController
 {
@@ -13,7 +13,7 @@ public class TreasureHunterMinigameController : MinigameController
 	public float studMultiplier = 3.5f;
 	
 	private List<Transform> m_treasures = new List<Transform>();
-	private Transform m_player;
+	private PhysicSubmarine m_submarine;
 	private RadarUI m_radar;
 	private Scoring m_scoring;
 	
@@ -31,7 +31,8 @@ public class TreasureHunterMinigameController : MinigameController
 		Messenger.AddListener("AIR_EMPTY", OnEmptyAir);
 		
 		m_radar = FindObjectOfType(typeof(RadarUI)) as RadarUI;
-		m_player = GameObject.FindGameObjectWithTag("Player").transform;
+		m_submarine = FindObjectOfType(typeof(PhysicSubmarine)) as PhysicSubmarine;
+		m_submarine.Stop();
 		m_scoring = FindObjectOfType(typeof(Scoring)) as Scoring;
 		
 		base.Awake();
@@ -43,6 +44,7 @@ public class TreasureHunterMinigameController : MinigameController
 		Transform[] treasures = spawnPoints.Spawn();
 		m_treasures.AddRange(treasures);
 		m_radar.InitTreasures(treasures);
+		m_submarine.Play();
 		
 		AirMeter air = FindObjectOfType(typeof(AirMeter)) as AirMeter;
 		air.started = true;
@@ -52,7 +54,7 @@ public class TreasureHunterMinigameController : MinigameController
 	{
 		for(int i = m_treasures.Count - 1; i >= 0; i--)
 		{
-			if(Vector3.Distance(m_treasures[i].position, m_player.position) <= foundDistance)
+			if(Vector3.Distance(m_treasures[i].position, m_submarine.transform.position) <= foundDistance)
 			{
 				OnFoundTreasure(m_treasures[i]);
 			}
@@ -103,6 +105,7 @@ public class TreasureHunterMinigameController : MinigameController
 	protected override void Teardown()
 	{
 		m_treasures.Clear();
+		m_submarine.Stop();
 		
 		AirMeter air = FindObjectOfType(typeof(AirMeter)) as AirMeter;
 		air.started = false;
