@@ -403,4 +403,32 @@ public class SeaMinigameTests : IDisposable
 		Assert.Equal(new[] { "TreasureHunter False" }, m_heard);
 		Assert.Equal(0, Studs());
 	}
+
+	[Fact]
+	public void TreasureHunterAnAirBubbleGivesAirBackAndACageTakesItAway()
+	{
+		GameObject submarine;
+		RadarUI radar;
+		List<TreasureHunterAudio.AudioTreasureHunter> sounds = BuildTreasureHunter(60f, out submarine, out radar);
+		Collider hull = submarine.AddComponent<BoxCollider>();
+		Child(submarine, "Pilot").AddComponent<Animator>();
+		BroadCastMessageOnTrigger bubble = new GameObject("Bubble").AddComponent<BroadCastMessageOnTrigger>();
+		bubble.objTag = "Player";
+		bubble.nameFonction = "AIR_COLLECTED";
+		Cage cage = new GameObject("Cage").AddComponent<Cage>();
+		cage.particles = Child(cage.gameObject, "Bits").AddComponent<ParticleSystem>();
+		cage.particles.gameObject.AddComponent<MeshRenderer>();
+		AirMeter air = UnityEngine.Object.FindObjectOfType(typeof(AirMeter)) as AirMeter;
+		Engine.Run(45, 0.25f);
+		Assert.Equal(50f, air.AirRemaining, 3);
+
+		bubble.SendMessage("OnTriggerEnter", hull);
+		Engine.Step(0.25f);
+		Assert.Equal(54.75f, air.AirRemaining, 3);
+		Assert.Contains(TreasureHunterAudio.AudioTreasureHunter.AirBonus, sounds);
+		cage.SendMessage("OnTriggerEnter", hull);
+		Engine.Step(0.25f);
+		Assert.Equal(49.5f, air.AirRemaining, 3);
+		Assert.Contains(TreasureHunterAudio.AudioTreasureHunter.HitCage, sounds);
+	}
 }
