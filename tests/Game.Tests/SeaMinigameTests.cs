@@ -144,6 +144,31 @@ public class SeaMinigameTests : IDisposable
 		Assert.Equal(57, Studs());
 	}
 
+	[Fact]
+	public void SwampTheCrookCrossingABridgeSetsItsBoatGoingAcrossAndBack()
+	{
+		new GameObject("PoliceBoat") { tag = "Player" };
+		GameObject crook = new GameObject("Crook") { tag = "Enemy" };
+		Child(crook, "Model").AddComponent<Animator>();
+		Collider crookCollider = crook.AddComponent<BoxCollider>();
+		GameObject obstacle = new GameObject("Bridge");
+		obstacle.SetActive(false);
+		ObstacleBridge bridge = obstacle.AddComponent<ObstacleBridge>();
+		bridge.destination = new GameObject("FarSide") { transform = { position = new Vector3(0, 0, 20) } }.transform;
+		BoatBridge boat = Child(obstacle, "Boat").AddComponent<BoatBridge>();
+		boat.start = obstacle.transform;
+		boat.destination = bridge.destination;
+		boat.gameObject.AddComponent<MeshRenderer>();
+		obstacle.SetActive(true);
+		Engine.Step(0.25f);
+
+		obstacle.SendMessage("OnTriggerStay", crookCollider);
+		Engine.Run(3, 0.25f);
+		Assert.Equal(bridge.destination.position, boat.transform.position);
+		Engine.Run(5, 0.25f);
+		Assert.Equal(obstacle.transform.position, boat.transform.position);
+	}
+
 	// ---------------------------------------------------------------- 3. coast guard rescue
 
 	class Rescue
