@@ -471,24 +471,43 @@ public class AudioTests : IDisposable
 	}
 
 	[Fact]
-	public void TheCoastGuardBoatAndStormsSoundWhereTheyAreAndFuelWarnsUntilStopped()
+	public void TheCoastGuardBoatAndStormsSoundWhereTheyAreAndTheHelicopterWarnsOfFuelAndWinchesUp()
 	{
-		Manager("Sfx_Music_in_game_loop", "Sfx_rescue_boat_engine_loop", "Sfx_tornado_ambient_sound_loop", "Sfx_helicopter_running_out_of_fuel");
+		Manager("Sfx_Music_in_game_loop", "Sfx_rescue_boat_engine_loop", "Sfx_tornado_ambient_sound_loop", "Sfx_helicopter_running_out_of_fuel",
+			"Sfx_minifig_rescue_wire_down", "Sfx_minifig_dropped_off_safely");
 		GameObject boat = new GameObject("Boat");
 		boat.AddComponent<DropZone>();
 		GameObject storm = new GameObject("Storm");
 		storm.AddComponent<StormAction>();
 		GameObject audio = Scene<CGRAudio>();
+		GameObject helicopter = new GameObject("Helicopter");
+		helicopter.tag = "Player";
+		FuelGauge fuel = helicopter.AddComponent<FuelGauge>();
+		fuel.consumption = 10f;
+		helicopter.AddComponent<RescueCounter>();
+		Collider winch = helicopter.AddComponent<BoxCollider>();
+		GameObject wreck = new GameObject("Wreck");
+		wreck.AddComponent<Rescuable>().rescueDuration = 1f;
 
 		Messenger.Broadcast("CompleteIntro");
 		Assert.Equal("Sfx_Music_in_game_loop", Clip(audio, "Music_in_Game"));
 		Assert.Equal("Sfx_rescue_boat_engine_loop", Clip(boat, "Boat"));
 		Assert.Equal("Sfx_tornado_ambient_sound_loop", Clip(storm, "Storm"));
 
-		Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.FuelWarning, null);
+		fuel.RunFuelConsumption(true);
+		Engine.Run(7, 1f);
+		Assert.Null(Clip(audio, "Fuel"));
+		Engine.Step(1f);
 		Assert.Equal("Sfx_helicopter_running_out_of_fuel", Clip(audio, "Fuel"));
 		Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.FuelWarning, "Stop");
 		Assert.Null(Clip(audio, "Fuel"));
+
+		wreck.SendMessage("OnTriggerEnter", winch);
+		Assert.True(Source(audio, "UI").isPlaying);
+		Engine.Run(2, 1f);
+		Assert.False(Source(audio, "UI").isPlaying);
+		boat.SendMessage("OnTriggerEnter", winch);
+		Assert.True(Source(audio, "UI").isPlaying);
 	}
 
 	[Fact]

@@ -31,6 +31,8 @@ public class HelicopterControls : MonoBehaviour
 			Vector3 direction = new Vector3(m_input.GetHorizontalInput(), 0.0f, m_input.GetVerticalInput());
 			
 			transform.position += Vector3.ClampMagnitude(direction, 1.0f) * speed * Time.deltaTime;
+			
+			Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", direction == Vector3.zero ? CGRAudio.AudioEnum.HelicopterEngineLoop : CGRAudio.AudioEnum.HelicopterEngineMoving, null, MessengerMode.DONT_REQUIRE_LISTENER);
 		}
 	}
 }

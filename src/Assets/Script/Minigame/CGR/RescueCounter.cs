@@ -16,6 +16,10 @@ public class RescueCounter : MonoBehaviour
 	
 	void OnCompleteSave()
 	{
+		if(m_carried > 0)
+		{
+			Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.MiniFigDropOffSafe, null, MessengerMode.DONT_REQUIRE_LISTENER);
+		}
 		rescued += m_carried;
 		
 		m_carried = 0;

@@ -29,6 +29,8 @@ public class Rescuable : MonoBehaviour
 	IEnumerator Rescue(GameObject helicopter)
 	{
 		helicopter.SendMessage("OnBeginRescue", this, SendMessageOptions.DontRequireReceiver);
+		Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.RescueWireDown, null, MessengerMode.DONT_REQUIRE_LISTENER);
+		Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.RescueWireup, null, MessengerMode.DONT_REQUIRE_LISTENER);
 		
 		yield return new WaitForSeconds(rescueDuration);
 		
@@ -37,5 +39,6 @@ public class Rescuable : MonoBehaviour
 			minifig.SetActive(false);
 		}
 		helicopter.SendMessage("OnCompleteRescue", this, SendMessageOptions.DontRequireReceiver);
+		Messenger<CGRAudio.AudioEnum, string>.Broadcast("Audio", CGRAudio.AudioEnum.MiniFigRescued, null, MessengerMode.DONT_REQUIRE_LISTENER);
 	}
 }
