@@ -31,14 +31,7 @@ public class SeaMinigameTests : IDisposable
 	// What a minigame scene holds besides its controller: the timer, the scoring and the stud counter; the controller's Awake runs on activation.
 	static GameObject BuildGame<T>(float time, Action<GameObject> before = null) where T : MinigameController
 	{
-		GameObject game = new GameObject("Game");
-		game.SetActive(false);
-		GameTimer timer = game.AddComponent<GameTimer>();
-		timer.countDown = time > 0;
-		timer.startTime = time;
-		timer.startAutomatically = false;
-		game.AddComponent<Scoring>();
-		game.AddComponent<StudCounter>();
+		GameObject game = MinigameTests.BuildGame(time);
 		if (before != null)
 			before(game);
 		game.AddComponent<T>();
