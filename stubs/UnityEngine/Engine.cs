@@ -557,6 +557,7 @@ namespace UnityEngine
 					co.m_stack.Push((IEnumerator)y);
 					continue;
 				}
+				if (y is Coroutine && ((Coroutine)y).m_done) continue; // a nested coroutine that has already ended
 				co.m_wait = y;
 				co.m_frame = Time.frameCount;
 				co.m_endOfFrame = s_endOfFrame;

@@ -369,11 +369,9 @@ public class CityBuildingTests : IDisposable
 		return district;
 	}
 
-	// The city's controllers that neighbourhoods call, with the vehicle bundles that SceneManager loads before the city.
+	// The city's controllers that neighbourhoods call.
 	static void NeighborhoodControllers()
 	{
-		foreach (string bundle in new[] { "gamesvehicles.unity3d", "trafficvehicles.unity3d", "sharedvehicles.unity3d", "garagevehicles.unity3d" })
-			AssetBundleController.Instance.StartCoroutine(AssetBundleController.Instance.LoadBundle(bundle));
 		GameObject go = Inactive("NeighborhoodController");
 		go.AddComponent<NeighborhoodController>().asset = Data("NeighborhoodsCost");
 		go.AddComponent<VehiclePartDispatcher>();
@@ -389,6 +387,7 @@ public class CityBuildingTests : IDisposable
 	// Neighbourhood NC02, still locked, in a city where the user has the given studs.
 	static Neighborhood LockedDistrict(int studs)
 	{
+		Launch.Level(Boot.HubLevel);
 		User.Instance.EarnStuds(studs);
 		Neighborhood district = District("NC02", false);
 		district.gameObject.SetActive(true);
@@ -421,6 +420,7 @@ public class CityBuildingTests : IDisposable
 	[Fact]
 	public void ASchoolsPoliceSignOnItsLotLaunchesAChaseLevel()
 	{
+		Launch.Level(Boot.HubLevel);
 		Buildings();
 		User.Instance.SetBuildingType("NC01_1", BuildingType.School);
 		Neighborhood district = District("NC01", true, Vector3.zero);

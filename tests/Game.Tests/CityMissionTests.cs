@@ -9,7 +9,7 @@ using Xunit;
 public class CityMissionTests : IDisposable
 {
 	public CityMissionTests() { Engine.Reset(); }
-	public void Dispose() { Engine.Reset(); }
+	public void Dispose() { Engine.Reset(); GameController.lite = false; }
 
 	// A prefab: an asset out of the scene that Instantiate copies.
 	static GameObject Prefab(GameObject go) { return Engine.MakePrefab(go); }
@@ -402,6 +402,41 @@ public class CityMissionTests : IDisposable
 	}
 
 	[Fact]
+	public void TheLiteBuildLaunchesItsMinigamesFromItsOwnList()
+	{
+		GameController.lite = true;
+		MinigameLauncher launcher = MakeLauncher();
+		Assert.False(launcher.Launch(JobType.Racer)); // not on the lite list
+		Assert.True(launcher.Launch(JobType.Police));
+		Engine.Run(10);
+		Assert.Equal("Chase_01_E", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ALaunchedRacerShowsTheRacingBadgeWhileItsLevelLoads()
+	{
+		UISprite badge = null;
+		Engine.Levels["Loading"] = () =>
+		{
+			GameObject screen = new GameObject("UILoading");
+			screen.SetActive(false);
+			UILoading loading = screen.AddComponent<UILoading>();
+			loading.badge = badge = Child(screen, "Badge").AddComponent<UISprite>();
+			loading.gameIcon = Child(screen, "Icon").AddComponent<UITexture>();
+			screen.SetActive(true);
+		};
+		MakeLauncher();
+		GameObject sign = new GameObject("RacerSign");
+		sign.AddComponent<BoxCollider>();
+		LaunchMinigameOnClick launch = sign.AddComponent<LaunchMinigameOnClick>();
+		launch.type = JobType.Racer;
+		launch.Invoke("OnClick", 0f); // in a frame, as NGUI delivers it
+		Engine.Run(10);
+		Assert.Equal("badgeLoadingRacing", badge.spriteName);
+		Assert.Equal("Track_03_road_Mobile", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void ATypedCodeOrItsAliasUnlocksItsPromoAndAnUnknownCodeShakesTheEntry()
 	{
 		UIInputCustom input = MakePromoScreen("STUDS1000");
@@ -439,6 +474,10 @@ public class CityMissionTests : IDisposable
 		int successes = 0;
 		Callback<string> onSuccess = code => successes++;
 		Messenger<string>.AddListener("UnlockPromoSuccess", onSuccess);
+		GameObject minifigs = new GameObject("MinifigFactory");
+		minifigs.SetActive(false);
+		minifigs.AddComponent<MinifigFactory>().asset = Resources.Load("Minifigs") as TextAsset;
+		minifigs.SetActive(true);
 
 		foreach (string code in new[] { "school", "FIREFIGHTER", "Bicycle", "BLURCHASE", "DOUBLECHASE", "SCHOOL", "POLICEPARTS", "POLICECAR" })
 			PromoController.Instance.UnlockPromo(code);
@@ -449,6 +488,7 @@ public class CityMissionTests : IDisposable
 		Assert.True(VehiclePartController.Instance.IsUnlocked("police_promo"));
 		Assert.True(bc.IsUnlocked(BuildingType.School));
 		Assert.True(User.Instance.GetMinifigUnlocked("firefighterA"));
+		Assert.True(MinifigFactory.Instance.Exists("firefighterA"));
 		Assert.True(ItemController.Instance.IsUnlocked("prefab_bicycle"));
 		Assert.True(PromoController.Instance.IsSpecialPromoActive(PromoSpecial.MotionBlur, JobType.Police));
 		Assert.False(PromoController.Instance.IsSpecialPromoActive(PromoSpecial.MotionBlur, JobType.Fire));
@@ -493,10 +533,7 @@ public class CityMissionTests : IDisposable
 	public void AVehicleUnlockedByPartsShowsItsRewardOnCheck()
 	{
 		User.Instance.SetTutorialStage(TutorialStage.Completed);
-		// the city's traffic vehicles bundle, loaded with the city's dependencies
-		AssetBundleController bundles = AssetBundleController.Instance;
-		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
-		LoadCity(() =>
+		Launch.Level("City", () =>
 		{
 			MakeRewards();
 			MakeMainCamera();
@@ -680,40 +717,32 @@ public class CityMissionTests : IDisposable
 				"{\"version\":\"1.0.0\",\"content\":{\"chase_01_m.unity3d\":{\"name\":\"chase_01_m.unity3d\",\"url\":\"" + server.url + "chase.unity3d\"}}}");
 			server.files["/chase.unity3d"] = new byte[] { 1, 2, 3, 4 };
 			server.delayMs = 100;
-			Lorrorio.Unity.BuildTools.BuildInfo.UpdateData(new Dictionary<string, object> { { "client.unity.app.default.NeedsBundles", true } });
-			try
+			Boot.RegisterLevels();
+			GameObject go = new GameObject("AssetBundleController");
+			go.SetActive(false);
+			go.AddComponent<AssetBundleController>().manifestUrl = server.url + "manifest.json.txt";
+			go.SetActive(true);
+			List<string> status = new List<string>();
+			List<float> progress = new List<float>();
+			// a button of the city, clicked during a frame as NGUI's camera would
+			LoadLevelOnClick button = new GameObject("ChaseButton").AddComponent<LoadLevelOnClick>();
+			button.levelName = "Chase_01_M";
+			button.Invoke("OnClick", 0f);
+			StepUntil(() =>
 			{
-				Boot.RegisterLevels();
-				GameObject go = new GameObject("AssetBundleController");
-				go.SetActive(false);
-				go.AddComponent<AssetBundleController>().manifestUrl = server.url + "manifest.json.txt";
-				go.SetActive(true);
-				List<string> status = new List<string>();
-				List<float> progress = new List<float>();
-				// a button of the city, clicked during a frame as NGUI's camera would
-				LoadLevelOnClick button = new GameObject("ChaseButton").AddComponent<LoadLevelOnClick>();
-				button.levelName = "Chase_01_M";
-				button.Invoke("OnClick", 0f);
-				StepUntil(() =>
-				{
-					UILoading loading = GameObject.FindObjectOfType<UILoading>();
-					if (loading != null && (status.Count == 0 || status[status.Count - 1] != loading.statusLabel.text)) status.Add(loading.statusLabel.text);
-					UISlider slider = GameObject.FindObjectOfType<UISlider>();
-					if (slider != null && (progress.Count == 0 || progress[progress.Count - 1] != slider.value)) progress.Add(slider.value);
-					return Application.loadedLevelName == "Chase_01_M" && loading == null;
-				});
+				UILoading loading = GameObject.FindObjectOfType<UILoading>();
+				if (loading != null && (status.Count == 0 || status[status.Count - 1] != loading.statusLabel.text)) status.Add(loading.statusLabel.text);
+				UISlider slider = GameObject.FindObjectOfType<UISlider>();
+				if (slider != null && (progress.Count == 0 || progress[progress.Count - 1] != slider.value)) progress.Add(slider.value);
+				return Application.loadedLevelName == "Chase_01_M" && loading == null;
+			});
 
-				Assert.Equal("Chase_01_M", Application.loadedLevelName);
-				Assert.Equal(BundleDownloadState.LOADED, AssetBundleController.Instance.bundles["chase_01_m.unity3d"].state);
-				Assert.Contains("downloading chase_01_m.unity3d", status);
-				Assert.Equal("loading chase_01_m.unity3d", status[status.Count - 1]);
-				Assert.Contains(0.9f, progress);
-				Assert.Equal(1f, progress[progress.Count - 1]);
-			}
-			finally
-			{
-				Lorrorio.Unity.BuildTools.BuildInfo.UpdateData(new Dictionary<string, object> { { "client.unity.app.default.NeedsBundles", false } });
-			}
+			Assert.Equal("Chase_01_M", Application.loadedLevelName);
+			Assert.Equal(BundleDownloadState.LOADED, AssetBundleController.Instance.bundles["chase_01_m.unity3d"].state);
+			Assert.Contains("downloading chase_01_m.unity3d", status);
+			Assert.Equal("loading chase_01_m.unity3d", status[status.Count - 1]);
+			Assert.Contains(0.9f, progress);
+			Assert.Equal(1f, progress[progress.Count - 1]);
 		}
 	}
 

@@ -70,6 +70,15 @@ public class DebuggerTests : IDisposable
 	}
 
 	[Fact]
+	public void TheAppCommandsAnswerFromTheBuildInfo()
+	{
+		CLI.Init();
+		int historyIndex = 0;
+		Type(new LocalCommandLine(), "app.fulllabel", KeyCode.Return, ref historyIndex);
+		Assert.Equal("Log: AppFullLabel -> LegoCity-0.0.0+.0.unknown.unknown", m_log.Last());
+	}
+
+	[Fact]
 	public void TabCompletesAUniqueCommandOrTheCommonPrefixOfSeveral()
 	{
 		CLI.Init();

@@ -14,17 +14,6 @@ public class GarageTests : IDisposable
 		return go;
 	}
 
-	// The level, with the bundles SceneManager loads before it.
-	static void Load(string level, Action build, params string[] bundles)
-	{
-		AssetBundleController controller = AssetBundleController.Instance;
-		foreach (string bundle in bundles)
-			controller.StartCoroutine(controller.LoadBundle(bundle));
-		Engine.Levels[level] = build;
-		Application.LoadLevel(level);
-		Engine.Step();
-	}
-
 	static GameObject CategoryPrefab()
 	{
 		GameObject icon = new GameObject("CategoryIcon");
@@ -130,7 +119,7 @@ public class GarageTests : IDisposable
 		Engine.MakePrefab(decal.transform.parent.gameObject);
 		decal.SetActive(true);
 		User.Instance.AddStuds(1000);
-		Load("Garage", BuildGarage, "garagevehicles.unity3d");
+		Launch.Level("Garage", BuildGarage);
 		Engine.Run(3);
 		Assert.Equal(new Vector2(0.25f, 0), Find("Platform/Target1/prefab_60042_policeCar/Decal").GetComponent<MeshFilter>().mesh.uv[0]);
 
@@ -230,7 +219,7 @@ public class GarageTests : IDisposable
 	{
 		User.Instance.SetTutorialStage(TutorialStage.Completed);
 		VehiclePartController controller = VehiclePartController.Instance;
-		Load("City_Mobile", () =>
+		Launch.Level("City_Mobile", () =>
 		{
 			MainCamera().AddComponent<ClickableInput>();
 			GameObject panel = new GameObject("Popup");
@@ -299,8 +288,7 @@ public class GarageTests : IDisposable
 		foreach (string name in new[] { "train_engine", "prefab_60052_cargoWagonContainer" })
 			(Resources.Load(name, typeof(GameObject)) as GameObject).AddComponent<TrainsTemplate>().type = TrainType.Freigth_A;
 
-		Load("City", () => new GameObject("Wagon").AddComponent<TrailerVehicle>().vehicleName = "prefab_60052_cargoWagonContainer",
-			"trafficvehicles.unity3d", "sharedvehicles.unity3d");
+		Launch.Level("City", () => new GameObject("Wagon").AddComponent<TrailerVehicle>().vehicleName = "prefab_60052_cargoWagonContainer");
 		VehicleFactory factory = VehicleFactory.Instance;
 		GameObject withDriver = factory.Create("prefab_60042_policeCar");
 		GameObject withoutDriver = factory.Create("prefab_60042_policeCar", false);
@@ -314,14 +302,14 @@ public class GarageTests : IDisposable
 		Assert.Equal(new[] { "train_engine" }, Names(factory.CreateTrain(1, Vehicle.Type.Rail, TrainType.Freigth_A)));
 		Assert.Equal(3, factory.CreateRailTrailers(3, Vehicle.Type.RailTrailer, TrainType.Freigth_A).Length);
 
-		Load("Arctic", () =>
+		Launch.Level("Arctic", () =>
 		{
 			GameObject spot = new GameObject("Spot");
 			spot.SetActive(false);
 			spot.AddComponent<BoxCollider>();
 			spot.AddComponent<SpawnRandomVehicle>().type = Vehicle.Type.Snow;
 			spot.SetActive(true);
-		}, "trafficvehicles.unity3d", "sharedvehicles.unity3d");
+		});
 		Assert.NotNull(Find("Spot/arctic_snowmobile"));
 		Assert.Empty(VehicleFactory.Instance.CreateEachUnlockedVehicleOneTime(Vehicle.Type.Land));
 	}
@@ -367,7 +355,7 @@ public class GarageTests : IDisposable
 	{
 		Accessories();
 		User.Instance.lastMinifigUnlocked = "police_officer";
-		Load("City", () =>
+		Launch.Level("City", () =>
 		{
 			Factory(MinifigPrefab("Minifig"), null);
 			GameObject farm = new GameObject("Farm");
@@ -376,7 +364,7 @@ public class GarageTests : IDisposable
 			spawner.prefab = new GameObject("Spot");
 			spawner.badgePrefab = Engine.MakePrefab(new GameObject("Badge"));
 			farm.SetActive(true);
-		}, "characters.unity3d");
+		});
 		Engine.Step();
 
 		System.Collections.Generic.List<string> farm = new System.Collections.Generic.List<string>();
@@ -446,7 +434,7 @@ public class GarageTests : IDisposable
 	public void APickedMinifigKeepsItsNewLookOnConfirmAndGetsItBackOnCancel()
 	{
 		Accessories();
-		Load("Plaza", BuildShowroom, "characters.unity3d");
+		Launch.Level("Plaza", BuildShowroom);
 		Engine.Step();
 		GameObject minifig = Find("Minifigs/Custom");
 		GameObject confirm = Find("UI Customization/Confirm");
@@ -477,7 +465,7 @@ public class GarageTests : IDisposable
 	public void EachGendersDefaultLookComesFromTheCatalogueAndMakesNoCustomPedestrian()
 	{
 		Accessories();
-		Load("City", () => Factory(MinifigPrefab("Minifig"), null), "characters.unity3d");
+		Launch.Level("City", () => Factory(MinifigPrefab("Minifig"), null));
 
 		CustomMinifigData female = new CustomMinifigData(MinifigGender.Female);
 		Assert.Equal(new[] { "beach_girl_mat", "beach_girl_mat", "beach_girl_mat" }, female.parts);

@@ -21,5 +21,8 @@ public class StartTests : IDisposable
 		Assert.Equal(1f, progress[progress.Count - 1]);
 		Assert.Equal(0, QualitySettings.GetQualityLevel());
 		Assert.Equal(30, Application.targetFrameRate);
+		// the bundles the factories read stay loaded; core and buildings are unloaded once the hub is in
+		Assert.Equal(new[] { "characters.unity3d", "city_mobile.unity3d", "gamesvehicles.unity3d", "garagevehicles.unity3d", "sharedvehicles.unity3d", "trafficvehicles.unity3d" },
+			new SortedSet<string>(AssetBundleController.Instance.bundles.Keys));
 	}
 }

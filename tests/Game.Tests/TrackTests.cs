@@ -118,15 +118,12 @@ public class TrackTests : IDisposable
 	// awake: the caller fills the bundle's models first, then activates the controllers.
 	static GameObject CityWithTraffic(string categories)
 	{
-		Application.LoadLevel("City");
-		Engine.Step();
+		Launch.Level("City");
 		TextAsset vehicles = new TextAsset("<Vehicles>" + categories + "</Vehicles>");
 		GameObject controllers = new GameObject("controllers");
 		controllers.SetActive(false);
 		controllers.AddComponent<VehiclePartController>().asset = vehicles;
 		controllers.AddComponent<VehicleFactory>().asset = vehicles;
-		AssetBundleController bundles = AssetBundleController.Instance;
-		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
 		AgentFactory factory = new GameObject("AgentFactory").AddComponent<AgentFactory>();
 		factory.spawnVehicleAtStart = false;
 		factory.baseVehicle = Engine.MakePrefab(new GameObject("agent"));

@@ -502,15 +502,11 @@ public class TutorialTests : IDisposable
 	static void StartCity()
 	{
 		Boot.RegisterLevels();
-		Engine.Levels["City"] = BuildCity;
 		Engine.Levels["Garage"] = BuildGarage;
 		Engine.Levels["Plaza"] = BuildPlaza;
 		Engine.Levels[TutorialController.TUT_MINIGAME] = BuildMinigame<JobsTutorial>;
 		Engine.Levels[TutorialController.TUT_MISSION_MINIGAME] = BuildMinigame<MissionJobsTutorial>;
-		AssetBundleController bundles = AssetBundleController.Instance; // the vehicles and minifigs, which nothing in the build loads
-		bundles.StartCoroutine(bundles.LoadBundle("trafficvehicles.unity3d"));
-		bundles.StartCoroutine(bundles.LoadBundle("characters.unity3d"));
-		Application.LoadLevel("City");
+		Launch.Level("City", BuildCity);
 		Run(60);
 	}
 
@@ -570,10 +566,7 @@ public class TutorialTests : IDisposable
 	public void TheShowroomTutorialLeadsAMakeOverOfTheMiddleMinifigThenBackToTheCity()
 	{
 		User.Instance.SetTutorialStage(TutorialStage.MinifigShowroom);
-		AssetBundleController bundles = AssetBundleController.Instance;
-		bundles.StartCoroutine(bundles.LoadBundle("characters.unity3d"));
-		Engine.Levels["Plaza"] = BuildPlaza;
-		Application.LoadLevel("Plaza");
+		Launch.Level("Plaza", BuildPlaza);
 		Run(5);
 		UITutorialArrow arrow = UnityEngine.Object.FindObjectOfType<UITutorialArrow>();
 		Assert.Equal("Minifig 1", arrow.target.name);

@@ -21,6 +21,7 @@ public class CityHubLoader : MonoBehaviour {
 	
 	void OnPreload(){
 		ApplyQualitySettings();
+		SceneManager.Instance.SetDependencies(PreLoaderMobile.DEPENDENCIES);
 		SceneManager.Instance.LoadLevel("City_Mobile", string.Empty, true, false);
 	}
 	

@@ -2,6 +2,8 @@ using UnityEngine;
 using System;
 
 public class PreLoaderMobile : MonoBehaviour {
+	
+	public static readonly string[] DEPENDENCIES = { "core.unity3d", "buildings.unity3d", "characters.unity3d", "trafficvehicles.unity3d", "garagevehicles.unity3d", "gamesvehicles.unity3d", "sharedvehicles.unity3d" };
 
 	void Awake(){
 		if( IsDeviceGalaxyTab3_10() ){
@@ -24,6 +26,7 @@ public class PreLoaderMobile : MonoBehaviour {
 		QualitySettings.vSyncCount = 0;
 		QualitySettings.antiAliasing = 0;
 		QualitySettings.lodBias = 1f;
+		SceneManager.Instance.SetDependencies(DEPENDENCIES);
 		SceneManager.Instance.LoadLevel("City_Mobile", string.Empty, true, false);
 	}
 }
