@@ -16,6 +16,7 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<PendingLevel> s_pendingLevels = new List<PendingLevel>();
+		static readonly HashSet<GameObject> s_destroying = new HashSet<GameObject>();
 		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 		static bool s_endOfFrame;
 		static bool s_launched;
@@ -255,18 +256,29 @@ namespace UnityEngine
 			Component comp = obj as Component;
 			if (go != null)
 			{
-				bool active = go.activeInHierarchy;
-				foreach (Component c in go.m_components.ToArray()) DestroyComponent(c, active);
-				foreach (Transform child in go.transform.m_children.ToArray()) DestroyNow(child.gameObject);
-				Transform t = go.transform;
-				if (t.m_parent != null) t.m_parent.m_children.Remove(t);
-				t.m_parent = null;
-				s_objects.Remove(go);
-				go.transform.m_destroyed = true;
-				go.m_destroyed = true;
+				if (s_destroying.Contains(go)) return;
+				// As in Unity: OnDisable for every behaviour of the hierarchy, then OnDestroy for each, while all still answer.
+				List<GameObject> hierarchy = new List<GameObject>();
+				CollectHierarchy(go, hierarchy);
+				List<GameObject> active = hierarchy.FindAll(g => g.activeInHierarchy);
+				foreach (GameObject g in hierarchy) s_destroying.Add(g);
+				foreach (GameObject g in active) foreach (Component c in g.m_components.ToArray()) DisableComponent(c);
+				foreach (GameObject g in hierarchy) foreach (Component c in g.m_components.ToArray()) TearDownComponent(c);
+				foreach (GameObject g in hierarchy)
+				{
+					foreach (Component c in g.m_components) if (!(c is Transform)) c.m_destroyed = true;
+					Transform t = g.transform;
+					if (t.m_parent != null) t.m_parent.m_children.Remove(t);
+					t.m_parent = null;
+					s_objects.Remove(g);
+					t.m_destroyed = true;
+					g.m_destroyed = true;
+					s_destroying.Remove(g);
+				}
 			}
 			else if (comp != null)
 			{
+				if (s_destroying.Contains(comp.gameObject)) return;
 				if (comp is Transform)
 				{
 					Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
@@ -278,19 +290,34 @@ namespace UnityEngine
 			else obj.m_destroyed = true;
 		}
 
+		static void CollectHierarchy(GameObject go, List<GameObject> hierarchy)
+		{
+			hierarchy.Add(go);
+			foreach (Transform child in go.transform.m_children.ToArray()) CollectHierarchy(child.gameObject, hierarchy);
+		}
+
 		static void DestroyComponent(Component c, bool active)
 		{
 			if (c.m_destroyed) return;
-			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null)
-			{
-				if (active && mb.m_awoken && mb.m_enabled) Call(mb, "OnDisable");
-				if (mb.m_awoken) Call(mb, "OnDestroy");
-				StopCoroutines(mb, co => true);
-				s_invokes.RemoveAll(i => i.owner == mb);
-				s_behaviours.Remove(mb);
-			}
+			if (active) DisableComponent(c);
+			TearDownComponent(c);
 			if (!(c is Transform)) c.m_destroyed = true;
+		}
+
+		static void DisableComponent(Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb != null && !mb.m_destroyed && mb.m_awoken && mb.m_enabled) Call(mb, "OnDisable");
+		}
+
+		static void TearDownComponent(Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb == null || mb.m_destroyed) return;
+			if (mb.m_awoken) Call(mb, "OnDestroy");
+			StopCoroutines(mb, co => true);
+			s_invokes.RemoveAll(i => i.owner == mb);
+			s_behaviours.Remove(mb);
 		}
 
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)

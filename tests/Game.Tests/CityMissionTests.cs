@@ -611,17 +611,23 @@ public class CityMissionTests : IDisposable
 	[Fact]
 	public void TheTrailerLaunchesByItselfOnlyTheFirstTime()
 	{
-		List<string> launched = new List<string>();
-		Callback<string> onInit = launched.Add;
-		Messenger<string>.AddListener("InitVideo", onInit);
-		new GameObject("Trailer").AddComponent<LaunchVideo>().videoName = "trailer";
+		List<string> played = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { if (message.StartsWith("PlayFullScreenMovie")) played.Add(message); };
+		Application.logMessageReceived += onLog;
+		Action trailer = () =>
+		{
+			GameObject go = new GameObject("Trailer");
+			go.AddComponent<VideoPlayer>();
+			go.AddComponent<LaunchVideo>().videoName = "trailer";
+		};
+		trailer();
 		Engine.Step();
 		Application.LoadLevel("City");
 		Engine.Step();
-		new GameObject("Trailer").AddComponent<LaunchVideo>().videoName = "trailer";
+		trailer();
 		Engine.Step();
-		Messenger<string>.RemoveListener("InitVideo", onInit);
-		Assert.Equal(new[] { "trailer" }, launched.ToArray());
+		Application.logMessageReceived -= onLog;
+		Assert.Equal(new[] { "PlayFullScreenMovie trailer (CancelOnInput)" }, played.ToArray());
 	}
 
 	[Fact]

@@ -437,7 +437,7 @@ public class GarageTests : IDisposable
 		Launch.Level("Plaza", BuildShowroom);
 		Engine.Step();
 		GameObject minifig = Find("Minifigs/Custom");
-		GameObject confirm = Find("UI Customization/Confirm");
+		GameObject panel = Find("UI Customization"), confirm = Find("UI Customization/Confirm");
 		Assert.Equal("surfer_mat", Legs(minifig));
 
 		Engine.SetMousePosition(Camera.main.WorldToScreenPoint(minifig.transform.position));
@@ -447,15 +447,15 @@ public class GarageTests : IDisposable
 		Engine.Run(30);
 		Assert.True(Vector3.Angle(Camera.main.transform.forward, minifig.transform.position - Camera.main.transform.position) < 5f);
 
-		minifig.SendMessage("NextLegs");
-		minifig.SendMessage("NextHeadAccessory");
+		panel.SendMessage("NextLegs");
+		panel.SendMessage("NextHeadAccessory");
 		confirm.SendMessage("Valid");
 		CustomMinifigData saved = User.Instance.GetCustomMinifigs()[0];
 		Assert.Equal("beach_girl_mat", saved.parts[(int)MinifigPart.Legs]);
 		Assert.Equal("prefab_policeCap", saved.accessories[(int)AccessoryType.Head]);
 		Assert.False(Camera.main.GetComponent<FocusCamera>().enabled);
 
-		minifig.SendMessage("NextLegs");
+		panel.SendMessage("NextLegs");
 		Assert.Equal("surfer_mat", Legs(minifig));
 		confirm.SendMessage("Cancel");
 		Assert.Equal("beach_girl_mat", Legs(minifig));

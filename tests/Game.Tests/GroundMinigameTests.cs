@@ -47,7 +47,10 @@ public class GroundMinigameTests : IDisposable
 		point.buildingPart = part.transform;
 		point.activeSprite = Child(point.gameObject, "Active");
 		point.inactiveSprite = Child(point.gameObject, "Inactive");
-		new GameObject("Demolition").AddComponent<Demolition>().numDemoltionPoint = 1;
+		GameObject points = new GameObject("Demolition");
+		points.SetActive(false);
+		points.AddComponent<Demolition>().numDemoltionPoint = 1; // before its Awake reads it
+		points.SetActive(true);
 
 		GameObject crane = new GameObject("WreckingBall");
 		crane.SetActive(false);

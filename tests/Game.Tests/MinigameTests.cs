@@ -706,6 +706,7 @@ public class MinigameTests : IDisposable
 		Engine.Run(20, 0.25f);
 		Assert.Equal(160, game.GetComponent<StudCounter>().studs);
 		Assert.Equal("160$", hud.studs.text);
+		Assert.Equal(160, User.Instance.GetStuds()); // the 80 won, and as many again
 		Assert.False(multiplier.gameObject.activeSelf);
 		Assert.True(buttons.buttons[0].activeSelf && buttons.buttons[1].activeSelf);
 		Assert.False(SingletonBehaviour<PromoController>.Instance.IsMultiplierPromoActive(JobType.Police));

@@ -67,6 +67,8 @@ public class SeaMinigameTests : IDisposable
 		Collider player = Player(Vector3.zero);
 		SpacePartsSpawner parts = new GameObject("Parts").AddComponent<SpacePartsSpawner>();
 		parts.partsList = new[] { Prefab<SpacePart>("Wing", true), Prefab<SpacePart>("Engine", true) };
+		foreach (GameObject part in parts.partsList)
+			part.transform.Find("Model").gameObject.AddComponent<Rigidbody>(); // the part floats on its own body
 		StudsDispatcher studs = new GameObject("Studs").AddComponent<StudsDispatcher>();
 		studs.prefab = Prefab<Rigidbody>("Stud");
 		studs.numStuds = 4;
@@ -78,6 +80,10 @@ public class SeaMinigameTests : IDisposable
 		new GameObject("Audio").AddComponent<SpaceAudio>();
 		UILabel label = new GameObject("PartsLabel").AddComponent<UILabel>();
 		label.gameObject.AddComponent<SpacePartsUI>();
+		List<string> errors = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) errors.Add(message); };
+		Application.logMessageReceived += onLog;
+		m_removals.Add(() => Application.logMessageReceived -= onLog);
 
 		Engine.Run(4, 0.25f);
 		Assert.Equal(0, asteroids.transform.childCount);
@@ -92,6 +98,7 @@ public class SeaMinigameTests : IDisposable
 		Assert.Equal("3/3", label.text);
 		Assert.Equal(3 * 100 + 5, Score());
 		Assert.Equal(175, Studs());
+		Assert.Empty(errors);
 	}
 
 	// ---------------------------------------------------------------- 2. swamp police boat

@@ -192,6 +192,20 @@ public class TrackTests : IDisposable
 	}
 
 	[Fact]
+	public void ACarsSceneUnloadsWithoutAnError()
+	{
+		CarOnARoad();
+		Engine.Step(0.02f);
+		List<string> errors = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
+		Application.logMessageReceived += onLog;
+		Application.LoadLevel("City");
+		Engine.Step(0.02f);
+		Application.logMessageReceived -= onLog;
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void TheKeysSteerAndThrottleTheCarAndACarLeftStandingIsPutBackOnTheRoad()
 	{
 		PhysicsVehicle vehicle = CarOnARoad();
@@ -240,6 +254,21 @@ public class TrackTests : IDisposable
 
 		Assert.Equal(boosts, heard);
 		Assert.Equal(multiplier, vehicle.forceMultiplier);
+	}
+
+	[Fact]
+	public void AStoppedBoostEndsItsSpeedAtOnce()
+	{
+		PhysicsVehicle vehicle = CarOnARoad();
+		PhysicsVehicleBoost boost = vehicle.gameObject.AddComponent<PhysicsVehicleBoost>();
+		boost.byCollection = false;
+		boost.ForceBoost();
+		Engine.Step(0.02f);
+		Assert.Equal(2f, vehicle.forceMultiplier);
+
+		boost.StopBoost(); // as a crash does
+		Engine.Step(0.02f);
+		Assert.Equal(1f, vehicle.forceMultiplier);
 	}
 
 	[Fact]

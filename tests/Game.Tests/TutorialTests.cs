@@ -327,7 +327,7 @@ public class TutorialTests : IDisposable
 			part.AddComponent<UICustomButton>().minifigParts = (UICustomButton.MinifigParts)i;
 			foreach (string way in new[] { "Prev", "Next" })
 			{
-				GameObject button = Button(way, part, minifigs[1], way + parts[i]);
+				GameObject button = Button(way, part, panel, way + parts[i]);
 				button.AddComponent<UIButton>();
 			}
 		}
@@ -640,6 +640,18 @@ public class TutorialTests : IDisposable
 		Run(2);
 		Assert.True(User.Instance.GetMinigameTutorialCompleted(JobType.Police));
 		Assert.True(Saved().minigameTutorial[JobType.Police.ToIndex()]);
+	}
+
+	[Fact]
+	public void AChaseTutorialSavedAsDoneIsNotShownInTheNextGame()
+	{
+		UserData data = new UserData();
+		data.minigameTutorial[JobType.Police.ToIndex()] = true;
+		PlayerPrefs.SetString(User.DEFAULT_ID, Lego.Serializer.SerializeObjectToString(new UserEncapsulateData(Lego.Serializer.Compress(Lego.Serializer.SerializeObjectToString(data)))));
+		PoliceChaseTutorial tutorial = BuildChase(1f);
+		tutorial.gameObject.AddComponent<DestroyTutorial>().job = JobType.Police;
+		Run(1);
+		Assert.True(tutorial == null);
 	}
 
 	// A minigame's tutorial of the given kind with popups of a second each; the airplane's also has its two lane

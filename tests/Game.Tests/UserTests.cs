@@ -79,6 +79,20 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
+	public void AFirstSignInKeepsTheLocalSaveForTheNextSession()
+	{
+		User user = NewSession();
+		user.SetBuildingType("NC01_1", BuildingType.PizzaShop);
+		user.Save();
+
+		LegoAPI.Instance.isFirstPlay = true;
+		user.LoadUserState(Lego.Serializer.SerializeObjectToString(new UserEncapsulateData(Lego.Serializer.Compress(Lego.Serializer.SerializeObjectToString(new UserData())))));
+		Engine.Run(3);
+
+		Assert.Equal(BuildingType.PizzaShop, NewSession().GetBuildingType("NC01_1"));
+	}
+
+	[Fact]
 	public void TheCityCameraComesBackWhereAndAsCloseAsItWasLeft()
 	{
 		User user = NewSession();
@@ -293,13 +307,17 @@ public class UserTests : IDisposable
 			Messenger<bool>.AddListener("UpdateIconState", onIcon);
 			Application.internetReachability = NetworkReachability.NotReachable;
 
-			Messenger<LegoCurrencyManager.CurrentOperation>.Broadcast("BeginRequest", LegoCurrencyManager.CurrentOperation.CheckStatus);
-			Engine.Run(20);
-			System.Threading.Thread.Sleep(200);
-			Engine.Run(20);
+			string log = Logged(() =>
+			{
+				Messenger<LegoCurrencyManager.CurrentOperation>.Broadcast("BeginRequest", LegoCurrencyManager.CurrentOperation.CheckStatus);
+				Engine.Run(20);
+				System.Threading.Thread.Sleep(200);
+				Engine.Run(20);
+			});
 			Messenger<bool>.RemoveListener("UpdateIconState", onIcon);
 
 			Assert.False(heard);
+			Assert.Contains("iOSNativeCallHandler: no connection window", log);
 		}
 	}
 

@@ -3,7 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// Applies the "OnSpeedEvent" messages (boosts) to its physics vehicle: the vehicle's force multiplier takes the
-/// event's factor for the event's duration, then returns to 1. A new event replaces the running one.
+/// event's factor for the event's duration, then returns to 1. A new event replaces the running one;
+/// "PurgeSpeedEffects" (a stopped boost) ends it at once.
 /// </summary>
 public class PhysicsVehicleSpeedController : PhysicsVehicleComponent {
 
@@ -13,6 +14,12 @@ public class PhysicsVehicleSpeedController : PhysicsVehicleComponent {
 
         StopCoroutine("ApplySpeedEvent");
         StartCoroutine("ApplySpeedEvent", speedEvent);
+    }
+
+    void PurgeSpeedEffects() {
+        StopCoroutine("ApplySpeedEvent");
+        if (null != vehicle)
+            vehicle.forceMultiplier = 1f;
     }
 
     IEnumerator ApplySpeedEvent(SpeedEvent speedEvent) {

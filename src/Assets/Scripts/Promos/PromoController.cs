@@ -295,7 +295,7 @@ public class PromoController : SingletonBehaviour<PromoController>
             int value = _promos[code].value;
             if( value > 0)
             {
-                SingletonBehaviour<User>.Instance.EarnStuds(value * amout);
+                SingletonBehaviour<User>.Instance.EarnStuds((value - 1) * amout);
                 SetPromoActive( code, false );
                 return (value * amout);
             }

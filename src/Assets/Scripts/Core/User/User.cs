@@ -217,8 +217,8 @@ public class User : IndestructibleSingletonBehaviour<User>
         if (onWillSave != null)
         {
             onWillSave(defaultUserData);
-            HandleWillSave(defaultUserData);
         }
+        HandleWillSave(defaultUserData);
 
 		// Encapsulating
 		string serializeString = Serializer.SerializeObjectToString(defaultUserData);

@@ -12,6 +12,7 @@ public class DestroyTutorial : MonoBehaviour
         {
             if (SingletonBehaviour<User>.Instance.GetMinigameTutorialCompleted(job) == true)
             {
+                Destroy(gameObject);
             }
         }
         else
@@ -19,9 +20,11 @@ public class DestroyTutorial : MonoBehaviour
             TutorialStage stage = SingletonBehaviour<User>.Instance.GetTutorialStage();
             if (stage == TutorialStage.Completed)
             {
+                Destroy(gameObject);
             }
             else if(stage == TutorialStage.ShowVehicleUnlocked)
             {
+                Destroy(gameObject);
             }
         }
     }

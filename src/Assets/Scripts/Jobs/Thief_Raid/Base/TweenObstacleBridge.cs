@@ -22,7 +22,7 @@ public class TweenObstacleBridge : MonoBehaviour, ITweenObstacle
 		m_sourceRotation = transform.rotation;
 		
 		SendMessage("OnSetMovementEnabled", false, SendMessageOptions.DontRequireReceiver);
-		SendMessage("OnSetMovementEnabled", false, SendMessageOptions.DontRequireReceiver);
+		SendMessage("OnSetCEnabled", false, SendMessageOptions.DontRequireReceiver);
 		
 		GetComponentInChildren<Animator>().SetBool(m_animationType.ToString().ToLower(), true);
 	}
