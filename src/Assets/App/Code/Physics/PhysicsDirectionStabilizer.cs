@@ -49,7 +49,7 @@ public class PhysicDirectionStabilizer : MonoBehaviour {
 					if (Physics.Raycast (new Ray (transform.position + new Vector3 (0, 1, 0), Vector3.down), out hit, Mathf.Infinity, mask)) {
 						DirectionalRoad road = hit.collider.gameObject.GetComponentInChildren<DirectionalRoad>();
 						// Make sure the surface normals are the same as the roads normals
-						if(Vector3.Dot(road.GetResetDirection(), surfaceNormal) < 0f) {
+						if(road != null && Vector3.Dot(road.GetResetDirection(), surfaceNormal) < 0f) {
 							surfaceNormal *= -1f;
 						}
 						
