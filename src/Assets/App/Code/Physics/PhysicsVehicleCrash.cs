@@ -113,6 +113,7 @@ public class PhysicsVehicleCrash : PhysicsVehicleComponent {
 					SendMessage("OnCreateParticles", collision.contacts[0].point);
 					crashed = true;
 					StopAllCoroutines ();
+					m_nextCheck = true;
 					StartCoroutine(OnCollisionWalls(collision.contacts[0].point));
 				} else {
 					Messenger<AudioPoliceEmergnecy,string>.Broadcast("Audio", AudioPoliceEmergnecy.HittingSidewalk, null, MessengerMode.DONT_REQUIRE_LISTENER);
