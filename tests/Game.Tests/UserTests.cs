@@ -247,10 +247,11 @@ public class UserTests : IDisposable
 	public void StudsAreDepositedOnTheWebPortal()
 	{
 		User user = NewSession();
-		user.EarnStuds(300);
+		user.EarnStuds(200);
 		using (LocalServer portal = new LocalServer())
 		{
 			LegoCurrencyManager web = OpenPortal(portal);
+			user.EarnStuds(100);
 			portal.answers["/deposit/300/TOK"] = "<data><response>ok</response></data>";
 			List<string> heard = new List<string>();
 			Callback<bool> onIcon = b => heard.Add("icon " + b);

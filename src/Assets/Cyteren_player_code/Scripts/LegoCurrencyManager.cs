@@ -104,6 +104,7 @@ public class LegoCurrencyManager : MonoBehaviour
             break;
 
             case CurrentOperation.DepositStuds:
+                studsFromUserProfile = SingletonBehaviour<User>.Instance.GetStuds();
                 CalculateCheckSumAndDeposit(data, studsFromUserProfile.ToString());
             break;
 
