@@ -486,7 +486,7 @@ public class UIGarage : MonoBehaviour
 
     public void LockedAllCategoryIcons()
     {
-        for (int i = 1; i < iconeCategory.Count; ++i)
+        for (int i = 1; i < m_vehicleCategories.Length; ++i)
         {
             if (iconeCategory.ContainsKey((VehicleType)i))
             {
