@@ -26,6 +26,11 @@ public class TutorialPopup : MonoBehaviour
 			attachObjects[i].SetActive(false);
 	}
 
+	protected void OnDestroy()
+	{
+		Destroy();
+	}
+
 	protected void Destroy()
 	{
 		for(int i = 0; i < attachObjects.Length; ++i)
