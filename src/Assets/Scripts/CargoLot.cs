@@ -281,7 +281,7 @@ public class CargoLot : Lot
 			m_cargoTarget = CargoController.Instance.GetAvailableCargotTrain(this);
 			if (m_cargoTarget == null)
 			{
-				if (m_tuto.Stage >= TrainTutorial.TrainTutorialstage.FIRST_TRUCK)
+				if (m_tuto == null || m_tuto.Stage >= TrainTutorial.TrainTutorialstage.FIRST_TRUCK)
 				{
 					SwitchCargo cargoSwitch = gameObject.GetComponentInParents<SwitchCargo>();
 					if (cargoSwitch)
