@@ -79,6 +79,17 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
+	public void ASignedInPlayerWithNoRemoteSaveStartsFromTheLocalOne()
+	{
+		User user = NewSession();
+		user.SetBuildingType("NC01_1", BuildingType.PizzaShop);
+		user.Save();
+
+		LegoAPI.Instance.isLogged = LegoAPI.Instance.isStateLoaded = true;
+		Assert.Equal(BuildingType.PizzaShop, NewSession().GetBuildingType("NC01_1"));
+	}
+
+	[Fact]
 	public void AFirstSignInKeepsTheLocalSaveForTheNextSession()
 	{
 		User user = NewSession();

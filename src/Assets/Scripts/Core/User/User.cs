@@ -186,6 +186,10 @@ public class User : IndestructibleSingletonBehaviour<User>
                 }
             }
         }
+        else
+        {
+            m_data = defaultUserData;
+        }
 
         HandleDidLoad(m_data);
 		if (onDidLoad != null)
@@ -405,6 +409,7 @@ public class User : IndestructibleSingletonBehaviour<User>
         if (!string.IsNullOrEmpty(m_id))
         {
             m_data = new UserData();
+            HandleDidLoad(m_data);
             if (PlayerPrefs.HasKey(m_id))
             {
                 PlayerPrefs.DeleteKey(m_id);
