@@ -44,7 +44,7 @@ public class DeepSeaMicroSharkBehaviour : MonoBehaviour
 		
 			if(((sharkSpeed > 0f) && (transform.position.x < pointB)) || ((sharkSpeed < 0f) && (transform.position.x > pointA)))
 			{
-				transform.Translate(0,sharkSpeed,0);
+				transform.Translate(sharkSpeed,0,0);
 			} else if (((sharkSpeed < 0f) && (transform.position.x < pointA)) || ((sharkSpeed > 0f) && (transform.position.x > pointB)))
 			{
 				sharkSpeed *= -1f;
