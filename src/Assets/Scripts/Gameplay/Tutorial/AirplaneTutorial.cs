@@ -43,7 +43,7 @@ public class AirplaneTutorial : TutorialSequence
         {
             float length = m_popups[i].maxDuration;
             time = 0.0f;
-            if ((i - 1) > 0 && (i - 1) < m_popups.Count)
+            if ((i - 1) >= 0 && (i - 1) < m_popups.Count)
             {
                 if(m_popups[i - 1] != null)
                 {
