@@ -30,7 +30,7 @@ public class CoastGuardTutorial : TutorialSequence
         {
             float length = popups[i].maxDuration;
             time = 0.0f;
-            if ((i - 1) > 0 && (i - 1) < popups.Length)
+            if ((i - 1) >= 0 && (i - 1) < popups.Length)
             {
                 if (popups[i - 1] != null)
                 {
