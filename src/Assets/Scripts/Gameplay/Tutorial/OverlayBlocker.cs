@@ -20,6 +20,7 @@ public class OverlayBlocker : MonoBehaviour
     Material _material;
 
     int[] _layers;
+    List<int> _childLayers = new List<int>();
 
     public void AddObject(GameObject target)
     {
@@ -65,23 +66,28 @@ public class OverlayBlocker : MonoBehaviour
         _renderCam.cullingMask = (1 << renderLayer);
 
         _layers = new int[objects.Count];
+        _childLayers.Clear();
         for (int i = 0; i < objects.Count; i++)
         {
             if (!objects[i])
                 continue;
 
             _layers[i] = objects[i].layer;
+            foreach (Transform t in objects[i].GetComponentsInChildren<Transform>(true))
+                _childLayers.Add(t.gameObject.layer);
             objects[i].SetLayerRecursively(renderLayer);
         }
         
         _renderCam.Render();
 
+        int k = 0;
         for (int i = 0; i < objects.Count; i++)
         {
             if (!objects[i])
                 continue;
 
-            objects[i].SetLayerRecursively(_layers[i]);
+            foreach (Transform t in objects[i].GetComponentsInChildren<Transform>(true))
+                t.gameObject.layer = _childLayers[k++];
         }
     }
 
