@@ -112,7 +112,7 @@ public class Demolition : MonoBehaviour
         }
         if(m_order[(int)m_index.y].Contains (point))
         {
-            m_order[(int)m_index.y].RemoveAt ((int)m_index.x);
+            m_order[(int)m_index.y].Remove (point);
             if(m_order[(int)m_index.y].Count == 0)
             {
                 m_order.RemoveAt ((int)m_index.y);
