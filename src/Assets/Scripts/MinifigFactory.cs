@@ -411,8 +411,15 @@ public class MinifigFactory : SingletonBehaviour<MinifigFactory>
                     {
                         accessories_names.Add(o.name);
 
+                        if(string.IsNullOrEmpty(o.name) || o.name.Equals("empty"))
+                            continue;
+
+                        GameObject prefab = LoadAccessory(o.name);
+                        if(null == prefab)
+                            continue;
+
                         MinifigGender gender = GetGender(o.gender);
-                        AccessoryType type = LoadAccessory(o.name).GetComponent<MinifigAccessory>().type;
+                        AccessoryType type = prefab.GetComponent<MinifigAccessory>().type;
 
                         if(MinifigGender.Universel == gender)
                         {
