@@ -17,6 +17,7 @@ public class UIExpandObject : MonoBehaviour
 	private float m_time;
 	private State m_state;
 	private bool m_hover;
+	private bool m_started;
 	
 	private UIEventTrigger m_eventTrigger;
 	
@@ -88,6 +89,8 @@ public class UIExpandObject : MonoBehaviour
 	private void SetState(State state)
 	{
 		m_state = state;
+		m_time = 0;
+		m_started = false;
 	}
 	
 	void Update()
@@ -98,8 +101,9 @@ public class UIExpandObject : MonoBehaviour
 			break;
 			
 			case State.Expand:
-				if(m_hover)
+				if(m_hover && !m_started)
 				{
+					m_started = true;
 					StopCoroutine("DoContract");
 					StartCoroutine("DoExpand");
 				}
@@ -118,8 +122,9 @@ public class UIExpandObject : MonoBehaviour
 			break;
 			
 			case State.Contract:
-				if(!m_hover)
+				if(!m_hover && !m_started)
 				{
+					m_started = true;
 					StopCoroutine("DoExpand");
 					StartCoroutine("DoContract");
 				}
