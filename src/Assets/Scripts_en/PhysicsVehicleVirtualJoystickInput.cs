@@ -7,6 +7,14 @@ public class PhysicsVehicleVirtualJoystickInput : PhysicsVehicleComponent {
 		m_roadController = GetComponent<PhysicsVehicleRoadController>();
 	}
 	
+	void Update() {
+		if( Input.GetMouseButtonDown(0) ) {
+			float limit = Screen.width * threshold;
+			origin = Input.mousePosition;
+			origin.x = Mathf.Clamp( origin.x, limit, Screen.width - limit );
+		}
+	}
+	
 	private PhysicsVehicleRoadController m_roadController;
 	public float assistance = 0f;
 	public bool dragging = false;
@@ -43,7 +51,7 @@ public class PhysicsVehicleVirtualJoystickInput : PhysicsVehicleComponent {
 				position.x = 0;
 			}
 
-			position = position * sensitivity * Time.fixedDeltaTime;
+			position = position * sensitivity;
 			
 			dragging = true;
 		}
