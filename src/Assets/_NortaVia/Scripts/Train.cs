@@ -12,6 +12,7 @@ public class Train : MonoBehaviour
 	private float m_time = 0f;
 	private float m_speed;
 	private float m_speedDesire;
+	private float m_speedStart;
 	private bool m_stop = false;
 
 	[HideInInspector]
@@ -32,7 +33,7 @@ public class Train : MonoBehaviour
 
 	void Start()
 	{
-		m_speed = m_speedDesire = speed;
+		m_speed = m_speedDesire = m_speedStart = speed;
 	}
 
 	void OnDestroy()
@@ -50,6 +51,7 @@ public class Train : MonoBehaviour
 		m_time = 0f;
 		m_stop = true;
 
+		m_speedStart = speed;
 		m_speedDesire = 0f;
 	}
 
@@ -61,6 +63,7 @@ public class Train : MonoBehaviour
 		m_time = 0f;
 		m_stop = false;
 
+		m_speedStart = speed;
 		m_speedDesire = m_speed;
 	}
 
@@ -145,7 +148,7 @@ public class Train : MonoBehaviour
 	void FixedUpdate()
 	{
 		m_time = Mathf.Clamp01(m_time + Time.fixedDeltaTime);
-		speed = Mathf.Lerp(m_speed, m_speedDesire, m_time);
+		speed = Mathf.Lerp(m_speedStart, m_speedDesire, m_time);
 
 		if (speed == 0)
 		{
