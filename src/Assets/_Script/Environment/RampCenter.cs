@@ -92,7 +92,7 @@ public class RampCenter : MonoBehaviour
 			
 			if(m_track != null)
 			{
-   				Vector3 localPosition = m_track.transform.InverseTransformPoint(m_track.transform.position);
+   				Vector3 localPosition = m_track.transform.InverseTransformPoint(m_vehicle.transform.position);
 				
 				localPosition.z = 0;
 				
