@@ -166,6 +166,7 @@ public class UserTests : IDisposable
 		User user = NewSession();
 		TransactionManager.Instance.SetUser(user.userId);
 		user.EarnStuds(100);
+		Assert.Contains("<Transaction ", PlayerPrefs.GetString(TransactionManager.TRANSACTION_KEY));
 		Engine.Run(3);
 
 		Assert.Equal(100, user.GetStuds());

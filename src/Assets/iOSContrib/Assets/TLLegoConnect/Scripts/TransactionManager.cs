@@ -68,8 +68,8 @@ public class TransactionManager : IndestructibleSingletonBehaviour<TransactionMa
 
     public void SetUser(string id)
     {
-        m_userTransactions = GetUserTransactions(id+"_transactions");
         ClearUpTransactions(id + "_transactions");
+        m_userTransactions = GetUserTransactions(id+"_transactions");
         if(m_userTransactions == null)
         {
             m_userTransactions = new UserTransactions(id + "_transactions");
@@ -107,6 +107,7 @@ public class TransactionManager : IndestructibleSingletonBehaviour<TransactionMa
         CurrencyTransaction ct = CreateTransaction(Mathf.Abs(amount), Type);
 
         PushTransaction(ct);
+        SaveTransactions();
 
         StartCoroutine("ApplyTransaction", ct);
     }
@@ -250,7 +251,7 @@ public class TransactionManager : IndestructibleSingletonBehaviour<TransactionMa
         {
             for(int i=0;i<m_transactions.userTransactions.Count;i++)
             {
-                if(m_transactions.userTransactions[i].userid == userid)
+                if(countUser>1 && m_transactions.userTransactions[i].userid == userid)
                 {
                     m_transactions.userTransactions.RemoveAt(i);
                     countUser--;
