@@ -51,6 +51,7 @@ public class UIMissionController : MonoBehaviour
 
     private void OnCompleteMission(string id)
     {
+        m_mission.RemoveAll(m => m.id == id);
         if (m_icons.ContainsKey(id))
         {
             string neif = m_icons[id].GetComponentInChildren<ShowMissionProgressOnClick>().id;
@@ -146,6 +147,11 @@ public class UIMissionController : MonoBehaviour
     {
         GameObject uiMission = Instantiate(prefabUI, Vector3.zero, Quaternion.identity) as GameObject;
         MissionData data = GetMission(id);
+        if (null == data)
+        {
+            Destroy(uiMission);
+            return;
+        }
         MissionData original = SingletonBehaviour<MissionController>.Instance.GetDefaultMission(data.id);
 
         UIMission uiMissionScript = uiMission.GetComponent<UIMission>();
