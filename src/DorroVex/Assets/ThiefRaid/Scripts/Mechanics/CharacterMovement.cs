@@ -20,6 +20,8 @@ public class CharacterMovement : MonoBehaviour
 	
 	private bool animationGrounded = false;
 
+	private bool m_fallingRoutineRunning = false;
+
     private bool m_inputEnabled = true;
 
 	private InputManager m_inputManager;	
@@ -46,6 +48,7 @@ public class CharacterMovement : MonoBehaviour
 	
     private void OnDisable()
     {           
+    	m_fallingRoutineRunning = false;
     	animator.SetFloat("angular_speed", 0);
 		animator.SetFloat("speed", 0);
         animator.SetBool("jump",false);
@@ -118,8 +121,9 @@ public class CharacterMovement : MonoBehaviour
         }
 		
 				
-		if(!animationGrounded)
+		if(!animationGrounded && !m_fallingRoutineRunning)
 		{
+			m_fallingRoutineRunning = true;
 			StartCoroutine("OnFalling");
 		}
 
@@ -144,6 +148,7 @@ public class CharacterMovement : MonoBehaviour
         {
             yield return 0;
         }
+        m_fallingRoutineRunning = false;
 	if(gameObject.CompareTag("Player"))
 	{
         Messenger<ThiefRaidAudio.AudioEnum, string>.Broadcast("Audio", ThiefRaidAudio.AudioEnum.MissingADive, null, MessengerMode.DONT_REQUIRE_LISTENER);
