@@ -263,7 +263,7 @@ public class NavAgentFlee : MonoBehaviour
                     float dot = Mathf.Min(Mathf.Clamp01(Vector3.Dot(transform.forward, bridge.transform.forward)), Mathf.Clamp01(Vector3.Dot(transform.forward, vec)));
                     float dist = (bridge.transform.position - transform.position).magnitude * dot;
 
-                    if (dist > 5 && dist < 5 && dist < closestDist)
+                    if (dist > 0 && dist < 5 && dist < closestDist)
                     {
                         closestDist = dist;
                         towards = (bridge.transform.position - transform.position).normalized * (5 / dist);
