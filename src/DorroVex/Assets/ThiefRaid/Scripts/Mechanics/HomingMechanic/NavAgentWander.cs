@@ -105,7 +105,7 @@ public class NavAgentWander : MonoBehaviour
 	{
 		float dist = ( m_home.transform.position - transform.position).magnitude;
 		dist = dist > 10? 10: dist;
-		Vector3 vec = (m_home.transform.position - transform.position).normalized * (10-(dist))*weight;
+		Vector3 vec = (m_home.transform.position - transform.position).normalized * (dist)*weight;
 		vec.y = 0; 		
 		return vec;
 	}
