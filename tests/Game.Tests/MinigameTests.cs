@@ -500,10 +500,10 @@ public class MinigameTests : IDisposable
 		Assert.True(studs.gameObject.activeSelf);
 		Assert.Equal("4/4", gear.text);
 		Assert.Equal(new[] { "CompleteCountdown", "CompleteOutro", "CompleteMinigame DragRace True" }, heard);
-		// 14.1 s: (45,000 - 14,100 ms) x 11; (30 - 14.1) x 2 studs and 40 for the win.
+		// 14.1 s: (45,000 - 14,100 ms) x 11; 45 whole seconds of the 60 s base time left x 2 studs and 40 for the win.
 		Assert.Equal(14.1f, game.GetComponent<GameTimer>().elapsed, 3);
 		Assert.Equal("339,900", hud.score.text);
-		Assert.Equal(71, game.GetComponent<StudCounter>().studs);
+		Assert.Equal(130, game.GetComponent<StudCounter>().studs);
 	}
 
 	[Fact]

@@ -54,7 +54,7 @@ public class DragRaceGameController : MinigameController {
         int clamp = (int)Mathf.Clamp(score - timer.elapsed, 0, score);
         int bonus = win ? 40 : 0;
 
-        counter.AddStuds((int)((30 - timer.elapsed) * studMultiplier) + bonus);
+        counter.AddStuds((int)(clamp * studMultiplier) + bonus);
     }
 
     protected override void OnDestroy() {
