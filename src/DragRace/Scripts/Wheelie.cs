@@ -79,7 +79,9 @@ public class Wheelie : MonoBehaviour {
                 "isLocal", true, 
                 "time", m_downDuration, 
                 "easetype", iTween.EaseType.easeOutBounce, 
-                "looptype", iTween.LoopType.none
+                "looptype", iTween.LoopType.none, 
+                "oncomplete", "OnCompleteWheelie", 
+                "oncompletetarget", gameObject
                 ));
     }
 }
