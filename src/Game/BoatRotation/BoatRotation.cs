@@ -43,6 +43,9 @@ public class BoatRotation : MonoBehaviour
 		if(centerOfMass == null)
 		{
 			centerOfMass = transform.FindChild("CenterOfMass");
+		}
+		if(centerOfMass != null)
+		{
 			rigidbody.centerOfMass = centerOfMass.localPosition;
 		}
 	}
