@@ -108,6 +108,7 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 			// Unload Scene Bundle
 			if (m_bundle != bundle && !string.IsNullOrEmpty(m_bundle)) {
 				SingletonBehaviour<AssetBundleController>.Instance.UnloadBundle(m_bundle, true);
+				m_bundle = string.Empty;
 			}
 			
 			List<string> required = new List<string>(m_dependencies);
