@@ -72,8 +72,12 @@ public class AssetBundleController : IndestructibleSingletonBehaviour<AssetBundl
         bundle.state = BundleDownloadState.LOADING;
         bundles[name] = bundle;
 
+        while (manifest == null)
+        {
+            yield return null;
+        }
         AssetData data;
-        if (manifest != null && manifest.content.TryGetValue(name, out data) && !string.IsNullOrEmpty(data.url))
+        if (manifest.content.TryGetValue(name, out data) && !string.IsNullOrEmpty(data.url))
         {
             using (WWW www = new WWW(data.url))
             {
