@@ -9,7 +9,7 @@ public class JobController : SingletonBehaviour <JobController>
 	{
 		int index = jobType.ToIndex();
 
-		if (signPrefabs.Length > index && null != signPrefabs[index]) {
+		if (index >= 0 && signPrefabs.Length > index && null != signPrefabs[index]) {
 			GameObject sign = Instantiate (signPrefabs[index], Vector3.zero, Quaternion.identity) as GameObject;
 
 			LaunchMinigameOnClick minigame = sign.GetComponent<LaunchMinigameOnClick>();
