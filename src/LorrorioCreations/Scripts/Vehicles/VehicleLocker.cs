@@ -4,6 +4,7 @@ public class VehicleLocker : MonoBehaviour
 {
 	MeshRenderer[] renderers;
 	Material[] unlockedMaterials;
+	Material[][] unlockedMaterialSets;
 	Material[] lockedMaterials;
 	
 	SkinnedMeshRenderer[] skinnedRenderers;
@@ -15,8 +16,10 @@ public class VehicleLocker : MonoBehaviour
 		renderers = gameObject.GetComponentsInChildren<MeshRenderer> ();
 		unlockedMaterials = new Material[renderers.Length];
 		lockedMaterials = new Material[renderers.Length];
+		unlockedMaterialSets = new Material[renderers.Length][];
 		for (int i = 0; i < renderers.Length; i++) {
 			unlockedMaterials [i] = renderers [i].sharedMaterial;
+			unlockedMaterialSets [i] = renderers [i].sharedMaterials;
 			
 			if(!renderers[i].name.ToLower().Contains("shadow")) {
 				lockedMaterials [i] = new Material (Shader.Find ("Diffuse"));
@@ -44,7 +47,9 @@ public class VehicleLocker : MonoBehaviour
 				continue;
 			}
 			
-			lockedMaterials[i].color = color;
+			if (lockedMaterials[i] != unlockedMaterials[i]) {
+				lockedMaterials[i].color = color;
+			}
 			
 			Material[] materials = renderers[i].sharedMaterials;
 			for(int j = 0; j < materials.Length; j++){
@@ -71,7 +76,7 @@ public class VehicleLocker : MonoBehaviour
 				continue;
 			}
 			
-			renderers[i].sharedMaterial =  unlockedMaterials [i];
+			renderers[i].sharedMaterials = unlockedMaterialSets [i];
 		}
 
 		for (int i = 0; i < skinnedRenderers.Length; i++) {
