@@ -192,6 +192,9 @@ namespace UnityEngine
 		public static int keyboardControl { get; set; }
 		public static int hotControl { get; set; }
 
+		// Nothing is laid out, so controls get no ids.
+		public static int GetControlID(FocusType focus) { return 0; }
+
 		public static object GetStateObject(Type t, int controlID)
 		{
 			KeyValuePair<Type, int> key = new KeyValuePair<Type, int>(t, controlID);
@@ -206,6 +209,8 @@ namespace UnityEngine
 			keyboardControl = hotControl = 0;
 		}
 	}
+
+	public enum FocusType { Native, Keyboard, Passive }
 
 	public class TextEditor
 	{
