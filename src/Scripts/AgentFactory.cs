@@ -137,11 +137,11 @@ public class AgentFactory : SingletonBehaviour<AgentFactory>
 			case Vehicle.Type.Snow:
 				return SpawnLandVehicles(vehicle, roads, type);
 			case Vehicle.Type.Fly:
-				return SpawnOtherVehicles(vehicle, roads);
+				return SpawnOtherVehicles(vehicle, RoadsOfType(roads, type));
 			case Vehicle.Type.Water:
-				return SpawnOtherVehicles(vehicle, roads);
+				return SpawnOtherVehicles(vehicle, RoadsOfType(roads, type));
 			case Vehicle.Type.Rail:
-				return SpawnOtherVehicles(vehicle, roads);
+				return SpawnOtherVehicles(vehicle, RoadsOfType(roads, type));
 			case Vehicle.Type.RailTrailer:
 				return SpawnOtherVehicles(vehicle, roads);
 			case Vehicle.Type.RailTrailerEnd:
@@ -270,6 +270,15 @@ public class AgentFactory : SingletonBehaviour<AgentFactory>
 		}
 
 		return null;
+	}
+
+	private Road[] RoadsOfType(Road[] roads, Vehicle.Type type)
+	{
+		List<Road> result = new List<Road>();
+		for (int i = 0; i < roads.Length; i++)
+			if (roads[i] != null && roads[i].type == type)
+				result.Add(roads[i]);
+		return result.ToArray();
 	}
 
 	GameObject[] SpawnOtherVehicles(GameObject[] vehicle, Road[] roads)
@@ -417,6 +426,7 @@ public class AgentFactory : SingletonBehaviour<AgentFactory>
 		runner.offset = offset;
 
 		ListExtensions.Shuffle<Track>(tracks);
+		bool placed = false;
 		for (int i = 0; i < tracks.Count; i++)
 		{
 			TrafficStreet street = tracks[i].gameObject.GetComponent<TrafficStreet>();
@@ -425,13 +435,14 @@ public class AgentFactory : SingletonBehaviour<AgentFactory>
 				runner.JumpToJoint(tracks[i]);
 				runner.Move(runner.startDistance);
                 runner.startDistance = 0.0f;
+				placed = true;
 				break;
 			}
 
 			runner.track = tracks[i];
 		}
 
-		if (null == runner.track)
+		if (!placed)
 		{
 			runner.JumpToJoint(tracks[0]);
 			runner.Move(runner.startDistance);
