@@ -56,7 +56,8 @@ namespace UnityEngine
 
 		public static void ExternalCall(string functionName, params object[] args)
 		{
-			Debug.Log("ExternalCall " + functionName + "(" + string.Join(", ", System.Array.ConvertAll(args, a => Newtonsoft.Json.JsonConvert.SerializeObject(a))) + ")");
+			// As in Unity, an argument that is no primitive, string or array is passed as its ToString text.
+			Debug.Log("ExternalCall " + functionName + "(" + string.Join(", ", System.Array.ConvertAll(args, a => Newtonsoft.Json.JsonConvert.SerializeObject(a == null || a is string || a is System.Array || a.GetType().IsPrimitive ? a : a.ToString()))) + ")");
 		}
 
 		public static void Quit() { s_quit = true; }

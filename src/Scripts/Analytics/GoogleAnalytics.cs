@@ -21,7 +21,7 @@ public class GoogleAnalytics : IndestructibleSingletonBehaviour<GoogleAnalytics>
 
         list.Add(val);
 
-        UnityEngine.Application.ExternalCall("_gaq.push", new object[] { list });
+        UnityEngine.Application.ExternalCall("_gaq.push", new object[] { list.ToArray() });
         BuildInfo.LogDebug("_gaq.push " + list);
     }
 }
