@@ -29,7 +29,7 @@ public class Collector : MonoBehaviour
             {
                 if (m_objs[i])
                 {
-                    float length = m_objs[i].transform.localPosition.magnitude;
+                    float length = (m_objs[i].transform.localPosition - position).magnitude;
                     if (length <= pickupRadius)
                     {
                         m_objs[i].SendMessage("OnCollected", this, SendMessageOptions.DontRequireReceiver);
