@@ -95,6 +95,11 @@ public class CustomMinifig : MonoBehaviour
 
                 EquipAccessory(i, m_accessoryIndex[i]);
             }
+            else
+            {
+                m_accessoryIndex[i] = 0;
+                EquipAccessory(i, m_accessoryIndex[i]);
+            }
         }
     }
 
