@@ -46,7 +46,8 @@ namespace Minigame.FireHelicopter
             while (elapsed < m_overDuration)
             {
                 elapsed += Time.deltaTime;
-                float scale = m_endSize * f(elapsed);
+                float t = Mathf.Clamp01(elapsed / m_overDuration);
+                float scale = m_startSize + (m_endSize - m_startSize) * f(t);
                 for (int i = 0; i < m_particleScalers.Length; i++)
                 {
                     m_particleScalers[i].Scale(scale);
