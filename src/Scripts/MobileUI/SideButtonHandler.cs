@@ -2,7 +2,9 @@ using UnityEngine;
 
 public class SideButtonHandler : MonoBehaviour {
 
+  [SerializeField]
   private GameObject leftButton;
+  [SerializeField]
   private GameObject rightButton;
 
   private bool enableKey = false;
