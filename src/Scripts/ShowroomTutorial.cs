@@ -30,7 +30,7 @@ public class ShowroomTutorial : MonoBehaviour {
 	private IEnumerator Intro() {
 		
 		GameObject UIRoot = GameObject.FindGameObjectWithTag("UIRoot");
-		UIRoot.SetColor(Color.gray);
+		if(UIRoot) UIRoot.SetColor(Color.gray);
 		if(UIRoot) {
 			LoadLevelOnClick cityButton = UIRoot.GetComponentInChildren<LoadLevelOnClick>();
 			if(cityButton) {
@@ -53,7 +53,7 @@ public class ShowroomTutorial : MonoBehaviour {
 		
 		CustomMinifig[] minifigs = FindObjectsOfType(typeof(CustomMinifig)) as CustomMinifig[];
 		int pair = minifigs.Length % 2;
-		int middle = (int)(minifigs.Length * 0.5f) + pair;
+		int middle = Mathf.Min((int)(minifigs.Length * 0.5f) + pair, minifigs.Length - 1);
 		for(int i = 0; i < minifigs.Length; i++) {
 			if(i != middle) {
 				minifigs[i].collider.enabled = false;
@@ -152,7 +152,7 @@ public class ShowroomTutorial : MonoBehaviour {
 			SingletonBehaviour<TutorialController>.Instance.SetArrow(confirm.transform, Vector3.right * 30 + Vector3.up * 10, false);
 		}
 		
-		GameObject confirmButton = confirm.valid.GetComponent<BoxCollider>().gameObject;
+		GameObject confirmButton = confirm ? confirm.valid.GetComponent<BoxCollider>().gameObject : null;
 		foreach(UIButtonMessage b in m_buttonMessage) {
 			if(confirmButton != b.gameObject) {
 				Destroy(b);
