@@ -116,6 +116,7 @@ public class TrafficSpawner : MonoBehaviour
 				}
 			}
 
+			if (delay <= 0)
 			foreach (GameObject vehicle in m_vehicles)
 			{
 				CreateVehicle(vehicle);
@@ -139,7 +140,7 @@ public class TrafficSpawner : MonoBehaviour
 		foreach (GameObject vehicle in m_vehicles)
 		{
 			if (vehicle != null)
-				vehicle.SetActive(true);
+				CreateVehicle(vehicle);
 
 			yield return new WaitForSeconds(delay);
 		}
