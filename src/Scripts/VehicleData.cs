@@ -26,7 +26,7 @@ public class VehicleData
 	{
 		unlocked = unlocked || other.unlocked;
 		reward = reward || other.reward;
-		for (int i = 0; i < customs.Count; i++) {
+		for (int i = 0; customs != null && other.customs != null && i < customs.Count && i < other.customs.Count; i++) {
 			customs[i].CopyFrom(other.customs[i]);
 		}
 	}
