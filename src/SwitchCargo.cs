@@ -70,7 +70,7 @@ public class SwitchCargo : MonoBehaviour
 		if (!m_wait && !m_timeExpired)
 		{
 			StopAllCoroutines();
-			StartCoroutine("DelayBeforeSwitching", 0);
+			StartCoroutine(DelayBeforeSwitching(0));
 		}
 	}
 
@@ -168,7 +168,7 @@ public class SwitchCargo : MonoBehaviour
 	{
 		StopAllCoroutines();
 
-		StartCoroutine("DelayBeforeSwitching", _switch);
+		StartCoroutine(DelayBeforeSwitching(_switch));
 	}
 
 	IEnumerator Destroy(bool _switch)
