@@ -334,7 +334,7 @@ public class SwapAtlases : MonoBehaviour
     if (type.IndexOf("Scan") != -1) {
       SetReplacementAtlas(m_atlas_scanner_ref, ATLAS_SCANNER_NAME);
     }
-    if (type == "City" || type == "ArcticCity")
+    if (type == "City" || type == "Arctic")
     {
       SetReplacementAtlas(m_atlas_buildables_ref, ATLAS_BUILDABLES_NAME);
       SetReplacementAtlas(m_atlas_city_ref, ATLAS_CITY_NAME);
