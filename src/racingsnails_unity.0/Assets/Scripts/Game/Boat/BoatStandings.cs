@@ -48,7 +48,7 @@ public class BoatStandings : MonoBehaviour
 		}
 		if (m_lanes.Count == 0) {
 			ArcTrack arcTrack = m_parser.gameObject.GetComponentInParent<ArcTrack> ();
-			PointIsOnTrack (m_parser.transform.position, m_parser.transform.position + (arcTrack.arcs [arcTrack.arcs.Length - 1].transform.position - m_parser.transform.position) + arcTrack.arcs [arcTrack.arcs.Length - 1].transform.forward * arcTrack.arcs [arcTrack.arcs.Length - 1].length, PointOnSegment (position, 0), out distance);
+			PointIsOnTrack (m_parser.transform.position, m_parser.transform.position + (arcTrack.arcs [arcTrack.arcs.Length - 1].transform.position - m_parser.transform.position) + arcTrack.arcs [arcTrack.arcs.Length - 1].transform.forward * arcTrack.arcs [arcTrack.arcs.Length - 1].length, position, out distance);
 		} else {
 			bool result = false;
 			point = PointOnSegment (position, currentIndex);
