@@ -38,6 +38,8 @@ public class RunnerAIBoat : MonoBehaviour
 				StartCoroutine("Behavior");
 		} else if(!e && m_run){
 			StopCoroutine("Behavior");
+			StopCoroutine("WaitEndOfTrack");
+			StopCoroutine("DropObstacles");
 			m_run = false;
 		}
 	}
