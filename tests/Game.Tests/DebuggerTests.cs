@@ -75,7 +75,7 @@ public class DebuggerTests : IDisposable
 		CLI.Init();
 		int historyIndex = 0;
 		Type(new LocalCommandLine(), "app.fulllabel", KeyCode.Return, ref historyIndex);
-		Assert.Equal("Log: AppFullLabel -> LegoCity-0.0.0+.0.unknown.unknown", m_log.Last());
+		Assert.Equal("Log: AppFullLabel -> LegoCity-0.0.0+0.unknown.unknown.DEV", m_log.Last());
 	}
 
 	[Fact]
