@@ -127,7 +127,9 @@ public class UIItemMenu : UILotMenu
 				else
 				{
 					button.GetComponent<BoxCollider>().enabled = true;
-					button.GetComponent<UIDragScrollView>().enabled = false;
+					UIDragScrollView dragScroll = button.GetComponent<UIDragScrollView>();
+					if(dragScroll)
+						dragScroll.enabled = false;
 					button.gameObject.SetColor(Color.white, "Selected");
 				}
 			}
