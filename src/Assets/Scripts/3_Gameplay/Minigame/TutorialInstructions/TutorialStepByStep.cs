@@ -35,7 +35,7 @@ public class TutorialStepByStep : TutorialSequence
 
 		while(i < popups.Length)
 		{
-			if(i - 1 > 0 && i - 1 < popups.Length && popups[i - 1] != null)
+			if(i - 1 >= 0 && i - 1 < popups.Length && popups[i - 1] != null)
 			{
 				Destroy(popups[i - 1].gameObject);
 			}
