@@ -29,7 +29,7 @@ public class AudioTests : IDisposable
 		return source.isPlaying && source.clip != null ? source.clip.name : null;
 	}
 
-	// ---------------------------------------------------------------- job 1: the audio manager
+	// ---------------------------------------------------------------- the audio manager
 
 	[Fact]
 	public void AClipIsPlayedByNameOnASourceAddedToAnObject()
@@ -118,7 +118,7 @@ public class AudioTests : IDisposable
 		Assert.Equal(0f, Source(manager.gameObject, "Engine").volume);
 	}
 
-	// ---------------------------------------------------------------- job 2: each scene's sound
+	// ---------------------------------------------------------------- each scene's sound
 
 	static GameObject Player(params Type[] components)
 	{

@@ -52,7 +52,7 @@ public class DebuggerTests : IDisposable
 		Engine.SetGUIEvent(null);
 	}
 
-	// Job 1: a command typed on the command line runs, its answer is shown and the line kept in the history.
+	// A command typed on the command line runs, its answer is shown and the line kept in the history.
 	[Fact]
 	public void ATypedCommandRunsShowsItsAnswerAndIsKept()
 	{
@@ -112,7 +112,7 @@ public class DebuggerTests : IDisposable
 		Assert.Equal("Toggled 'Paused' to False", CLIAutoCommands.BoolSetterCommand(paused, null)(new[] { "paused", "false" }));
 	}
 
-	// Job 2: Unity's log messages reach the console as events of their type, shown by their first line.
+	// Unity's log messages reach the console as events of their type, shown by their first line.
 	[Fact]
 	public void UnityLogMessagesBecomeConsoleEventsOfTheirType()
 	{
@@ -154,7 +154,7 @@ public class DebuggerTests : IDisposable
 		Assert.Equal("line 1", console.Events[0].Message);
 	}
 
-	// Job 3: the game's start makes the debugger root, with its windows and its modules, and the console runs what is typed.
+	// The game's start makes the debugger root, with its windows and its modules, and the console runs what is typed.
 	[Fact]
 	public void TheGameStartsTheDebuggerRootWithItsWindowsAndModules()
 	{
@@ -187,7 +187,7 @@ public class DebuggerTests : IDisposable
 		Assert.Equal("Log: AppName -> LegoCity", m_log.Last());
 	}
 
-	// Job 4: a key shows the hierarchy of live objects; a click selects one, whose fields the inspector shows and edits.
+	// A key shows the hierarchy of live objects; a click selects one, whose fields the inspector shows and edits.
 	[Fact]
 	public void TheHierarchySelectsAnObjectWhoseFieldsTheInspectorEdits()
 	{
@@ -219,7 +219,7 @@ public class DebuggerTests : IDisposable
 		Assert.Equal(new Vector4(1f, 2f, 3f, 0.5f), typed);
 	}
 
-	// Job 5: the frame-rate module samples every half second of frames and hands each sample on; the counter and graph show and hide by command.
+	// The frame-rate module samples every half second of frames and hands each sample on; the counter and graph show and hide by command.
 	[Fact]
 	public void TheFrameRateIsSampledEveryHalfSecondForTheCounterAndGraph()
 	{

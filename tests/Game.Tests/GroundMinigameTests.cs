@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The minigames of issue 14 (part two): demolition, thief raid, train cargo and the arctic storm.
+// The ground minigames: demolition, thief raid, train cargo and the arctic storm.
 public class GroundMinigameTests : IDisposable
 {
 	readonly List<Action> m_removals = new List<Action>();

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static MinigameTests;
 
-// The minigames of issue 14, jobs 1-5: space, swamp, coast guard rescue, diver rescue, treasure hunter.
+// The sea and space minigames: space, swamp, coast guard rescue, diver rescue, treasure hunter.
 public class SeaMinigameTests : IDisposable
 {
 	readonly List<Action> m_removals = new List<Action>();

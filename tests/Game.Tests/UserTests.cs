@@ -25,7 +25,7 @@ public class UserTests : IDisposable
 		return user;
 	}
 
-	// Job 1: the player's progress survives the session in each save format.
+	// The player's progress survives the session in each save format.
 	[Theory]
 	[InlineData(UserSaveFormat.Prefs)]
 	[InlineData(UserSaveFormat.Xml)]
@@ -122,7 +122,7 @@ public class UserTests : IDisposable
 		Assert.Equal(0.8f, back.GetComponent<CameraZoom>().targetZoom);
 	}
 
-	// Job 2: studs earned and spent; the HUD counts up to them.
+	// Studs earned and spent; the HUD counts up to them.
 	[Fact]
 	public void TheHudCountsTheStudsEarnedAndSpent()
 	{
@@ -159,7 +159,7 @@ public class UserTests : IDisposable
 		Assert.Equal(30, user.GetStuds());
 	}
 
-	// Job 3: studs deposited into the LEGO ID currency; the service refuses (never signed in), the deposit is reversed.
+	// Studs deposited into the LEGO ID currency; the service refuses (never signed in), the deposit is reversed.
 	[Fact]
 	public void ARefusedDepositGivesTheStudsBack()
 	{
@@ -254,7 +254,7 @@ public class UserTests : IDisposable
 		return new GameObject("LegoCurrency", typeof(LegoCurrencyManager), typeof(LegoCurrencyController)).GetComponent<LegoCurrencyManager>();
 	}
 
-	// Job 4: the studs deposited on the web portal, checked against its balance.
+	// The studs deposited on the web portal, checked against its balance.
 	[Fact]
 	public void StudsAreDepositedOnTheWebPortal()
 	{
@@ -345,7 +345,7 @@ public class UserTests : IDisposable
 		return log.ToString();
 	}
 
-	// Job 5: crooks caught for the web rewards: at lifetime-stud thresholds, after a won job, and on a click.
+	// Crooks caught for the web rewards: at lifetime-stud thresholds, after a won job, and on a click.
 	[Fact]
 	public void CrooksAreCaughtForStudsWinsAndClicks()
 	{
@@ -367,7 +367,7 @@ public class UserTests : IDisposable
 		Assert.Equal(new[] { "13", "21", "31" }, System.Text.RegularExpressions.Regex.Matches(log, @"crook (\d+)").Select(m => m.Groups[1].Value));
 	}
 
-	// Job 6: what the lite build hides and locks in the city once the tutorial is done.
+	// What the lite build hides and locks in the city once the tutorial is done.
 	[Fact]
 	public void TheLiteCityHidesTheRedeemCodeAndLocksAllButItsVehicles()
 	{
@@ -417,7 +417,7 @@ public class UserTests : IDisposable
 		Assert.Equal(new[] { false, false, true, false }, minifigs.Select(m => m.collider.enabled));
 	}
 
-	// Job 7: a click on a mission button is tracked as a Google Analytics event, pushed to the web page's _gaq.
+	// A click on a mission button is tracked as a Google Analytics event, pushed to the web page's _gaq.
 	[Fact]
 	public void AMissionClickIsTrackedAsAnAnalyticsEvent()
 	{
