@@ -30,8 +30,8 @@ public class ShowroomTutorial : MonoBehaviour {
 	private IEnumerator Intro() {
 		
 		GameObject UIRoot = GameObject.FindGameObjectWithTag("UIRoot");
-		if(UIRoot) UIRoot.SetColor(Color.gray);
 		if(UIRoot) {
+			UIRoot.SetColor(Color.gray);
 			LoadLevelOnClick cityButton = UIRoot.GetComponentInChildren<LoadLevelOnClick>();
 			if(cityButton) {
 				BoxCollider[] colliders = cityButton.gameObject.GetComponentsInChildren<BoxCollider>();

@@ -92,14 +92,13 @@ public class CustomMinifig : MonoBehaviour
                 {
                     m_accessoryIndex[i] = 0;
                 }
-
-                EquipAccessory(i, m_accessoryIndex[i]);
             }
             else
             {
                 m_accessoryIndex[i] = 0;
-                EquipAccessory(i, m_accessoryIndex[i]);
             }
+
+            EquipAccessory(i, m_accessoryIndex[i]);
         }
     }
 
