@@ -117,13 +117,14 @@ public class TrafficSpawner : MonoBehaviour
 			}
 
 			if (delay <= 0)
-			foreach (GameObject vehicle in m_vehicles)
 			{
-				CreateVehicle(vehicle);
+				foreach (GameObject vehicle in m_vehicles)
+				{
+					CreateVehicle(vehicle);
 
+				}
 			}
-
-			if (delay > 0)
+			else
 			{
 				foreach (GameObject vehicle in m_vehicles)
 				{

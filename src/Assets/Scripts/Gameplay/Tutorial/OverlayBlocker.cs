@@ -19,7 +19,6 @@ public class OverlayBlocker : MonoBehaviour
     RenderTexture _renderTex;
     Material _material;
 
-    int[] _layers;
     List<int> _childLayers = new List<int>();
 
     public void AddObject(GameObject target)
@@ -65,14 +64,12 @@ public class OverlayBlocker : MonoBehaviour
         _renderCam.depthTextureMode = DepthTextureMode.DepthNormals;
         _renderCam.cullingMask = (1 << renderLayer);
 
-        _layers = new int[objects.Count];
         _childLayers.Clear();
         for (int i = 0; i < objects.Count; i++)
         {
             if (!objects[i])
                 continue;
 
-            _layers[i] = objects[i].layer;
             foreach (Transform t in objects[i].GetComponentsInChildren<Transform>(true))
                 _childLayers.Add(t.gameObject.layer);
             objects[i].SetLayerRecursively(renderLayer);
