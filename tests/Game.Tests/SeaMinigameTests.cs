@@ -343,6 +343,32 @@ public class SeaMinigameTests : IDisposable
 		Assert.Empty(m_heard);
 	}
 
+	// The micro prototype: the boat lowers its cage, the nearest diver walks to it and rides it up; with no diver left, the cage stays up.
+	[Fact]
+	public void DiverRescueTheMicroBoatsCageTakesUpTheDiverBesideItThenStaysUp()
+	{
+		new GameObject("Input").AddComponent<DeepSeaMicroInput>();
+		GameObject boat = new GameObject("Boat");
+		boat.SetActive(false);
+		GameObject cage = Child(boat, "Cage");
+		cage.transform.localPosition = new Vector3(0, -1.3f, 0);
+		GameObject diver = new GameObject("Diver") { transform = { position = new Vector3(0.5f, -6, 0) } };
+		DeepSeaMicroBoat micro = boat.AddComponent<DeepSeaMicroBoat>();
+		micro.cageObject = cage;
+		micro.divers = new List<GameObject> { diver };
+		micro.diverSpeed = 0.5f;
+		boat.SetActive(true);
+
+		Press(KeyCode.Space);
+		Engine.Run(250, 0.02f);
+		Assert.True(diver == null);
+		Assert.True(cage.transform.localPosition.y >= -1.3f);
+
+		Press(KeyCode.Space);
+		Engine.Run(100, 0.02f);
+		Assert.True(cage.transform.localPosition.y >= -1.3f);
+	}
+
 	// ---------------------------------------------------------------- 5. treasure hunter
 
 	// The deep sea scene: the submarine, the sonar, the air meter and its gauge, and three places for the two chests (each with its studs).

@@ -57,7 +57,7 @@ public class DeepSeaMicroBoat : MonoBehaviour
 	{
 		if(cage == CageState.Up)
 		{
-			if(m_inputs.PressKey(KeyCode.Space))
+			if(m_inputs.PressKey(KeyCode.Space) && divers.Count > 0)
 			{
 				cage = CageState.Moving;
 				m_currentValue = 0f;
@@ -125,11 +125,11 @@ public class DeepSeaMicroBoat : MonoBehaviour
 		
 		if(closest_divers.transform.position.x > cagePos)
 		{
-			diverMult = 1;
+			diverMult = -1;
 		}
 		else
 		{
-			diverMult = -1;
+			diverMult = 1;
 		}
 	
 		
