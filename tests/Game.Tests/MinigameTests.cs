@@ -228,6 +228,24 @@ public class MinigameTests : IDisposable
 	}
 
 	[Fact]
+	public void TheRacersMobileCinematicHidesTheCameraAndShowsSkipUntilTheIntroIsSkipped()
+	{
+		GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		GameObject cinematics = new GameObject("Cinematics");
+		GameObject skip = Child(cinematics, "Skip");
+		skip.AddComponent<UIRoot>();
+		cinematics.AddComponent<RacerCinematicControllerMobile>();
+		Engine.Step();
+		Assert.False(camera.activeSelf);
+		Assert.True(skip.activeSelf);
+
+		Messenger.Broadcast("SkipCinematic");
+		Assert.True(camera.activeSelf);
+		Assert.False(skip.activeSelf);
+	}
+
+	[Fact]
 	public void TheMobileCinematicEndsTheIntroByItselfAndFrameEventsFireAtTheirFrame()
 	{
 		List<string> heard = Record("BeginIntro", "CompleteIntro");

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class RacerCinematicController : CinematicController {
+public class RacerCinematicControllerMobile : CinematicControllerMobile {
 	
 	protected override void Awake() {
 		base.Awake();
