@@ -24,5 +24,6 @@ public class StartTests : IDisposable
 		// the bundles the factories read stay loaded; core and buildings are unloaded once the hub is in
 		Assert.Equal(new[] { "characters.unity3d", "city_mobile.unity3d", "gamesvehicles.unity3d", "garagevehicles.unity3d", "sharedvehicles.unity3d", "trafficvehicles.unity3d" },
 			new SortedSet<string>(AssetBundleController.Instance.bundles.Keys));
+		Assert.All(AssetBundleController.Instance.bundles.Values, bundle => Assert.NotNull(bundle.assetBundle));
 	}
 }

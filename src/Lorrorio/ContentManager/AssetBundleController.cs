@@ -1,13 +1,14 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Lorrorio.ContentManager;
 using Lorrorio.Unity.BuildTools;
 
 /// <summary>
 /// Loads and unloads the game's asset bundles by name ("<name>.unity3d"). A bundle that the manifest gives a url is
-/// downloaded from it; one it does not name ships with the application. The bundle server is not part of this project:
-/// without one the manifest is empty. When the application needs bundles (BuildInfo.AppNeedsBundles), the manifest is
+/// downloaded from it; one it does not name ships with the application, in its StreamingAssets folder. The bundle server
+/// is not part of this project: without one the manifest is empty. When the application needs bundles (BuildInfo.AppNeedsBundles), the manifest is
 /// read from the bundle server at manifestUrl; manifest stays null until it has come.
 /// </summary>
 public class AssetBundleController : IndestructibleSingletonBehaviour<AssetBundleController>
@@ -101,7 +102,7 @@ public class AssetBundleController : IndestructibleSingletonBehaviour<AssetBundl
         }
         else
         {
-            bundle.assetBundle = AssetBundle.CreateFromMemoryImmediate(new byte[0]);
+            bundle.assetBundle = AssetBundle.CreateFromFile(Path.Combine(Application.streamingAssetsPath, name));
         }
         bundle.progress = 1f;
         bundle.state = BundleDownloadState.LOADED;
