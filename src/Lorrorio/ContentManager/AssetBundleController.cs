@@ -8,8 +8,9 @@ using Lorrorio.Unity.BuildTools;
 /// <summary>
 /// Loads and unloads the game's asset bundles by name ("<name>.unity3d"). A bundle that the manifest gives a url is
 /// downloaded from it; one it does not name ships with the application, in its StreamingAssets folder. The bundle server
-/// is not part of this project: without one the manifest is empty. When the application needs bundles (BuildInfo.AppNeedsBundles), the manifest is
-/// read from the bundle server at manifestUrl; manifest stays null until it has come.
+/// is not part of this project: without one the manifest is empty. When the application needs bundles
+/// (BuildInfo.AppNeedsBundles), the manifest is read from the bundle server at manifestUrl; manifest stays null until it
+/// has come.
 /// </summary>
 public class AssetBundleController : IndestructibleSingletonBehaviour<AssetBundleController>
 {
